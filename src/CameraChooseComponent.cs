@@ -1,0 +1,11 @@
+using UnityEngine;
+
+using Components;
+using GameUtil;
+
+/// <summary>
+/// 机器人相机选择控制组件
+/// </summary>
+public class CameraChooseComponent
+{
+}

@@ -1,0 +1,163 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Runtime.InteropServices;
+
+using DG.Tweening;
+using UnityEngine;
+using Google.Protobuf;
+
+public class UseRenderingPlugin : MonoBehaviour
+{
+	public UITexture img;
+
+    UdpClient m_udpClient;
+
+    Thread udpThread;
+
+    OnDataReceived mycallback;
+
+    /// <summary>
+    /// Winapi matches the platform default calling convention for the native callback signature.
+    /// </summary>
+    [UnmanagedFunctionPointer (CallingConvention.Winapi ) ]
+    public delegate void OnDataReceived(System.IntPtr pData, int width, int height); 
+
+    [DllImport("BRIRERELVideoParser")]  
+    private static extern void SetTimeFromUnity(float t);  
+    [DllImport("BRIRERELVideoParser")]  
+    private static extern void SetTextureFromUnity(System.IntPtr texture);  
+    [DllImport("BRIRERELVideoParser")]  
+    private static extern void SetUnityStreamingAssetsPath([MarshalAs(UnmanagedType.LPStr)] string path);
+    [DllImport("BRIRERELVideoParser")]  
+    private static extern System.IntPtr GetRenderEventFunc();  
+
+    [DllImport("BRIRERELVideoParser")]  
+	public static extern int Add(int a, int b);
+    [DllImport("BRIRERELVideoParser")]  
+	public static extern void InitializeVideoModule();
+    [DllImport("BRIRERELVideoParser")]  
+	public static extern void UnInitializeVideoModule();
+    [DllImport("BRIRERELVideoParser")]  
+    public static extern void PushVideoData(int product_id, int index, byte[] data, int size);
+    [DllImport("BRIRERELVideoParser")]  
+    public static extern void SetVideoDataCallBack(OnDataReceived callback);
+
+    private bool hasPIC;
+
+    Texture2D tex;
+
+    void Start()
+    {
+        // Created first, because the receive thread started below locks on it and Update locks on
+        // it from the first frame.
+        m_lockOfflineTime = new object();
+        // Both textures start as the same opaque mid-grey; blackTex is grey despite its name and
+        // stays untouched by the plugin.
+        Color color = new Color32(125, 125, 125, 255);
+        tex = new Texture2D(1280, 720, TextureFormat.RGBA32, false);  
+        blackTex = new Texture2D(1280, 720, TextureFormat.RGBA32, false);  
+        for (int i = 0; i < tex.width; ++i)  
+        {  
+            for (int j = 0; j < tex.height; ++j)  
+            {  
+                tex.SetPixel(i, j, color); 
+                blackTex.SetPixel(i, j, color); 
+            }  
+        }  
+
+        tex.filterMode = FilterMode.Point;  
+        tex.Apply();
+
+        blackTex.filterMode = FilterMode.Point;  
+        blackTex.Apply();
+        CreateTextureAndPassToPlugin();
+        // Port 8080 is bound here; a second instance or another process on the port makes this
+        // constructor throw and stops Start.
+        m_udpClient = new UdpClient(8080);  
+        InitializeVideoModule();
+        // mycallback is never assigned in this class, so the value passed here is whatever the
+        // field holds.
+        SetVideoDataCallBack(mycallback);
+        // Receiving runs on its own thread so a blocking Receive never stalls the main loop.
+        udpThread = new Thread(new ThreadStart(RcvUdpThread));  
+        udpThread.Start(); 
+    }
+    
+    void CreateTextureAndPassToPlugin()  
+    {  
+        img.mainTexture = tex;  
+        SetTextureFromUnity(tex.GetNativeTexturePtr());   
+    }
+    private object m_lockOfflineTime;
+    private void RcvUdpThread()  
+    {  
+        while (true)  
+        {  
+            try  
+            {  
+                // The loop ends only when OnDestroy clears m_udpClient; any other exception is
+                // swallowed and the loop retries.
+                if (m_udpClient == null) break;  
+                // Polling Available with a 1 ms sleep avoids blocking inside Receive, so a closed
+                // client is noticed on the next pass.
+                if (m_udpClient.Available == 0)  
+               {  
+                    Thread.Sleep(1);  
+                    continue;  
+               }  
+               IPEndPoint remotePoint = null; 
+               var data = m_udpClient.Receive(ref remotePoint);   //利用ref指出接收是谁发送的。  
+               if (data.Length == 0)  
+               {  
+                    Thread.Sleep(1);  
+                    continue;  
+                }
+                
+                // Any non-empty datagram resets the offline timer, whatever its content.
+                lock(m_lockOfflineTime) {
+                    offlintTime = 0f;
+                }
+                // Each datagram goes to the decoder whole, with product id and index fixed at 0.
+                PushVideoData(0, 0, data, data.Length);
+            }
+            catch(System.Exception)
+            {
+            }
+        }  
+    }
+
+    private float offlintTime;
+    private Texture2D blackTex;
+
+    void OnDestroy()
+    {
+        if (m_udpClient != null)  
+        {  
+            // Closing the socket makes a pending Receive throw; the receive thread then sees null
+            // and exits.
+            m_udpClient.Close();  
+            m_udpClient = null;  
+        }  
+        tex = null;
+        UnInitializeVideoModule();
+    }
+    // Update is called once per frame
+    void Update()
+    {
+        // The timer is read after the lock is released, so a reset from the receive thread may
+        // only show on the next frame.
+        lock(m_lockOfflineTime) {
+            offlintTime += Time.deltaTime;
+        }
+        // After more than 3 s without a datagram, the grey texture is shown and plugin rendering
+        // is skipped.
+        if(offlintTime > 3f) {
+            img.mainTexture = blackTex;
+        }
+        else {
+            img.mainTexture = tex;
+            GL.IssuePluginEvent(GetRenderEventFunc(), 1);
+        }
+    }
+}
