@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Components;
-using GameUtil;
 
 /// <summary>
 /// 机器人相机选择控制组件

@@ -1021,20 +1021,6 @@ public struct HealthCalc
 	public UInt16 impactHurt;
 }
 
-[StructLayout(LayoutKind.Sequential, Pack = 1)]
-public struct ShooterLimit
-{
-	public UInt16 heatSpdThreshold;
-	public UInt16 heatSpdMaxHurt;
-	[MarshalAs(UnmanagedType.ByValArray, SizeConst = 12)]
-	public byte[] heatHurtTab;
-}
-[StructLayout(LayoutKind.Sequential, Pack = 1)]
-public struct ShooterFreqLimit
-{
-	public byte heatFreqMax12msNum;
-	public byte velFreqMax12msNum;
-}
 
 [StructLayout(LayoutKind.Sequential, Pack = 1)]
 public struct GameLimit
@@ -1142,24 +1128,6 @@ public struct FirstSync
 
 
 #region ArBlb
-/// <summary>
-/// Byte-packed: 6 bytes plus 6 floats = 30 bytes.
-/// </summary>
-[StructLayout(LayoutKind.Sequential, Pack = 1)]
-public struct RobotStatusNotify // ? 2019使用
-{
-	public Byte recovHp;
-	public Single amorHp;
-	public Byte recovPower;
-	public Single remainCap;
-	public Byte turretHeat;
-	public Byte fPower;//发射功率
-	public Single fPowerTotal;//已使用的发射功率
-	public Single recentVelFreq;
-	public Single recentHeatFreq;
-	public Byte robotStatus;
-	public Byte gotSignal;
-};
 
 
 #endregion

@@ -112,7 +112,8 @@ public class EventLoop
     {
         try
         {
-            // DynamicInvoke wraps handler exceptions, so the real cause is in InnerException; one
+            // DynamicInvoke wraps handler exceptions, so the real cause is in InnerException (or the
+            // exception itself when the event does not fit the handler); one
             // failing handler stops the remaining handlers in that chain.
             if (m_funArr[ev.id] != null)
                 m_funArr[ev.id].DynamicInvoke(ev);
@@ -123,8 +124,8 @@ public class EventLoop
             {
                 Debug.LogError("事件ID : " + ev.id);
             }
-            Debug.LogError("错误原因 : " + ex.InnerException.Message);
-            Debug.LogError(ex.InnerException.StackTrace);
+            Debug.LogError("错误原因 : " + (ex.InnerException ?? ex).Message);
+            Debug.LogError((ex.InnerException ?? ex).StackTrace);
         }
     }
 

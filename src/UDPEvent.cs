@@ -46,7 +46,7 @@ public class EventDef
     //接收客户端TCP数据
     public const int ReceiveClientProto = 1503;
     //关闭TCP连接
-    public const int CloseClientTcp = 1503;
+    public const int CloseClientTcp = 1509;
     //客户端TCP连接成功
     public const int ConnectClientTcpSuccess = 1504;
     //客户端 TCP断开连接

@@ -267,6 +267,24 @@ public static class ProtoDef
     public static int CMD_ID_RESTART = DefType(406, null);
     public static int CMD_ID_RECV_CUSTOM_DATA = DefType(407, null);
     public static int CMD_ID_SEND_CUSTOM_DATA = DefType(408, null);
+
+    public static class RobotDeathSubState
+    {
+        public const int RDS_DEAD = 5;
+        public const int RDS_FOULING = 8;
+    }
+
+    public static class RobotType
+    {
+        public const int ROBOT_INFANTRY = 1;
+        public const int ROBOT_HERO = 2;
+        public const int ROBOT_ENGINEER = 3;
+    }
+
+    public static class GameProgress
+    {
+        public const int GAME_READY = 1;
+    }
 }
 public class CommunicationUtility
 {

@@ -1,4 +1,3 @@
-using DRCAuxiliaryClient;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using common;
