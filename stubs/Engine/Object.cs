@@ -230,7 +230,7 @@ namespace UnityEngine
 
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(srcGo, map);
-            foreach (KeyValuePair<object, object> kv in map)
+            foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
             {
                 if (kv.Key is Component sc && !(sc is Transform))
                 {
