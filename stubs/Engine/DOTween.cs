@@ -148,7 +148,7 @@ namespace DG.Tweening
             SetPosition(m_elapsed - m_delay);
             if (m_complete && autoKill)
             {
-                Kill();
+                KillTween(false);
             }
         }
 
@@ -157,9 +157,9 @@ namespace DG.Tweening
             return m_duration <= 0f ? 1f : EaseFunctions.Evaluate(m_ease, x / m_duration);
         }
 
-        // ---- control (extension methods in the library) ----
+        // ---- control, called through TweenExtensions ----
 
-        public void Kill(bool complete = false)
+        internal void KillTween(bool complete)
         {
             if (m_killed || m_owner != null)
             {
@@ -174,22 +174,22 @@ namespace DG.Tweening
             onKill?.Invoke();
         }
 
-        public void Play()
+        internal void PlayTween()
         {
             m_playing = true;
         }
 
-        public void Pause()
+        internal void PauseTween()
         {
             m_playing = false;
         }
 
-        public void TogglePause()
+        internal void TogglePauseTween()
         {
             m_playing = !m_playing;
         }
 
-        public void Restart(bool includeDelay = true)
+        internal void RestartTween(bool includeDelay)
         {
             if (m_killed)
             {
@@ -205,7 +205,7 @@ namespace DG.Tweening
             m_playing = true;
         }
 
-        public void Complete()
+        internal void CompleteTween()
         {
             if (!m_killed && !m_complete && m_loops >= 0)
             {
@@ -213,12 +213,12 @@ namespace DG.Tweening
                 SetPosition(FullDuration - m_delay);
                 if (autoKill)
                 {
-                    Kill();
+                    KillTween(false);
                 }
             }
         }
 
-        public void Goto(float to, bool andPlay = false)
+        internal void GotoTween(float to, bool andPlay)
         {
             if (m_killed)
             {
@@ -230,29 +230,9 @@ namespace DG.Tweening
             m_playing = andPlay;
         }
 
-        public bool IsPlaying()
+        internal bool IsPlayingTween()
         {
             return !m_killed && m_playing && !m_complete;
-        }
-
-        public bool IsActive()
-        {
-            return !m_killed;
-        }
-
-        public bool IsComplete()
-        {
-            return m_complete;
-        }
-
-        public float Duration(bool includeLoops = true)
-        {
-            return includeLoops ? m_duration * Math.Max(1, m_loops) : m_duration;
-        }
-
-        public float Elapsed(bool includeLoops = true)
-        {
-            return Math.Max(0f, m_elapsed - m_delay);
         }
     }
 
@@ -420,7 +400,7 @@ namespace DG.Tweening
             {
                 if (t.m_owner == null && t.target != null && t.target.Equals(targetOrId))
                 {
-                    t.Kill(complete);
+                    t.KillTween(complete);
                     n++;
                 }
             }
@@ -434,7 +414,7 @@ namespace DG.Tweening
             {
                 if (t.m_owner == null)
                 {
-                    t.Kill(complete);
+                    t.KillTween(complete);
                 }
             }
             s_tweens.Clear();
@@ -499,6 +479,70 @@ namespace DG.Tweening
                 setter(c);
             };
             return t;
+        }
+    }
+
+    /// <summary>Control of a tween; a null or killed tween is ignored, as the library does.</summary>
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            t?.KillTween(complete);
+        }
+
+        public static void Play(this Tween t)
+        {
+            t?.PlayTween();
+        }
+
+        public static void Pause(this Tween t)
+        {
+            t?.PauseTween();
+        }
+
+        public static void TogglePause(this Tween t)
+        {
+            t?.TogglePauseTween();
+        }
+
+        public static void Restart(this Tween t, bool includeDelay = true)
+        {
+            t?.RestartTween(includeDelay);
+        }
+
+        public static void Complete(this Tween t)
+        {
+            t?.CompleteTween();
+        }
+
+        public static void Goto(this Tween t, float to, bool andPlay = false)
+        {
+            t?.GotoTween(to, andPlay);
+        }
+
+        public static bool IsPlaying(this Tween t)
+        {
+            return t != null && t.IsPlayingTween();
+        }
+
+        public static bool IsActive(this Tween t)
+        {
+            return t != null && !t.m_killed;
+        }
+
+        public static bool IsComplete(this Tween t)
+        {
+            return t != null && t.m_complete;
+        }
+
+        public static float Duration(this Tween t, bool includeLoops = true)
+        {
+            return t == null ? 0f : (includeLoops ? t.m_duration * Math.Max(1, t.m_loops) : t.m_duration);
+        }
+
+        public static float Elapsed(this Tween t, bool includeLoops = true)
+        {
+            return t == null ? 0f : Math.Max(0f, t.m_elapsed - t.m_delay);
         }
     }
 
