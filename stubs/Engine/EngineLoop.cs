@@ -51,7 +51,11 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Destroys every object now (OnDisable, OnDestroy), kills all tweens and resets Time and Input.</summary>
+        /// <summary>
+        /// Empties the scene for the next test: destroys every object and prefab now (OnDisable,
+        /// OnDestroy), kills all tweens, forgets the registered resources and devices, and resets
+        /// Time, Input and Cursor.
+        /// </summary>
         public static void Reset()
         {
             foreach (GameObject go in s_objects.ToArray())
@@ -66,6 +70,11 @@ namespace UnityEngine
             DG.Tweening.DOTween.KillAll();
             Time.ResetClock();
             Input.ResetAll();
+            Resources.Clear();
+            WebCamTexture.SetDevices();
+            Microphone.SetDevices();
+            Cursor.lockState = CursorLockMode.None;
+            Cursor.visible = true;
         }
 
         static bool Runs(MonoBehaviour mb)
@@ -300,8 +309,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        static readonly System.Diagnostics.Stopwatch s_watch = System.Diagnostics.Stopwatch.StartNew();
-
         /// <summary>Seconds of the last frame; the frame loop sets it, and a test may set it too.</summary>
         public static float deltaTime { get; set; }
         public static float time { get; set; }
@@ -311,9 +318,10 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; set; }
 
+        /// <summary>The frame loop's unscaled clock: the sum of the frames' seconds.</summary>
         public static float realtimeSinceStartup
         {
-            get { return (float)s_watch.Elapsed.TotalSeconds; }
+            get { return unscaledTime; }
         }
 
         public static float timeSinceLevelLoad

@@ -209,6 +209,11 @@ namespace UnityEngine
             return placeholder;
         }
 
+        internal static void Clear()
+        {
+            s_assets.Clear();
+        }
+
         public static void UnloadUnusedAssets()
         {
         }

@@ -127,7 +127,7 @@ namespace UnityEngine
                 }
                 foreach (Component c in go.m_components)
                 {
-                    if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled))
+                    if (type.IsInstanceOfType(c) && c.IsAlive)
                     {
                         return c;
                     }
