@@ -113,6 +113,10 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
+        internal Texture2D() : this(2, 2, TextureFormat.RGBA32, false)
+        {
+        }
+
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
         }

@@ -190,9 +190,16 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
-            if (s_assets.TryGetValue(path, out Object o) && o && type.IsInstanceOfType(o))
+            if (s_assets.TryGetValue(path, out Object o) && o)
             {
-                return o;
+                if (type.IsInstanceOfType(o))
+                {
+                    return o;
+                }
+                if (o is GameObject g && typeof(Component).IsAssignableFrom(type) && g.GetComponent(type) != null)
+                {
+                    return g.GetComponent(type);
+                }
             }
             string n = path.Substring(path.LastIndexOf('/') + 1);
             Object placeholder;
@@ -200,12 +207,19 @@ namespace UnityEngine
             {
                 placeholder = EngineLoop.CreatePrefab(n);
             }
+            else if (typeof(Component).IsAssignableFrom(type))
+            {
+                placeholder = EngineLoop.CreatePrefab(n).AddComponent(type);
+            }
             else
             {
-                placeholder = (Object)Activator.CreateInstance(type, true);
+                placeholder = (Object)Object.NewInstance(type);
                 placeholder.name = n;
             }
-            s_assets[path] = placeholder;
+            if (!s_assets.ContainsKey(path) || !s_assets[path])
+            {
+                s_assets[path] = placeholder is Component pc ? pc.gameObject : placeholder;
+            }
             return placeholder;
         }
 

@@ -283,7 +283,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Component nc = (Component)Activator.CreateInstance(c.GetType(), true);
+                Component nc = (Component)NewInstance(c.GetType());
                 nc.m_gameObject = dst;
                 nc.name = dst.name;
                 dst.m_components.Add(nc);
@@ -299,9 +299,19 @@ namespace UnityEngine
             return dst;
         }
 
+        // An instance by the parameterless constructor, or a blank one when the type has none.
+        internal static object NewInstance(Type t)
+        {
+            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            {
+                return Activator.CreateInstance(t, true);
+            }
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+        }
+
         static Object CloneAsset(Object original)
         {
-            Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
+            Object copy = (Object)NewInstance(original.GetType());
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             map[original] = copy;
             CopyFields(original, copy, map);
