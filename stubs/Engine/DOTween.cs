@@ -376,14 +376,30 @@ namespace DG.Tweening
 
         public static Ease defaultEaseType = Ease.OutQuad;
 
-        /// <summary>Advances every playing tween by dt, except those made during the current frame.</summary>
+        /// <summary>Advances every playing tween by dt, except those made during the current frame (the frame loop calls it).</summary>
         internal static void Step(float dt)
         {
             foreach (Tween t in s_tweens.ToArray())
             {
-                if (t.m_createdFrame != Time.frameCount && !t.m_killed && t.m_owner == null)
+                if (t.m_createdFrame == Time.frameCount || t.m_killed || t.m_owner != null)
+                {
+                    continue;
+                }
+                // As the library's safe mode: a tween whose target object is destroyed, or whose
+                // setter or callback throws, is killed and the frame goes on.
+                if (t.target is UnityEngine.Object o && !o)
+                {
+                    t.KillTween(false);
+                    continue;
+                }
+                try
                 {
                     t.Advance(dt);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogWarning("DOTween: a tween was killed after an error: " + e);
+                    t.KillTween(false);
                 }
             }
         }

@@ -10,6 +10,7 @@ namespace UnityEngine
         static readonly List<GameObject> s_objects = new List<GameObject>();
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
         static bool s_guiUsed;
+        static float s_fixedTime;
 
         static EngineLoop()
         {
@@ -23,7 +24,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs one frame: advances Time by deltaTime, calls Start on the components not yet started,
-        /// then FixedUpdate, Update, the tweens, LateUpdate, OnGUI, and last the due Destroys.
+        /// then FixedUpdate (once per whole Time.fixedDeltaTime elapsed), Update, the tweens,
+        /// LateUpdate, OnGUI, and last the due Destroys.
         /// </summary>
         public static void RunFrame(float deltaTime)
         {
@@ -39,7 +41,13 @@ namespace UnityEngine
                     mb.SendMessageNow("Start");
                 }
             }
-            Call(list, "FixedUpdate");
+            // FixedUpdate as often as whole fixed steps fit into the time run so far.
+            s_fixedTime += Time.deltaTime;
+            while (Time.fixedDeltaTime > 0f && s_fixedTime + 1e-5f >= Time.fixedDeltaTime)
+            {
+                s_fixedTime -= Time.fixedDeltaTime;
+                Call(list, "FixedUpdate");
+            }
             Call(list, "Update");
             DG.Tweening.DOTween.Step(Time.deltaTime);
             Call(Behaviours(), "LateUpdate");
@@ -69,6 +77,7 @@ namespace UnityEngine
             s_destroys.Clear();
             DG.Tweening.DOTween.KillAll();
             Time.ResetClock();
+            s_fixedTime = 0f;
             Input.ResetAll();
             Resources.Clear();
             WebCamTexture.SetDevices();

@@ -224,7 +224,7 @@ namespace UnityEngine
             {
                 d += 360f;
             }
-            if (d >= 359.9999f)
+            if (d >= 359.9999f || d == 0f)
             {
                 d = 0f;
             }
