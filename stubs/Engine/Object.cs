@@ -325,6 +325,11 @@ namespace UnityEngine
         {
             for (Type t = src.GetType(); t != null && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
             {
+                if (t == typeof(MonoBehaviour))
+                {
+                    // The lifecycle state is the clone's own.
+                    continue;
+                }
                 bool engineType = t.Assembly == s_engineAssembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
