@@ -333,7 +333,7 @@ namespace UnityEngine
                 bool engineType = t.Assembly == s_engineAssembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized)
+                    if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0)
                     {
                         continue;
                     }
@@ -368,7 +368,7 @@ namespace UnityEngine
             {
                 return true;
             }
-            return t.IsSerializable || t.Assembly == s_engineAssembly;
+            return (t.Attributes & TypeAttributes.Serializable) != 0 || t.Assembly == s_engineAssembly;
         }
 
         static object CopyValue(object v, Dictionary<object, object> map, int depth)
@@ -421,7 +421,7 @@ namespace UnityEngine
                 }
                 return nl;
             }
-            if (t.IsSerializable || t.Assembly == s_engineAssembly)
+            if ((t.Attributes & TypeAttributes.Serializable) != 0 || t.Assembly == s_engineAssembly)
             {
                 object n;
                 try

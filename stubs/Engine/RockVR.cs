@@ -51,7 +51,7 @@ namespace RockVR.Video
         {
             if (status == StatusType.STARTED || status == StatusType.PAUSED)
             {
-                status = StatusType.FINISH;
+                status = StatusType.STOPPED;
             }
         }
 
