@@ -333,7 +333,7 @@ namespace UnityEngine
                 bool engineType = t.Assembly == s_engineAssembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0)
+                    if (f.IsInitOnly || Attribute.IsDefined(f, typeof(NonSerializedAttribute)))
                     {
                         continue;
                     }
@@ -368,7 +368,13 @@ namespace UnityEngine
             {
                 return true;
             }
-            return (t.Attributes & TypeAttributes.Serializable) != 0 || t.Assembly == s_engineAssembly;
+            return IsUserSerializable(t) || t.Assembly == s_engineAssembly;
+        }
+
+        // A [Serializable] class of the program (the runtime's own collections other than List are not carried over).
+        static bool IsUserSerializable(Type t)
+        {
+            return Attribute.IsDefined(t, typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System");
         }
 
         static object CopyValue(object v, Dictionary<object, object> map, int depth)
@@ -421,7 +427,7 @@ namespace UnityEngine
                 }
                 return nl;
             }
-            if ((t.Attributes & TypeAttributes.Serializable) != 0 || t.Assembly == s_engineAssembly)
+            if (IsUserSerializable(t) || t.Assembly == s_engineAssembly)
             {
                 object n;
                 try
