@@ -86,6 +86,11 @@ namespace UnityEngine
             Cursor.visible = true;
         }
 
+        internal static void SendQuit()
+        {
+            Call(Behaviours(), "OnApplicationQuit");
+        }
+
         static bool Runs(MonoBehaviour mb)
         {
             return mb.IsAlive && mb.enabled && mb.m_gameObject != null && mb.m_gameObject.activeInHierarchy;

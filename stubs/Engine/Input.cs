@@ -154,9 +154,11 @@ namespace UnityEngine
         /// <summary>Set by Quit; the host stops running frames when it sees it.</summary>
         public static bool quitRequested { get; private set; }
 
+        /// <summary>Sends OnApplicationQuit to the scene's behaviours, as the engine does on quitting.</summary>
         public static void Quit()
         {
             quitRequested = true;
+            EngineLoop.SendQuit();
         }
     }
 
