@@ -38,7 +38,7 @@ public class RMRobotGateThread : WorkerThread
         m_udpclient = new UdpClient(REFEREE_ROBOT_PORT);
         Debug.Log("Robot Gate Udp Ready");
         m_loop.AddEvent(CommandID.StartListenUDPEvent, OnStartListenUDP);
-        m_loop.AddEvent(CommandID.StopListenUDPEvent, OnStopListenUDP);
+        m_loop.AddEvent(CommandID.StopListenUDPEvent, new Action<StopListenUDPEvent>(OnStopListenUDP));
         m_loop.AddEvent(CommandID.SendRefereeRobotProtoEvent, OnSendProto);
         m_loop.AddEvent(CommandID.SetServerIPEevent, OnSetServerIP);
         m_loop.AddEvent(CommandID.SetListenPortEvent, OnSetListenPort);
@@ -181,10 +181,10 @@ public class RMRobotGateThread : WorkerThread
             //校验头
             if (CRCCheck.GetCRC8(m_udpcache, 0, v3HeaderLen - 1) != header.crc8)
             {
-                // On a CRC8 mismatch the bytes stay in the cache and the method returns, so the
-                // same header is met again on the next datagram.
                 Debug.LogError("Robot Udp crc8 error");
-                return;
+                Array.Copy(m_udpcache, 1, m_udpcache, 0, m_udpcacheLen - 1);
+                m_udpcacheLen = m_udpcacheLen - 1;
+                continue;
             }
 
             int protoCmdId = RobotProtoIDConvertor.GetProtoDefCmdID(header.protoid);
@@ -194,7 +194,9 @@ public class RMRobotGateThread : WorkerThread
             if (protoType == null)
             {
                 Debug.LogErrorFormat("Receive Error Referre Robot Proto ID, cmd_id {0}", header.protoid);
-                return;
+                m_udpcacheLen = m_udpcacheLen - (v3HeaderLen + header.datalen + 2);
+                Array.Copy(m_udpcache, v3HeaderLen + header.datalen + 2, m_udpcache, 0, m_udpcacheLen);
+                continue;
             }
 
             // ServerToExt frames are posted with a null proto; handlers get only the header.
@@ -284,7 +286,8 @@ public class RMRobotGateThread : WorkerThread
         }
 
         byte[] head = null;
-        byte[] protoData = ProtoManager.StructToBytes(ev.proto);
+        // A byte[] proto is a payload already built.
+        byte[] protoData = ev.proto as byte[] ?? ProtoManager.StructToBytes(ev.proto);
 
         int v3HeaderLen = ProtoManager.GetV3HeaderLen();
         int v3dataLen = 0;

@@ -237,9 +237,9 @@ public class SimulatorNetThread : WorkerThread
         //close socket
         if (tcpClient != null)
         {
-            tcpClient.Client.Disconnect(false);
+            if (tcpClient.Connected) tcpClient.Client.Disconnect(false);
             tcpClient.Close();
-            tcpStream.Close();
+            tcpStream?.Close();
             tcpStream = null;
             tcpClient = null;
         }

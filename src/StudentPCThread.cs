@@ -39,9 +39,8 @@ public class CommunicationCompiler
 
         head = ProtoManager.StructToBytes(header);
 
-        // The CRC is taken over the whole header including its last byte, which still holds the
-        // value StructToBytes wrote there.
-        byte crc8 = CRCCheck.GetCRC8(head, 0, head.Length);
+        // The CRC is taken over the header before its last byte, which then holds it.
+        byte crc8 = CRCCheck.GetCRC8(head, 0, head.Length - 1);
         head[head.Length - 1] = crc8;
 
         byte[] data = new byte[headLen + header.datalen];

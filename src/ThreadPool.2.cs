@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading;
-using XKin;
 using System.IO.Ports;
 
 /// <summary>
