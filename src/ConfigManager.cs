@@ -15,6 +15,31 @@ public class ConfigManager
     /// </summary>
     public string ServerIP;
 
+    /// <summary>
+    /// Operator client (true) or simulator client.
+    /// </summary>
+    public bool isRMClient;
+
+    /// <summary>
+    /// Above 0: the match is recorded as video from the freeze phase to the end.
+    /// </summary>
+    public int IsRecordVideo;
+
+    /// <summary>
+    /// Video source: 0 capture card, 1 video link with channel setting, 2 capture plugin.
+    /// </summary>
+    public int video_version;
+
+    /// <summary>
+    /// Video-link channel of each robot id; null sets none.
+    /// </summary>
+    public int[] current_channel;
+
+    /// <summary>
+    /// Frequency id of each video-link channel.
+    /// </summary>
+    public int[] videoFreq;
+
     ConfigManager()
     {
         string path = Path.Combine(Application.streamingAssetsPath, "Config", "ClientConfig.json");

@@ -54,7 +54,7 @@ public class LoginWidget : MonoBehaviour
 
         btnLogin.onClick.Add(new EventDelegate(OnBtnClick_Login));
         // Status messages arrive through notifier on the main loop. OnDestroy clears the notifier.
-        notifier.AddEvent<UILoginStatusEvent>(NETMSG_ID.LOGIN_STATUS, OnLoginStatus);
+        notifier.AddEvent<UILoginStatusEvent>(EventDef.UILoginStatus, OnLoginStatus);
 
         textLoginStatus.text = LanguageManager.GetString("状态：") + LanguageManager.GetString("未登录");
     }

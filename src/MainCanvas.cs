@@ -88,11 +88,13 @@ public class MainCanvas : MonoBehaviour
         GameMangerCommand gm = new GameMangerCommand();
         var str = m_field.value;
         m_field.value = string.Empty;
-        gm.cmd = System.Text.Encoding.UTF8.GetBytes(str);
+        gm.cmd = new byte[128];
+        System.Text.Encoding.UTF8.GetBytes(str).CopyTo(gm.cmd, 0);
         // len counts UTF-16 chars, not encoded bytes, and is truncated to a byte; it differs from
         // cmd.Length for non-ASCII input or long text.
         gm.len = (byte)(str.Length);
         byte[] bytes = ProtoManager.StructToBytes(gm);
+        UINetManager.Instance.SendProto(ProtoDef.GMCommand, bytes);
         OnCloseGMGround();
     }
 

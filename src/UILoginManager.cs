@@ -1,13 +1,8 @@
 using System;
 using System.IO;
 using UnityEngine;
-using Event;
-using GameUtil;
 using System.Text;
-using Thread;
 using LitJson;
-using UI;
-using Network;
 
 
 // ui层网络消息，包括登录和权限控制

@@ -2,8 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 
-using ExcelReadSys;
-using GameUtil;
 
 /// <summary>
 /// Holds scene references to the main canvas and battle panel behind a static Instance.

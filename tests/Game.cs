@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading;
+using UnityEngine;
 
 /// <summary>
 /// Does the game's part for the tests: starts the threads as it does at start, and runs the main
@@ -12,7 +13,8 @@ static class Game
     static bool s_started;
 
     /// <summary>
-    /// Creates the thread pool and starts the two serial threads, once per process.
+    /// Starts the game once per process as the scene does: its GameManager creates the thread pool
+    /// and the two serial threads.
     /// </summary>
     public static void Start()
     {
@@ -20,11 +22,19 @@ static class Game
         {
             if (!s_started)
             {
-                ThreadPool.Instance.InitSeriralThread();
-                ThreadPool.Instance.InitVideoSeriralThread();
+                new GameObject("GameManager").AddComponent<GameManager>();
                 s_started = true;
             }
         }
+    }
+
+    /// <summary>
+    /// Runs one engine frame of dt seconds after handing the main loop's events to their handlers.
+    /// </summary>
+    public static void Frame(float dt)
+    {
+        PumpUntil(() => true);
+        EngineLoop.RunFrame(dt);
     }
 
     /// <summary>
@@ -33,20 +43,23 @@ static class Game
     public static bool PumpUntil(Func<bool> done, int timeoutMs = 5000)
     {
         Stopwatch sw = Stopwatch.StartNew();
-        while (!done())
+        while (true)
         {
-            if (sw.ElapsedMilliseconds > timeoutMs)
-            {
-                return false;
-            }
             BaseEvent ev;
             while ((ev = ThreadPool.MainLoop.GetEvent()) != null)
             {
                 ThreadPool.MainLoop.SendEvent(ev);
             }
+            if (done())
+            {
+                return true;
+            }
+            if (sw.ElapsedMilliseconds > timeoutMs)
+            {
+                return false;
+            }
             Thread.Sleep(5);
         }
-        return true;
     }
 
     /// <summary>

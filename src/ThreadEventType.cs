@@ -1,0 +1,8 @@
+/// <summary>
+/// Ids of the capture and settings events on the main loop (EventDef).
+/// </summary>
+public enum ThreadEventType
+{
+    THREAD_ConfigChange = EventDef.ResetAllModule,
+    THREAD_VIONE_COPTURE = EventDef.VideoCapture,
+}
