@@ -36,6 +36,7 @@ public class ClientDataManager
     public byte WinTeamID;
     public int result_total_round;
     public long result_game_id;
+    public TeamInfoData[] teamInfos = { new TeamInfoData(), new TeamInfoData() };
 
     public AttackRuneStatus[] attackRuneStatus = new AttackRuneStatus[2];
     public SundryInfo sundryInfo;

@@ -26,6 +26,11 @@ public class ConfigManager
     public int IsRecordVideo;
 
     /// <summary>
+    /// Whether the match is recorded as JSON (RecordSystem).
+    /// </summary>
+    public bool IsRecordGameData;
+
+    /// <summary>
     /// Video source: 0 capture card, 1 video link with channel setting, 2 capture plugin.
     /// </summary>
     public int video_version;
