@@ -12,9 +12,9 @@ public class MiddlePopupFirstBlood : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        imgFrame.color = new Color(1, 1, 1, 0);
-        textMain.color = new Color(1, 1, 1, 0);
-        textDetail.color = new Color(1, 1, 1, 0);
+        imgFrame.color = new Color(imgFrame.color.r, imgFrame.color.g, imgFrame.color.b, 0);
+        textMain.color = new Color(textMain.color.r, textMain.color.g, textMain.color.b, 0);
+        textDetail.color = new Color(textDetail.color.r, textDetail.color.g, textDetail.color.b, 0);
 
         textDetail.DOFade(1, 2);
         textMain.DOFade(1, 2);

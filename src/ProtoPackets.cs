@@ -485,7 +485,7 @@ public struct GameModeSync
 /// 当前对局情况
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Pack = 1)]
-public struct CurrentProgress
+public class CurrentProgress
 {
     public int curProgress;
     public bool isPaused;
@@ -1079,7 +1079,7 @@ public struct Generic_PlayerName_Sync_Data
 }
 
 [StructLayout(LayoutKind.Sequential, Pack = 1)]
-public struct BaseDefenceNotify
+public class BaseDefenceNotify
 {
 	public byte baseid;
 	public byte defenceType;

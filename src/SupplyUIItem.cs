@@ -254,13 +254,12 @@ public class SupplyUIItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Buttons unlock by reserve: 120 rounds enables 50 and 100 but not 200. A reserve of 1 to 49,
-    /// or below 0, matches no branch, so buttons keep their previous state.
+    /// Buttons unlock by reserve: 120 rounds enables 50 and 100 but not 200; below 50 none.
     /// </summary>
     private void UpdateBulletNumber()
     {
         m_bullets = m_parent.allBullets;
-        if (m_bullets == 0)
+        if (m_bullets < 50)
         {
             DisableButton50();
             DisableButton100();
@@ -414,7 +413,8 @@ public class SupplyUIItem : MonoBehaviour
     {
         order = string.Format(order, args);
         GameMangerCommand gm = new GameMangerCommand();
-        gm.cmd = System.Text.Encoding.UTF8.GetBytes(order);
+        gm.cmd = new byte[128];
+        System.Text.Encoding.UTF8.GetBytes(order).CopyTo(gm.cmd, 0);
         // Length is counted in chars and cast to byte, so it matches the UTF-8 byte count only for
         // ASCII text and wraps above 255.
         gm.len = (byte)order.Length;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using NetMsg.Common;
-using NetMsg;
 
 /// <summary>
 /// Owns both gates' data and the team's gate indices; the child panels read them every frame.
