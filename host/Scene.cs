@@ -11,12 +11,17 @@ public static class Scene
     public static GameObject Build()
     {
         new GameObject("GameManager").AddComponent<GameManager>();
+        GameObject record = new GameObject("Record");
+        record.AddComponent<GameProcComponent>();
+        record.AddComponent<GameResultComponent>();
 
         GameObject canvas = new GameObject("Canvas");
         MainCanvas mainCanvas = canvas.AddComponent<MainCanvas>();
-        mainCanvas.videoPanel = Prefab("VideoPanel");
+        mainCanvas.videoPanel = Prefab<VideoPanel>("VideoPanel");
+        mainCanvas.videoPanel.GetComponent<VideoPanel>().rawImage = mainCanvas.videoPanel.AddComponent<UITexture>();
         mainCanvas.videoPanel2019 = Prefab<VideoPanel2019>("VideoPanel2019");
-        mainCanvas.videoPanelOptimized = Prefab("VideoPanelOptimized");
+        mainCanvas.videoPanelOptimized = Prefab<VideoPanelOptimized>("VideoPanelOptimized");
+        mainCanvas.videoPanelOptimized.GetComponent<VideoPanelOptimized>().img = mainCanvas.videoPanelOptimized.AddComponent<UITexture>();
         mainCanvas.videoPanelSumulator = Prefab("VideoPanelSimulator");
         mainCanvas.prefGMGround = Prefab("GMGround");
         canvas.AddComponent<UIManager>().mainCanvas = canvas;

@@ -26,6 +26,7 @@ public class GameResultComponent : BaseRecordMono {
         Debug.LogWarning("结算数据记录!");
         ResultDataInfo data = (ResultDataInfo)ev.proto;
         JsonData.JsonGameEndData jsonData = new JsonData.JsonGameEndData();
+        jsonData.time = (int)(recordSys.CurGameTime * 1000);
         jsonData.GameID = data.GameID;
         jsonData.gameOverReasonID = data.gameOverReasonID;
         // The protobuf byte and repeated fields are copied into plain arrays so the JSON record

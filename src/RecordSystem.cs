@@ -7,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// Records the match as JSON: the records committed in one frame go into one GameDataPerFrame,
 /// each wrapped with its type code, and a save request writes the whole GameData to
-/// Record/GameData_&lt;time&gt;.json. Recording is on when the settings' IsRecordGameData is.
+/// Record/GameData_&lt;time&gt;.json. Recording is on when the settings' IsRecordGameData is; shots
+/// (RecordBulletShootEvent) are recorded as JsonBulletData.
 /// </summary>
 public class RecordSystem
 {
@@ -33,6 +34,7 @@ public class RecordSystem
 
     RecordSystem()
     {
+        m_notifier.AddEvent(EventDef.Record_BulletShoot, new Action<RecordBulletShootEvent>(OnBulletShoot));
         m_notifier.AddEvent(EventDef.Record_SaveToLoacalDisk, new Action<RecordSaveToLoacalDiskEvent>(OnSaveToLocalDisk));
     }
 
@@ -56,6 +58,22 @@ public class RecordSystem
             type = JsonDataTypeDic.dic[data.GetType()],
             time = (int)(CurGameTime * 1000),
             content = JsonConvert.SerializeObject(data),
+        });
+    }
+
+    void OnBulletShoot(RecordBulletShootEvent ev)
+    {
+        if (!IsRecordGameData)
+        {
+            return;
+        }
+        CommitToMemory(new JsonBulletData
+        {
+            time = (int)(CurGameTime * 1000),
+            id = ev.bulletID,
+            position = ev.pos,
+            rotation = ev.rot,
+            speed = ev.velocity,
         });
     }
 

@@ -1,0 +1,179 @@
+using System;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using UnityEngine;
+using Xunit;
+
+public class VideoTests
+{
+    [DllImport("BRIRERELVideoParser")]
+    static extern void GetParserState(out IntPtr texture, out int initialized, out int renders, out int pushes, out IntPtr last, out int lastSize);
+
+    [DllImport("VideoCapture")]
+    static extern void GetCaptureState(out IntPtr texture, out int renders, out int stops, out int unloads);
+
+    [Fact]
+    public void CaptureCardPlaysTheFirstCaptureDeviceWhileNotPaused()
+    {
+        EngineLoop.Reset();
+        WebCamTexture.SetDevices("Integrated Camera", "USB Capture HDMI", "Video Capture 2");
+        GameObject go = new GameObject("VideoPanel");
+        UITexture image = go.AddComponent<UITexture>();
+        Texture idle = image.mainTexture = new Texture2D(4, 4);
+        VideoPanel panel = go.AddComponent<VideoPanel>();
+        panel.rawImage = image;
+        EngineLoop.RunFrame(0.02f);
+        WebCamTexture cam = Assert.IsType<WebCamTexture>(image.mainTexture);
+        Assert.Equal("USB Capture HDMI", cam.deviceName);
+        Assert.True(cam.isPlaying && panel.IsPlaying && ClientDataManager.Instance.oldVideoIsPlaying);
+
+        panel.Pause();
+        image.mainTexture = idle;
+        EngineLoop.RunFrame(0.02f);
+        Assert.Same(idle, image.mainTexture);
+        panel.Continue();
+        EngineLoop.RunFrame(0.02f);
+        Assert.Same(cam, image.mainTexture);
+
+        panel.StopCapture();
+        panel.Continue();
+        EngineLoop.RunFrame(0.02f);
+        Assert.False(cam.isPlaying || panel.IsPlaying || ClientDataManager.Instance.oldVideoIsPlaying);
+        Assert.Same(idle, image.mainTexture);
+    }
+
+    [Fact]
+    public void CaptureWidgetListsDevicesAndOpensTheChosenOneOnlyForCaptureCardVersion()
+    {
+        EngineLoop.Reset();
+        WebCamTexture.SetDevices("Camera A", "Camera B");
+        GameObject go = new GameObject("VideoPanel");
+        VideoPanel panel = go.AddComponent<VideoPanel>();
+        panel.rawImage = go.AddComponent<UITexture>();
+        GameObject w = new GameObject("VideoCaptureWidget");
+        w.SetActive(false);
+        VideoCaptureWidget widget = w.AddComponent<VideoCaptureWidget>();
+        widget.dropdown = w.AddComponent<UIPopupList>();
+        widget.btnStart = w.AddComponent<UIButton>();
+        widget.imgSig = w.AddComponent<UISprite>();
+        widget.btnText = w.AddComponent<UILabel>();
+        w.SetActive(true);
+        EngineLoop.RunFrame(0.02f);
+        Assert.Equal(new[] { "Camera A", "Camera B" }, widget.dropdown.items);
+        Assert.Equal("Camera A", widget.dropdown.value);
+        Assert.False(panel.IsPlaying);
+
+        widget.dropdown.value = "Camera B";
+        EventDelegate.Execute(widget.btnStart.onClick);
+        EngineLoop.RunFrame(0.02f);
+        Assert.Equal("Camera B", Assert.IsType<WebCamTexture>(panel.rawImage.mainTexture).deviceName);
+        Assert.Equal(("Close", false), (widget.btnText.text, widget.dropdown.enabled));
+        EventDelegate.Execute(widget.btnStart.onClick);
+        EngineLoop.RunFrame(0.02f);
+        Assert.Equal(("Open", false), (widget.btnText.text, panel.IsPlaying));
+
+        VideoConfig.Instance.video_version = 1;
+        try
+        {
+            EventDelegate.Execute(widget.btnStart.onClick);
+            Assert.False(panel.IsPlaying);
+        }
+        finally
+        {
+            VideoConfig.Instance.video_version = 0;
+        }
+    }
+
+    [Fact]
+    public void UdpVideoGoesToTheDecoderAndTheGreyTextureShowsAfterThreeSilentSeconds()
+    {
+        EngineLoop.Reset();
+        GameObject go = new GameObject("VideoPanel");
+        UITexture image = go.AddComponent<UITexture>();
+        go.AddComponent<UseRenderingPlugin>().img = image;
+        EngineLoop.RunFrame(0.02f);
+        Texture live = image.mainTexture;
+        var start = Parser();
+        Assert.Equal((live.GetNativeTexturePtr(), 1), (start.texture, start.initialized));
+
+        using (UdpClient sender = new UdpClient())
+        {
+            sender.Send(new byte[] { 1, 2, 3, 4, 5 }, 5, "127.0.0.1", 8080);
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => Parser().pushes == start.pushes + 1, 5000));
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, Parser().last);
+            EngineLoop.RunFrame(2f);
+            Assert.Same(live, image.mainTexture);
+            EngineLoop.RunFrame(1.5f);
+            Texture2D grey = Assert.IsType<Texture2D>(image.mainTexture);
+            Assert.NotSame(live, grey);
+            Assert.Equal((Color)new Color32(125, 125, 125, 255), grey.GetPixel(0, 0));
+            Assert.Equal(start.renders + 1, Parser().renders);
+
+            sender.Send(new byte[] { 6 }, 1, "127.0.0.1", 8080);
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => Parser().pushes == start.pushes + 2, 5000));
+            EngineLoop.RunFrame(0.02f);
+            Assert.Same(live, image.mainTexture);
+        }
+
+        UnityEngine.Object.Destroy(go);
+        EngineLoop.RunFrame(0.02f);
+        Assert.Equal(0, Parser().initialized);
+        new UdpClient(8080).Dispose();
+    }
+
+    [Fact]
+    public void CapturePluginGetsTheTextureAndARenderEventEachFrameAndUnloadsOnDestroy()
+    {
+        EngineLoop.Reset();
+        GameObject go = new GameObject("VideoPanelOptimized");
+        UITexture image = go.AddComponent<UITexture>();
+        go.AddComponent<VideoPanelOptimized>().img = image;
+        GetCaptureState(out _, out int renders0, out int stops0, out int unloads0);
+        for (int i = 0; i < 3; i++)
+        {
+            EngineLoop.RunFrame(0.02f);
+        }
+        GetCaptureState(out IntPtr texture, out int renders, out int stops, out int unloads);
+        Assert.Equal((image.mainTexture.GetNativeTexturePtr(), renders0 + 3, stops0, unloads0), (texture, renders, stops, unloads));
+
+        UnityEngine.Object.Destroy(go);
+        EngineLoop.RunFrame(0.02f);
+        GetCaptureState(out _, out _, out stops, out unloads);
+        Assert.Equal((stops0 + 1, unloads0 + 1), (stops, unloads));
+    }
+
+    [Fact]
+    public void MicrophonePlaysThroughTheAudioSourceUntilDestroyed()
+    {
+        EngineLoop.Reset();
+        AudioSource none = Speaker();
+        EngineLoop.RunFrame(0.02f);
+        Assert.False(none.isPlaying);
+
+        Microphone.SetDevices("Microphone");
+        AudioSource audio = Speaker();
+        EngineLoop.RunFrame(0.02f);
+        Assert.True(audio.isPlaying && audio.loop && Microphone.IsRecording(null));
+        Assert.Equal((44100, 100 * 44100), (audio.clip.frequency, audio.clip.samples));
+
+        UnityEngine.Object.Destroy(audio.gameObject);
+        EngineLoop.RunFrame(0.02f);
+        Assert.False(audio.isPlaying || Microphone.IsRecording(null));
+    }
+
+    static AudioSource Speaker()
+    {
+        GameObject go = new GameObject("Microphone");
+        AudioSource audio = go.AddComponent<AudioSource>();
+        go.AddComponent<MicrophoneOn>();
+        return audio;
+    }
+
+    static (IntPtr texture, int initialized, int renders, int pushes, byte[] last) Parser()
+    {
+        GetParserState(out IntPtr texture, out int initialized, out int renders, out int pushes, out IntPtr last, out int size);
+        byte[] data = new byte[size];
+        Marshal.Copy(last, data, 0, size);
+        return (texture, initialized, renders, pushes, data);
+    }
+}
