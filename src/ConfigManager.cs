@@ -45,6 +45,11 @@ public class ConfigManager
     /// </summary>
     public int[] videoFreq;
 
+    /// <summary>
+    /// UDP port of the local simulated robot on the robot gate; the referee answers there.
+    /// </summary>
+    public int RobotUdpPort;
+
     ConfigManager()
     {
         string path = Path.Combine(Application.streamingAssetsPath, "Config", "ClientConfig.json");

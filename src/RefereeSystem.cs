@@ -1,5 +1,4 @@
 using UnityEngine;
-using MessagePack;
 
 /// <summary>
 /// Referee System, taking all the Invasions and bulles caused by enemy and ourself.
@@ -44,7 +43,7 @@ public class RefereeSystem : MonoBehaviour {
     {
         get
         {
-            return bPowerOn && m_bChassisPowerOn;
+            return bPowerOn && m_bGimbalPowerOn;
         }
     }
 

@@ -15,8 +15,8 @@ public class VehicleController : MonoBehaviour{
 		// the wheels outright.
 		m_MaxHandbrakeTorque = float.MaxValue;
 
-		// Traction control takes a fraction off the torque once at start; with 50 and 0.2 the
-		// working torque is 40. Later changes from Accelerate do not reach this value.
+		// Traction control takes a fraction off the torque; with 50 and 0.2 the working torque is
+		// 40. Accelerate recomputes it.
 		m_CurrentTorque = m_FullTorqueOverAllWheels - (m_TractionControl*m_FullTorqueOverAllWheels);
 
 		Current_FullTorqueOverAllWheels = m_FullTorqueOverAllWheels;
@@ -212,6 +212,7 @@ public class VehicleController : MonoBehaviour{
 			m_FullTorqueOverAllWheels = Current_FullTorqueOverAllWheels;
 			m_Topspeed = Current_Topspeed;
 		}
+		m_CurrentTorque = m_FullTorqueOverAllWheels - (m_TractionControl*m_FullTorqueOverAllWheels);
 	}
 	private bool IsOnGround ()
 	{
