@@ -36,6 +36,7 @@ public class BlueHeadShootInfo : MonoBehaviour
 
 	private byte m_level;
 	private int cur_hp = -1;
+	private int fix_hp = -1;
 	private int robotid;
 	private int robotType;
 	private float remaindReviveTime;
@@ -102,6 +103,7 @@ public class BlueHeadShootInfo : MonoBehaviour
 				hpTween.Kill();
 				hpTween = null;
 			}
+			bBlink = false;
 			return;
 		}
 		
@@ -171,11 +173,12 @@ public class BlueHeadShootInfo : MonoBehaviour
 		
 		// cur_hp starts at -1, so the first connected frame always fills the bar, even when HP is
 		// 0.
-		if(cur_hp == m_data.robotsData[robotid].curHP)
+		if(cur_hp == m_data.robotsData[robotid].curHP && fix_hp == m_data.robotsData[robotid].fixHP)
 		{
 			return;
 		}
 		cur_hp = m_data.robotsData[robotid].curHP;
+		fix_hp = m_data.robotsData[robotid].fixHP;
 		if(cur_hp == 0 || m_data.robotsData[robotid].fixHP == 0)
 		{
 			robotHP.fillAmount = 0f;

@@ -32,6 +32,7 @@ public class ConnectStatusWidget : MonoBehaviour {
     private bool m_bVideo;
     private bool m_bRobot;
     private bool m_bModel;
+    private bool m_forceModel = true;
     private Tween connectTween = null;
     private bool m_clientOnline;
     private bool m_robotOnlien;
@@ -170,16 +171,17 @@ public class ConnectStatusWidget : MonoBehaviour {
             m_robotOnlien = m_data.rdata.robotStatus.connState;
         }
         // While the client or the robot is offline, the module blink is stopped and the light is
-        // left unchanged. m_bModel keeps its old value, so the light is redrawn only on the next
-        // change.
+        // left unchanged; m_forceModel redraws it once they are back, changed or not.
         if (! m_clientOnline || ! m_robotOnlien) {
-            imgModelSig.DOKill();
+            if (connectTween != null) { connectTween.Kill(); connectTween = null; }
+            m_forceModel = true;
             return;
         }
         
 
-        if (m_bModel != m_data.rdata.robotStatus.moduleOnline)
+        if (m_bModel != m_data.rdata.robotStatus.moduleOnline || m_forceModel)
         {
+            m_forceModel = false;
             m_bModel = m_data.rdata.robotStatus.moduleOnline;
             if (!m_bModel)
             {

@@ -34,6 +34,11 @@ public class DisplayRound : MonoBehaviour {
         notifier.AddEvent(ProtoDef.CurGameProgressAck, this.OnGameStatusChange);
         InitRound();
     }
+
+    void OnDestroy () {
+        if (notifier != null)
+            notifier.Clear();
+    }
 	
 	// Update is called once per frame
 	void Update () {

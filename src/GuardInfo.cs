@@ -18,6 +18,7 @@ public class GuardInfo : MonoBehaviour
     /// Starts at -1 so the first update always draws, even at 0 HP.
     /// </summary>
     private int m_curHP = -1;
+    private int m_fixHP = -1;
 
     public enum UpdateHPMode
     {
@@ -62,9 +63,10 @@ public class GuardInfo : MonoBehaviour
             SetDisable();
             return;
         }
-        if (m_curHP != m_data.robotsData[robotid].curHP)
+        if (m_curHP != m_data.robotsData[robotid].curHP || m_fixHP != m_data.robotsData[robotid].fixHP)
         {
             m_curHP = m_data.robotsData[robotid].curHP;
+            m_fixHP = m_data.robotsData[robotid].fixHP;
             // A zero max HP is drawn as empty to avoid dividing by zero.
             if (m_curHP ==0|| m_data.robotsData[robotid].fixHP == 0)
             {
@@ -97,9 +99,10 @@ public class GuardInfo : MonoBehaviour
             SetDisable();
             return;
         }
-        if (m_curHP != m_data.robotsData[robotid].curHP)
+        if (m_curHP != m_data.robotsData[robotid].curHP || m_fixHP != m_data.robotsData[robotid].fixHP)
         {
             m_curHP = m_data.robotsData[robotid].curHP;
+            m_fixHP = m_data.robotsData[robotid].fixHP;
             // m_time only grows and resets only in SetDisable; once it reaches 1 the lerp returns
             // the full current HP.
             m_time += Time.deltaTime;

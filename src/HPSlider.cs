@@ -30,6 +30,7 @@ public class HPSlider : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        bool maxChanged = m_data.rdata.fixHP != m_maxHP;
         //最大血量显示
         if (m_data.rdata.fixHP != m_maxHP)
         {
@@ -47,7 +48,7 @@ public class HPSlider : MonoBehaviour
             }
         }
         //当前血量显示
-        if (m_nowHP != m_data.rdata.curHP)
+        if (m_nowHP != m_data.rdata.curHP || maxChanged)
         {
             m_nowHP = m_data.rdata.curHP;
             if (m_nowHP <= 0)

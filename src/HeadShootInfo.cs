@@ -37,6 +37,7 @@ public class HeadShootInfo : MonoBehaviour
 	/// -1 never equals a real HP value, so the first update always draws the bar.
 	/// </summary>
 	private int cur_hp = -1;
+	private int fix_hp = -1;
 	private int robotid;
 	private int robotType;
 	private float remaindReviveTime;
@@ -74,6 +75,7 @@ public class HeadShootInfo : MonoBehaviour
 				hpTween.Kill();
 				hpTween = null;
 			}
+			bBlink = false;
 			return;
 		}
 		
@@ -140,11 +142,12 @@ public class HeadShootInfo : MonoBehaviour
 			return;
 		}
 		
-		if(cur_hp == m_data.robotsData[robotid].curHP)
+		if(cur_hp == m_data.robotsData[robotid].curHP && fix_hp == m_data.robotsData[robotid].fixHP)
 		{
 			return;
 		}
 		cur_hp = m_data.robotsData[robotid].curHP;
+		fix_hp = m_data.robotsData[robotid].fixHP;
 		if(cur_hp == 0 || m_data.robotsData[robotid].fixHP == 0)
 		{
 			robotHP.fillAmount = 0f;

@@ -3,13 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Profiling;
 using System.Runtime.CompilerServices;
 
-using MarkLight;
-
-using ExcelReadSys;
-using GameUtil;
-using Thread;
-using Network;
-using Event;
 
 
 

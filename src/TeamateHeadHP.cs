@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using NetMsg.Common;
-using NetMsg;
 
 /// <summary>
 /// One teammate portrait: sprite chosen by robot type and side, fill by current over fixed HP.
@@ -110,6 +108,12 @@ public class TeamateHeadHP : MonoBehaviour
             m_maxHp = m_data.robotsData[robotid].fixHP;
         }
 
+        // A new max of a known type redraws the fill.
+        if (robotType != 0 && m_maxHp != m_data.robotsData[robotid].fixHP)
+        {
+            m_maxHp = m_data.robotsData[robotid].fixHP;
+            m_hp = -1;
+        }
         if (m_hp != m_data.robotsData[robotid].curHP)
         {
             m_hp = m_data.robotsData[robotid].curHP;

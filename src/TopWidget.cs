@@ -77,6 +77,7 @@ public class RedHeadShootInfo : MonoBehaviour
 	private GameObject level = null;
 
     int cur_hp = -1;
+    int fix_hp = -1;
     //闪烁相关
     private bool bBlink = false;
     private float hpPercent = 0f;
@@ -232,13 +233,13 @@ public class RedHeadShootInfo : MonoBehaviour
             robotHP.fillAmount = 0;
             return;
         }
-        // Skips the work when health is unchanged; a change in max alone will not refresh the
-        // fill.
-        if (cur_hp == m_data.robotsData[robotid].curHP)//如果没变
+        // Skips the work when health and max are unchanged.
+        if (cur_hp == m_data.robotsData[robotid].curHP && fix_hp == m_data.robotsData[robotid].fixHP)//如果没变
         {
             return;
         }
         cur_hp = m_data.robotsData[robotid].curHP;
+        fix_hp = m_data.robotsData[robotid].fixHP;
         // Guards against dividing by a zero max.
         if (cur_hp == 0 || m_data.robotsData[robotid].fixHP == 0)
         {

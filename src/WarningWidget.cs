@@ -53,7 +53,7 @@ public class WarningWidget : MonoBehaviour {
                 bKeyModuleOnline = m_data.rdata.robotStatus.moduleOnline;
                 if (!bKeyModuleOnline)
                 {
-                    PlayLoop("模块离线");
+                    PlayLoop(LanguageManager.GetString("模块离线"));
                 }
                 else
                 {
