@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,6 +40,8 @@ public class HudPart1Tests : IDisposable
         d.GameProgressStatus = d.GameCountDownTime = d.PrepareCountDownTime = 0;
         d.ScoreRed = d.ScoreBlue = d.currentRound = d.totalRound = 0;
         Array.Clear(d.records, 0, d.records.Length);
+        d.sundryInfo = new SundryInfo();
+        d.teamInfos[0].college_name = d.teamInfos[1].college_name = null;
     }
 
     // A connected, joined, living robot of that type and HP.
@@ -165,6 +169,78 @@ public class HudPart1Tests : IDisposable
         Run(3);
         Assert.InRange(blink.robotHPLow.alpha, 0.3f, 0.99f);
         Assert.InRange(old.robotHPLow.alpha, 0.3f, 0.99f);
+    }
+
+    [Fact]
+    public void BasePanelShowsHpShieldAerialSentryEmblemAndWarnsOfAttacksOncePerTenSeconds()
+    {
+        d.ClientTeamID = 1;
+        RobotUIData b = Bot(8, 6, 1000, 5000);
+        d.teamInfos[0].college_name = "college_x";
+        d.sundryInfo = new SundryInfo
+        {
+            redHasShield = true, redShield = 25, redHasAirplane = true, redAirplaneAlive = true, redAirplanePowerOn = true,
+            redAirplaneShootime = 15, fixAirplaneShootime = 30, redAirplaneBullets = 100, curRedDefenceTime = 12,
+        };
+        MessageWidget msg = Make<MessageWidget>();
+        msg.prefabMessageItem.AddComponent<UILabel>();
+        msg.prefabMessageItem.AddComponent<UISprite>();
+        HorizontalHPSlider p = Make<HorizontalHPSlider>();
+        p.teamID = 1;
+        p.collegeIcon.atlas = p.collegeIcon.gameObject.AddComponent<UIAtlas>();
+        p.collegeIcon.atlas.spriteList.Add(new UISpriteData { name = "college_x" });
+        Func<int> attacks = () => msg.GetComponentsInChildren<UILabel>().Count(l => l.text == "我方基地正在被攻击");
+        Run(3);
+        Assert.Equal("1000", p.baseValue.text);
+        Assert.Equal(0.2f, p.baseSlider.fillAmount, 3);
+        Assert.InRange(p.baseSlider.alpha, 0.5f, 0.99f);
+        Assert.True(p.Shield.activeSelf);
+        Assert.Equal(0.5f, p.shieldSlide.fillAmount, 3);
+        Assert.Equal("base_hp_shield_red", p.shielEffect.spriteName);
+        Assert.Equal(Color.green, p.airplane.color);
+        Assert.Equal(0.5f, p.airplaneEnergy.fillAmount, 3);
+        Assert.Equal("100", p.airplaneBullets.text);
+        Assert.True(p.guard.activeSelf && p.guardTime.activeSelf && !p.guardInfo.activeSelf);
+        Assert.Equal("12s", p.guardTimeLabel.text);
+        Assert.Equal("college_x", p.collegeIcon.spriteName);
+
+        b.curHP = 900;
+        Run();
+        b.curHP = 800;
+        Run();
+        Assert.Equal(1, attacks());
+        Run(100);
+        b.curHP = 3000;
+        d.sundryInfo.redAirplaneAlive = false;
+        d.sundryInfo.redHasGuard = true;
+        Run();
+        b.curHP = 2900;
+        Run();
+        Assert.Equal(2, attacks());
+        Assert.Equal(1f, p.baseSlider.alpha);
+        Assert.Equal(Color.gray, p.airplane.color);
+        Assert.True(p.guardInfo.activeSelf && !p.guardTime.activeSelf);
+    }
+
+    [Fact]
+    public void BaseDefenceCountsALivingSentryOrTheNoSentryBuff()
+    {
+        if (BuffConfig.GetBuffItem(1) == null)
+        {
+            BuffConfig.LoadConfig(Path.Combine(Application.streamingAssetsPath, "Config/BuffConfig.csv"));
+        }
+        Bot(8, 6, 5000, 5000);
+        Bot(18, 6, 5000, 5000);
+        Bot(7, 4, 600, 600);
+        d.robotsData[18].buffSlots[0].buffId = 17;
+        GuardDefence g = Make<GuardDefence>();
+        bool[] defended = (bool[])typeof(GuardDefence).GetField("bDefenceBuff", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g);
+        Run();
+        Assert.Equal(new[] { true, true }, defended);
+        d.robotsData[7].robotStatus.survivalState = false;
+        d.robotsData[18].buffSlots[0].buffId = 0;
+        Run();
+        Assert.Equal(new[] { false, false }, defended);
     }
 
     [Fact]
