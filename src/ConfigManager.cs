@@ -16,6 +16,11 @@ public class ConfigManager
     public string ServerIP;
 
     /// <summary>
+    /// Local address on which the client joins the referee server's UDP multicast group.
+    /// </summary>
+    public string UdpListenInterface;
+
+    /// <summary>
     /// Operator client (true) or simulator client.
     /// </summary>
     public bool isRMClient;

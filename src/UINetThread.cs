@@ -210,7 +210,7 @@ public class UINetThread : WorkerThread
         m_udp.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
         m_udp.Client.Bind(new IPEndPoint(IPAddress.Any, ProtoDefConst.MULTICAST_GROUP_PORT));
         Debug.Log("Client Udp Listen");
-        m_udp.JoinMulticastGroup(IPAddress.Parse(ProtoDefConst.MULTICAST_GROUP_ADDRESS));
+        m_udp.JoinMulticastGroup(IPAddress.Parse(ProtoDefConst.MULTICAST_GROUP_ADDRESS), IPAddress.Parse(ConfigManager.Instance.UdpListenInterface));
     }
 
     void OnStopUdpListen(StopClientUdpListenEvent ev)
