@@ -1,4 +1,5 @@
 using UnityEngine;
+using MessagePack;
 
 /// <summary>
 /// Referee System, taking all the Invasions and bulles caused by enemy and ourself.
