@@ -36,6 +36,7 @@ public static class Program
         };
 
         GameObject canvas = Scene.Build();
+        Scene.BuildBattlePanel(canvas);
         Stopwatch clock = Stopwatch.StartNew();
         EngineLoop.RunFrame(FrameTime);
         if (seat > 0)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -44,6 +45,73 @@ public static class Scene
     }
 
     /// <summary>
+    /// The in-match HUD under the canvas: "BattlePanel" with BattlePanel, BattleState and DeathMaskMgr,
+    /// the layers and the objects the widget factory finds, and the prefabs the code loads by path and
+    /// takes a component from.
+    /// </summary>
+    public static BattlePanel BuildBattlePanel(GameObject canvas)
+    {
+        GameObject battle = Child(canvas, "BattlePanel");
+        BattlePanel panel = battle.AddComponent<BattlePanel>();
+        BattleState state = battle.AddComponent<BattleState>();
+        foreach (string name in new[] { "BattlePanelWigets", "LeftSlice", "RightSlice" })
+        {
+            Child(battle, name);
+        }
+        panel.bloodLayer = Child(battle, "BloodLayer").transform;
+        panel.heatLayer = Child(battle, "HeatLayer").transform;
+        panel.warningLayer = Child(battle, "WarningLayer").transform;
+        panel.prefabWarningLevel1 = Prefab("WarningLevel1");
+        panel.prefabWarningLevel2 = Prefab("WarningLevel2");
+        panel.prefabWarningLevel2_2 = Prefab("WarningLevel2_2");
+        panel.prefabWarningLevel3_5s = Prefab("WarningLevel3_5s");
+        panel.prefabWarningLevel3_10s = Prefab("WarningLevel3_10s");
+        panel.smallRunePrefab = Prefab("SmallRune");
+        panel.bigRunePrefab = Prefab("BigRune");
+        panel.CheckMouse = Prefab("CheckMouse");
+        panel.textfps = Child(battle, "FPS").AddComponent<UILabel>();
+        panel.CustomUISprite = new Sprite();
+        state.prefabReady = Prefab("Ready");
+        state.prefabPreparing = Prefab("Preparing");
+        state.prefabSelfchecking = Prefab("Selfchecking");
+        state.prefabFreeze = Prefab("Freeze");
+        state.prefabFighting = Prefab("Fighting");
+        DeathMaskMgr masks = Child(battle, "MaskLayer").AddComponent<DeathMaskMgr>();
+        masks.parentLayer = masks.transform;
+        masks.prefabFoulOutWidget = Prefab("FoulOut");
+        masks.prefabWaitRescueWidget = Prefab("WaitRescue");
+        masks.prefabRescuingWidget = Prefab("Rescuing");
+        masks.prefabReviveMask = Prefab("Revive");
+
+        const string battlePath = "Prefabs/UI/Battle/";
+        for (byte team = 1; team <= 2; team++)
+        {
+            HorizontalHPSlider hp = Register<HorizontalHPSlider>(battlePath + (team == 1 ? "TopWidget/RedBaseHP" : "TopWidget/BlueBaseHP"));
+            hp.teamID = team;
+            hp.collegeIcon.atlas = hp.collegeIcon.gameObject.AddComponent<UIAtlas>();
+        }
+        MessageWidget messages = Register<MessageWidget>(battlePath + "MessageWidget/MessageWidget");
+        messages.prefabMessageItem.AddComponent<UISprite>();
+        Child(messages.prefabMessageItem, "Text").AddComponent<UILabel>();
+        messages.colorYellow = Color.yellow;
+        messages.colorRed = Color.red;
+        messages.colorGreen = Color.green;
+        Register<BuffWidget>(battlePath + "MiddlePopup/BuffWidget");
+        HitHintWidget hits = Register<HitHintWidget>(battlePath + "MiddlePopup/HitHintWidget");
+        hits.RedBloodLayer = Wired<HitHintEffect>("Blood").gameObject;
+        hits.HitUp = Wired<HitHintEffect>("Up").gameObject;
+        hits.HitLeft = Wired<HitHintEffect>("Left").gameObject;
+        hits.HitDown = Wired<HitHintEffect>("Down").gameObject;
+        hits.HitRight = Wired<HitHintEffect>("Right").gameObject;
+        Register<OverHeatMask>("Prefabs/UI/Masks/MaskOverHeat");
+        ValidatePanel validate = Register<ValidatePanel>("Prefabs/UI/ValidatePanel/ValidatePanel");
+        validate.prefab_red = Wired<ValidateRobotInfo>("RedRow").gameObject;
+        validate.prefab_blue = Wired<ValidateRobotInfo>("BlueRow").gameObject;
+        Wire(Child(validate.gameObject, "MiddleData").AddComponent<MiddleData>());
+        return panel;
+    }
+
+    /// <summary>
     /// What the operator does in the login widget: picks the seat (1-6 red, 11-16 blue) and presses
     /// the button.
     /// </summary>
@@ -71,5 +139,53 @@ public static class Scene
         GameObject prefab = EngineLoop.CreatePrefab(name);
         prefab.AddComponent<T>();
         return prefab;
+    }
+
+    /// <summary>A prefab carrying T, wired (Wire), that Resources.Load gives for this path.</summary>
+    public static T Register<T>(string path) where T : Component
+    {
+        T c = Wired<T>(path.Substring(path.LastIndexOf('/') + 1));
+        Resources.Register(path, c.gameObject);
+        return c;
+    }
+
+    /// <summary>A prefab carrying T, wired (Wire).</summary>
+    public static T Wired<T>(string name) where T : Component
+    {
+        return (T)Wire(EngineLoop.CreatePrefab(name).AddComponent<T>());
+    }
+
+    /// <summary>
+    /// Sets the unset references of a component as its prefab holds them: a transform or component
+    /// field gets a child of the field's name (carrying that component, itself wired when it is one
+    /// of the program's own), a GameObject field a blank prefab, a Sprite field a blank sprite.
+    /// </summary>
+    public static Component Wire(Component c)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (f.GetValue(c) != null)
+            {
+                continue;
+            }
+            if (f.FieldType == typeof(GameObject))
+            {
+                f.SetValue(c, Prefab(f.Name));
+            }
+            else if (f.FieldType == typeof(Sprite))
+            {
+                f.SetValue(c, new Sprite());
+            }
+            else if (f.FieldType == typeof(Transform))
+            {
+                f.SetValue(c, Child(c.gameObject, f.Name).transform);
+            }
+            else if (typeof(Component).IsAssignableFrom(f.FieldType))
+            {
+                Component part = Child(c.gameObject, f.Name).AddComponent(f.FieldType);
+                f.SetValue(c, part.GetType().Assembly == typeof(BattlePanel).Assembly ? Wire(part) : part);
+            }
+        }
+        return c;
     }
 }

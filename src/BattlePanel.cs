@@ -474,7 +474,7 @@ public class BattlePanel : MonoBehaviour {
         var msg = (JudgeMessage)ev.proto;
         string text = UTF8Encoding.UTF8.GetString(msg.message);
         int pos = text.IndexOf('\0');
-        if (pos > 0) {
+        if (pos >= 0) {
             text = text.Substring(0, pos);
         }
         msgWidget.AddMessage(text, 0);
@@ -557,7 +557,7 @@ public class BattlePanel : MonoBehaviour {
         var data = (chat_message)ev.proto;
         string msg = UTF8Encoding.UTF8.GetString(data.messages);
         int pos = msg.IndexOf("\0");
-        if (pos > 0) {
+        if (pos >= 0) {
             msg = msg.Substring(0, pos);
         }
         msgWidget.AddMessage(msg,0);
@@ -1091,7 +1091,7 @@ public class BattlePanel : MonoBehaviour {
                 {
                     if (!Custom_UI[Layer].ContainsKey(Graphic_name))
                     {
-                      if(m_customUINum<=200)
+                      if(m_customUINum<Max_CustomUINum)
                       {
                         Custom_UI[Layer].Add(Graphic_name, UI_data);
                         m_customUINum++;

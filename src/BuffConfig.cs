@@ -44,6 +44,7 @@ public class BuffConfig
         {
             throw (new Exception("BuffConfigPath is Invalid"));
         }
+        m_buffDic.Clear();
         // The file is decoded as GB2312, so it must be saved in that encoding.
         string content = File.ReadAllText(csvpath, Encoding.GetEncoding("gb2312"));
         //根据空格和换行分割数据

@@ -154,7 +154,7 @@ public class DeathMaskMgr : MonoBehaviour
 
     void CheckWaitRescue()
     {
-        if (m_curMaskState == MaskStatus.WaitRescue)
+        if (m_curMaskState == MaskStatus.WaitRescue || m_curMaskState == MaskStatus.FoulOut)
         {
             return;
         }
@@ -174,7 +174,7 @@ public class DeathMaskMgr : MonoBehaviour
 
     void CheckRescuing()
     {
-        if (m_curMaskState == MaskStatus.Rescuing)
+        if (m_curMaskState == MaskStatus.Rescuing || m_curMaskState == MaskStatus.FoulOut)
         {
             return;
         }

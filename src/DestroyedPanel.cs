@@ -37,8 +37,7 @@ public class DestroyedPanel : MonoBehaviour
 
     void Awake()
     {
-        // Index order here must match the order GeneratePercent feeds the pie; OverHeat is added
-        // fifth but uses colors[8], so legend and slice colours differ for indices 4 to 8.
+        // Index order here must match the order GeneratePercent feeds the pie.
         imgAttack.color = pieWidget.colors[0];
         imgOverSpeed.color = pieWidget.colors[1];
         imgOverFreq.color = pieWidget.colors[2];
@@ -149,16 +148,15 @@ public class DestroyedPanel : MonoBehaviour
             textByCrash.color = c;
         }
 
-        // The pie receives percentages (0..100), not fractions.
-        pieWidget.AddData(detail.byattack*100);
-        pieWidget.AddData(detail.byoverspeed*100);
-        pieWidget.AddData(detail.byoverfreq*100);
-        pieWidget.AddData(detail.byoverpower*100);
-        pieWidget.AddData(detail.byoverheat*100);
-        pieWidget.AddData(detail.bymoduleoffline*100);
-        pieWidget.AddData(detail.bypunish*100);
-        pieWidget.AddData(detail.bykill*100);
-        pieWidget.AddData(detail.bycrash*100);
+        pieWidget.AddData(detail.byattack);
+        pieWidget.AddData(detail.byoverspeed);
+        pieWidget.AddData(detail.byoverfreq);
+        pieWidget.AddData(detail.byoverpower);
+        pieWidget.AddData(detail.bymoduleoffline);
+        pieWidget.AddData(detail.bypunish);
+        pieWidget.AddData(detail.bykill);
+        pieWidget.AddData(detail.bycrash);
+        pieWidget.AddData(detail.byoverheat);
     }
 
     /// <summary>

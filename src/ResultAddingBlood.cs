@@ -60,10 +60,8 @@ public class ResultAddingBlood : MonoBehaviour
     {
         if (m_bloodAdding && m_curHp < m_targetHP)
         {
-            // The increment is 40% of max per second, truncated to int; at low frame times and
-            // small max it can be 0, so the bar stalls. For example, max 100 at 60 fps gives 0.67,
-            // which truncates to 0.
-            m_curHp = m_curHp + (int)(Time.deltaTime * 0.4f * m_maxHp);
+            // The increment is 40% of max per second, truncated to int, and at least 1.
+            m_curHp = m_curHp + Mathf.Max(1, (int)(Time.deltaTime * 0.4f * m_maxHp));
             if (m_curHp >= m_targetHP)
             {
                 m_curHp = m_targetHP;

@@ -97,7 +97,6 @@ public class ResultPanel : MonoBehaviour
             resultData.winner == (byte)GameWinner.GAME_WINNER_RED ? LanguageManager.GetString("红方获胜") : resultData.winner == (byte)GameWinner.GAME_WINNER_BLUE ? LanguageManager.GetString("蓝方获胜") : LanguageManager.GetString("失败");
 
         string result = Encoding.UTF8.GetString(resultData.gameOverReason);
-        result = LanguageManager.GetString("strReason");
         int pos = result.IndexOf('\0');
         if (pos > 0)
         {

@@ -34,7 +34,7 @@ public class ResultSequence
         m_data = ClientDataManager.Instance;
         m_parent = UIManager.Instance.mainCanvas.transform;
 
-        prefabShutdown = Resources.Load(tiePath) as GameObject;
+        prefabShutdown = Resources.Load(shutdownPath) as GameObject;
 
         prefabVictory = Resources.Load(victoryPath) as GameObject;
         prefabFailed = Resources.Load(failedPath) as GameObject;
