@@ -400,6 +400,33 @@ public class BattlePanelTests : IDisposable
         }
     }
 
+    [Fact]
+    public void OlderResultPanelShowsTheReasonAndCountsHpUpEvenForASmallMax()
+    {
+        ResultPanel prefab = Scene.Wired<ResultPanel>("ResultPanel");
+        prefab.prefabRedItem = Scene.Wired<ResultRobotInfo>("RedItem").gameObject;
+        Scene.Wire(prefab.prefabRedItem.AddComponent<ResultAddingBlood>());
+        prefab.prefabBlueItem = prefab.prefabRedItem;
+        prefab.redBaseAni.m_bTextAdding = true;
+        ResultPanel panel = UnityEngine.Object.Instantiate(prefab.gameObject, m_canvas.transform).GetComponent<ResultPanel>();
+        ResultDataInfo result = New<ResultDataInfo>();
+        result.gameOrder = 1;
+        result.winner = 2;
+        Encoding.UTF8.GetBytes("基地被摧毁").CopyTo(result.gameOverReason, 0);
+        result.RobotsInfo[1] = new RobotDataInfo { RobotType = 2, CurHP = 0 };
+        result.RobotsInfo[8] = new RobotDataInfo { CurHP = 50, MaxHP = 100 };
+        panel.SetResultData(result);
+        for (int i = 0; i < 60; i++)
+        {
+            Game.Frame(0.01f);
+        }
+        Assert.Equal(new[] { "第一局", "蓝方获胜", "基地被摧毁", "50", "50" }, new[] { panel.textGameOrder.text, panel.textWinerName.text, panel.textWinerDescription.text, panel.redBaseAni.textCurHp.text, panel.textRedAllHP.text });
+        Assert.Equal(0.5f, panel.redBaseAni.imgSlider.fillAmount);
+        ResultRobotInfo first = panel.transGridRed.GetChild(0).GetComponent<ResultRobotInfo>();
+        Assert.Equal(new[] { "R1", "已被摧毁" }, new[] { first.textName.text, first.GetComponent<ResultAddingBlood>().textCurHp.text });
+        Assert.Same(panel.spRedHero, first.imgHead.sprite);
+    }
+
     // A player's message: the header then the content.
     static CommunicationByteData Comm(ushort dataid, ushort receiver, object content)
     {
