@@ -29,6 +29,7 @@ public class BattlePanelTests : IDisposable
     {
         Game.Start();
         EngineLoop.Reset();
+        DropDeadHandlers();
         Directory.SetCurrentDirectory(m_dir);
         // The widget factory keeps the first scene's objects for good; each test's scene is a new one.
         typeof(UIWidgetFactory).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -54,7 +55,15 @@ public class BattlePanelTests : IDisposable
         }
         m_data.rdata = m_data.robotsData[0];
         EngineLoop.Reset();
-        // The destroyed components' handlers (BattlePanel never removes its own) leave the main loop.
+        DropDeadHandlers();
+        Directory.SetCurrentDirectory(m_oldDir);
+        Directory.Delete(m_dir, true);
+    }
+
+    // Handlers of destroyed components (BattlePanel never removes its own) leave the main loop: one
+    // that throws would stop the live ones after it.
+    static void DropDeadHandlers()
+    {
         Delegate[] handlers = (Delegate[])typeof(EventLoop).GetField("m_funArr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ThreadPool.MainLoop);
         foreach (int id in ThreadPool.MainLoop.GetAllEvents())
         {
@@ -63,8 +72,6 @@ public class BattlePanelTests : IDisposable
                 ThreadPool.MainLoop.RemoveEvent(id, d);
             }
         }
-        Directory.SetCurrentDirectory(m_oldDir);
-        Directory.Delete(m_dir, true);
     }
 
     // A message as the link reads it off the wire (every array allocated), here from zero bytes.
