@@ -7,7 +7,7 @@ using UnityEngine;
 /// them in the inspector. Prefabs the code looks a component up on carry that component; art and
 /// everything else are blank placeholders.
 /// </summary>
-public static class Scene
+public static partial class Scene
 {
     public static GameObject Build()
     {
