@@ -21,6 +21,8 @@ public static partial class Scene
         mainCanvas.videoPanel = Prefab<VideoPanel>("VideoPanel");
         mainCanvas.videoPanel.GetComponent<VideoPanel>().rawImage = mainCanvas.videoPanel.AddComponent<UITexture>();
         mainCanvas.videoPanel2019 = Prefab<VideoPanel2019>("VideoPanel2019");
+        // The video link's picture is the UDP video plug-in's texture.
+        mainCanvas.videoPanel2019.AddComponent<UseRenderingPlugin>().img = mainCanvas.videoPanel2019.AddComponent<UITexture>();
         mainCanvas.videoPanelOptimized = Prefab<VideoPanelOptimized>("VideoPanelOptimized");
         mainCanvas.videoPanelOptimized.GetComponent<VideoPanelOptimized>().img = mainCanvas.videoPanelOptimized.AddComponent<UITexture>();
         mainCanvas.videoPanelSumulator = Prefab("VideoPanelSimulator");

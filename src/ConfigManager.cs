@@ -51,6 +51,11 @@ public class ConfigManager
     public int[] videoFreq;
 
     /// <summary>
+    /// Serial port of the video link, opened when video_version is 1.
+    /// </summary>
+    public string VideoSerialPort;
+
+    /// <summary>
     /// UDP port of the local simulated robot on the robot gate; the referee answers there.
     /// </summary>
     public int RobotUdpPort;

@@ -99,9 +99,9 @@ public class UseRenderingPlugin : MonoBehaviour
                 // The loop ends only when OnDestroy clears m_udpClient; any other exception is
                 // swallowed and the loop retries.
                 if (m_udpClient == null) break;  
-                // Polling Available with a 1 ms sleep avoids blocking inside Receive, so a closed
-                // client is noticed on the next pass.
-                if (m_udpClient.Available == 0)  
+                // Polling for a queued datagram (an empty one too) with a 1 ms sleep avoids blocking
+                // inside Receive, so a closed client is noticed on the next pass.
+                if (!m_udpClient.Client.Poll(0, SelectMode.SelectRead))  
                {  
                     Thread.Sleep(1);  
                     continue;  

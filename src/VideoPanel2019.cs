@@ -15,6 +15,8 @@ public class VideoPanel2019 : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         CheckTimer = 0;
+        // The video link is in use: its port, named in the settings, opens on the video port thread.
+        ThreadPool.VideoPortLoop.PostEvent(new VideoOpenSerialPortEvent { portname = ConfigManager.Instance.VideoSerialPort });
 	}
 
     private void Awake()

@@ -122,12 +122,9 @@ public class LoginTests : IDisposable
     }
 
     [Fact]
-    public void VideoLinkChannelIsSentAtLoginAndEveryFiveSecondsWhileItDiffers()
+    public void VideoLinkPortFromTheSettingsGetsTheSeatsChannelAtLoginAndEveryFiveSecondsWhileItDiffers()
     {
-        ConcurrentQueue<DUSS_MB_CMD_HDVT_SET_CONFIG__INFO> sent = new ConcurrentQueue<DUSS_MB_CMD_HDVT_SET_CONFIG__INFO>();
-        Action<VideoSendSerialProtoEvent> record = ev => sent.Enqueue((DUSS_MB_CMD_HDVT_SET_CONFIG__INFO)ev.proto);
-        EventLoop videoPort = ThreadPool.Instance.GetEventLoop("videoPort");
-        videoPort.AddEvent(EventDef.VideoSendSerialProto, record);
+        using Pty pty = new Pty(ConfigManager.Instance.VideoSerialPort);
         int[] oldChannels = VideoConfig.Instance.current_channel;
         try
         {
@@ -136,24 +133,24 @@ public class LoginTests : IDisposable
             VideoConfig.Instance.current_channel[13] = 2;
             VideoRobotIDChannel.videoFreq = new[] { 10, 11, 12 };
             m_data.current_freq = 0;
-            new GameObject("VideoPanel2019").AddComponent<VideoPanel2019>();
-            UILoginManager login = new GameObject("Canvas").AddComponent<UILoginManager>();
+            GameObject canvas = Scene.Build();
+            Game.Frame(0.01f);
             Game.Frame(0.01f);
 
-            login.Login(13, "BLUE3");
-            Assert.True(Game.PumpUntil(() => sent.Count == 1 && m_data.LoginStatus == 1));
-            Assert.Equal(12, sent.First().freq_id);
-            Assert.Equal(15, sent.First().configuration_id);
+            Scene.LoginSeat(canvas, 13);
+            SendRefereeRobotProtoEvent frame = new SendRefereeRobotProtoEvent(ProtoDef.CMD_ID_SET_FREQ_ID);
+            frame.proto = new DUSS_MB_CMD_HDVT_SET_CONFIG__INFO { configuration_id = 15, freq_id = 12, camp_freq = 17, freq = 12 };
+            byte[] expected = RMRobotGateThread.Encode(frame);
+            Assert.Equal(expected, pty.Read(expected.Length));
+            Assert.True(Game.PumpUntil(() => m_data.LoginStatus == 1));
             Game.Frame(5f);
-            Assert.True(Game.PumpUntil(() => sent.Count == 2));
+            Assert.Equal(expected, pty.Read(expected.Length));
             m_data.current_freq = 2;
             Game.Frame(5f);
-            Game.PumpUntil(() => false, 200);
-            Assert.Equal(2, sent.Count);
+            Assert.Empty(pty.Read(1, 300));
         }
         finally
         {
-            videoPort.RemoveEvent(EventDef.VideoSendSerialProto, record);
             VideoConfig.Instance.video_version = 0;
             VideoConfig.Instance.current_channel = oldChannels;
         }

@@ -85,22 +85,24 @@ public class VideoTests
     }
 
     [Fact]
-    public void UdpVideoGoesToTheDecoderAndTheGreyTextureShowsAfterThreeSilentSeconds()
+    public void UdpVideoOfTheVideoLinkPanelGoesToTheDecoderPastAnEmptyDatagramAndGreyShowsAfterThreeSilentSeconds()
     {
         EngineLoop.Reset();
-        GameObject go = new GameObject("VideoPanel");
-        UITexture image = go.AddComponent<UITexture>();
-        go.AddComponent<UseRenderingPlugin>().img = image;
+        VideoConfig.Instance.video_version = 1;
+        GameObject canvas = Scene.Build();
         EngineLoop.RunFrame(0.02f);
+        VideoConfig.Instance.video_version = 0;
+        EngineLoop.RunFrame(0.02f);
+        UITexture image = canvas.GetComponentInChildren<UseRenderingPlugin>().img;
         Texture live = image.mainTexture;
         var start = Parser();
         Assert.Equal((live.GetNativeTexturePtr(), 1), (start.texture, start.initialized));
 
         using (UdpClient sender = new UdpClient())
         {
-            sender.Send(new byte[] { 1, 2, 3, 4, 5 }, 5, "127.0.0.1", 8080);
+            sender.Send(new byte[] { 1, 2, 3 }, 3, "127.0.0.1", 8080);
             Assert.True(System.Threading.SpinWait.SpinUntil(() => Parser().pushes == start.pushes + 1, 5000));
-            Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, Parser().last);
+            Assert.Equal(new byte[] { 1, 2, 3 }, Parser().last);
             EngineLoop.RunFrame(2f);
             Assert.Same(live, image.mainTexture);
             EngineLoop.RunFrame(1.5f);
@@ -109,14 +111,15 @@ public class VideoTests
             Assert.Equal((Color)new Color32(125, 125, 125, 255), grey.GetPixel(0, 0));
             Assert.Equal(start.renders + 1, Parser().renders);
 
-            sender.Send(new byte[] { 6 }, 1, "127.0.0.1", 8080);
+            sender.Send(new byte[0], 0, "127.0.0.1", 8080);
+            sender.Send(new byte[] { 5, 5 }, 2, "127.0.0.1", 8080);
             Assert.True(System.Threading.SpinWait.SpinUntil(() => Parser().pushes == start.pushes + 2, 5000));
+            Assert.Equal(new byte[] { 5, 5 }, Parser().last);
             EngineLoop.RunFrame(0.02f);
             Assert.Same(live, image.mainTexture);
         }
 
-        UnityEngine.Object.Destroy(go);
-        EngineLoop.RunFrame(0.02f);
+        EngineLoop.Reset();
         Assert.Equal(0, Parser().initialized);
         new UdpClient(8080).Dispose();
     }
