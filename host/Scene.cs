@@ -82,32 +82,7 @@ public static partial class Scene
         masks.prefabWaitRescueWidget = Prefab("WaitRescue");
         masks.prefabRescuingWidget = Prefab("Rescuing");
         masks.prefabReviveMask = Prefab("Revive");
-
-        const string battlePath = "Prefabs/UI/Battle/";
-        for (byte team = 1; team <= 2; team++)
-        {
-            HorizontalHPSlider hp = Register<HorizontalHPSlider>(battlePath + (team == 1 ? "TopWidget/RedBaseHP" : "TopWidget/BlueBaseHP"));
-            hp.teamID = team;
-            hp.collegeIcon.atlas = hp.collegeIcon.gameObject.AddComponent<UIAtlas>();
-        }
-        MessageWidget messages = Register<MessageWidget>(battlePath + "MessageWidget/MessageWidget");
-        messages.prefabMessageItem.AddComponent<UISprite>();
-        Child(messages.prefabMessageItem, "Text").AddComponent<UILabel>();
-        messages.colorYellow = Color.yellow;
-        messages.colorRed = Color.red;
-        messages.colorGreen = Color.green;
-        Register<BuffWidget>(battlePath + "MiddlePopup/BuffWidget");
-        HitHintWidget hits = Register<HitHintWidget>(battlePath + "MiddlePopup/HitHintWidget");
-        hits.RedBloodLayer = Wired<HitHintEffect>("Blood").gameObject;
-        hits.HitUp = Wired<HitHintEffect>("Up").gameObject;
-        hits.HitLeft = Wired<HitHintEffect>("Left").gameObject;
-        hits.HitDown = Wired<HitHintEffect>("Down").gameObject;
-        hits.HitRight = Wired<HitHintEffect>("Right").gameObject;
-        Register<OverHeatMask>("Prefabs/UI/Masks/MaskOverHeat");
-        ValidatePanel validate = Register<ValidatePanel>("Prefabs/UI/ValidatePanel/ValidatePanel");
-        validate.prefab_red = Wired<ValidateRobotInfo>("RedRow").gameObject;
-        validate.prefab_blue = Wired<ValidateRobotInfo>("BlueRow").gameObject;
-        Wire(Child(validate.gameObject, "MiddleData").AddComponent<MiddleData>());
+        BuildHud(panel);
         return panel;
     }
 

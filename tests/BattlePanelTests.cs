@@ -231,9 +231,10 @@ public class BattlePanelTests : IDisposable
         Assert.False(m_panel.supplyPanel.activeSelf);
         Key(KeyCode.Tab, false);
         Assert.False(m_panel.tabPanel.activeSelf);
+        // The supply panel locked the cursor again as it closed.
         Key(KeyCode.RightControl, true);
         Key(KeyCode.L, true);
-        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
 
         // The gun switch is for a logged-in hero only.
         Key(KeyCode.Alpha2, true);
