@@ -62,7 +62,7 @@ public class BattlePanelTests : IDisposable
 
     // Handlers of destroyed components (BattlePanel never removes its own) leave the main loop: one
     // that throws would stop the live ones after it.
-    static void DropDeadHandlers()
+    internal static void DropDeadHandlers()
     {
         Delegate[] handlers = (Delegate[])typeof(EventLoop).GetField("m_funArr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ThreadPool.MainLoop);
         foreach (int id in ThreadPool.MainLoop.GetAllEvents())
