@@ -62,7 +62,7 @@ public class BattlePanelTests : IDisposable
 
     // Handlers of destroyed components (BattlePanel never removes its own) leave the main loop: one
     // that throws would stop the live ones after it.
-    static void DropDeadHandlers()
+    internal static void DropDeadHandlers()
     {
         Delegate[] handlers = (Delegate[])typeof(EventLoop).GetField("m_funArr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ThreadPool.MainLoop);
         foreach (int id in ThreadPool.MainLoop.GetAllEvents())
@@ -231,9 +231,10 @@ public class BattlePanelTests : IDisposable
         Assert.False(m_panel.supplyPanel.activeSelf);
         Key(KeyCode.Tab, false);
         Assert.False(m_panel.tabPanel.activeSelf);
+        // The supply panel locked the cursor again as it closed.
         Key(KeyCode.RightControl, true);
         Key(KeyCode.L, true);
-        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
 
         // The gun switch is for a logged-in hero only.
         Key(KeyCode.Alpha2, true);
