@@ -22,6 +22,10 @@ public static partial class Scene
         top.grid_blue.gameObject.AddComponent<UIGrid>();
         // The match clock stands in the top bar.
         Wire(Child(top.gameObject, "GameTime").AddComponent<GameTimeWidget>());
+        // So do the scores and the round markers (the factory's path names them TopWidget/Scores).
+        DisplayRound round = (DisplayRound)Wire(Child(top.gameObject, "Scores").AddComponent<DisplayRound>());
+        round.prefab_rounditem.AddComponent<UISprite>();
+        round.roundArray.gameObject.AddComponent<UIGrid>();
         for (byte team = 1; team <= 2; team++)
         {
             HorizontalHPSlider hp = Hud<HorizontalHPSlider>(battlePath + (team == 1 ? "TopWidget/RedBaseHP" : "TopWidget/BlueBaseHP"),

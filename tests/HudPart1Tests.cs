@@ -39,6 +39,8 @@ public abstract class Hud : IDisposable
         d.LoginStatus = d.studentLoginStatus = d.ClientTeamID = d.GameProgressStatus = 0;
         d.gunType = 0;
         d.isPaused = d.oldVideoIsPlaying = false;
+        d.ScoreRed = d.ScoreBlue = d.currentRound = d.totalRound = 0;
+        Array.Clear(d.records);
         d.sundryInfo = new SundryInfo();
         Array.Clear(d.attackRuneStatus);
         Array.Clear(d.supplyStatus);
@@ -195,6 +197,28 @@ public class HudPart1Tests : Hud
         Assert.Equal(1f, p.baseSlider.alpha);
         Assert.Equal(Color.gray, p.airplane.color);
         Assert.True(p.guardInfo.activeSelf && !p.guardTime.activeSelf);
+    }
+
+    [Fact]
+    public void TopBarShowsTheScoresAndARoundMarkerPerRoundUntilTheNextReadyPhase()
+    {
+        DisplayRound round = Find<DisplayRound>();
+        Func<string[]> markers = () => round.roundArray.Cast<Transform>().Select(t => t.GetComponent<UISprite>().spriteName).ToArray();
+        Assert.Equal(new[] { "win_empty2", "", "" }, markers());
+        d.GameProgressStatus = 5;
+        d.ScoreRed = 2;
+        d.ScoreBlue = 1;
+        d.currentRound = d.totalRound = 3;
+        d.records[0] = 1;
+        d.records[1] = 2;
+        Run(0.1f);
+        Assert.Equal(new[] { "win_red", "win_blue", "win_empty" }, markers());
+        Assert.Equal(("3rd", "2", "1"), (round.curRoundText.text, round.redScoreText.text, round.blueScoreText.text));
+
+        Post(ProtoDef.CurGameProgressAck, new CurrentProgress { curProgress = ProtoDef.GameProgress.GAME_READY });
+        Run(0.2f);
+        Assert.Equal(new[] { "win_empty2", "", "" }, markers());
+        Assert.Equal(("1st", "0"), (round.curRoundText.text, round.redScoreText.text));
     }
 
     [Fact]
