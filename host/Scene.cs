@@ -15,6 +15,7 @@ public static partial class Scene
         GameObject record = new GameObject("Record");
         record.AddComponent<GameProcComponent>();
         record.AddComponent<GameResultComponent>();
+        BuildSimulator();
 
         GameObject canvas = new GameObject("Canvas");
         MainCanvas mainCanvas = canvas.AddComponent<MainCanvas>();

@@ -16,6 +16,12 @@ public class ConfigManager
     public string ServerIP;
 
     /// <summary>
+    /// Address and port of the simulator server (simulator mode).
+    /// </summary>
+    public string SimulatorServerIP;
+    public int SimulatorServerPort;
+
+    /// <summary>
     /// Local address on which the client joins the referee server's UDP multicast group.
     /// </summary>
     public string UdpListenInterface;

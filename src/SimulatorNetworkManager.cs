@@ -53,7 +53,7 @@ public class SimulatorNetworkManager
         Send(ProtoDef.SyncProto, sync);
     }
 
-    void Send(int protoid, IMessage proto)
+    public void Send(int protoid, IMessage proto)
     {
         SendSimulatorServerMessage ev = new SendSimulatorServerMessage();
         ev.data = Utility.SimulatorProtoPack(proto.ToByteArray(), (ushort)protoid);

@@ -236,6 +236,7 @@ public class UILoginManager : MonoBehaviour
             Debug.Log("Login : Success");
             m_data.LoginStatus = 1;
             notifier.SendEvent(new UILoginStatusEvent("登录成功"));
+            LoginManager.Instance.LoginSimulator(m_robotID);
 
             //标记
             if (m_data.rdata.robotType == 2)

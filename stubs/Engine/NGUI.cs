@@ -54,7 +54,15 @@ public class EventDelegate
             {
                 continue;
             }
-            d.Execute();
+            // As in the engine, a handler's exception is logged and the others still run.
+            try
+            {
+                d.Execute();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             if (d.oneShot)
             {
                 list.Remove(d);
