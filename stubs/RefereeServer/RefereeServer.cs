@@ -13,23 +13,20 @@ using Newtonsoft.Json.Linq;
 /// each ClientLoginReq with a ClientLoginAck, result 1 when that user id is logged in on another
 /// live connection and else 0; then sends the logged-in client the messages of the message file in
 /// order. Every second it repeats the last ServerSync (of the file, else a blank one) to every
-/// logged-in client.
+/// logged-in client. Its robot side, on UDP 62101, answers each RobotLoginReq with a RobotLoginAck to
+/// the port the robot gives and then sends that robot the robot messages (ids below 100) of the file.
 /// </summary>
-public class RefereeServer
+public class RefereeServer : StandInServer
 {
     public const int Port = 15862;
-
-    class Client
-    {
-        public TcpClient tcp;
-        public int userId = -1;
-    }
+    public const int RobotPort = 62101;
 
     // Frames, built once.
     readonly List<byte[]> m_messages = new List<byte[]>();
+    // Robot messages, framed for each robot.
+    readonly List<KeyValuePair<int, object>> m_robotMessages = new List<KeyValuePair<int, object>>();
     byte[] m_sync = Frame(ProtoDef.ServerSyncAck, new ServerSync());
-    readonly List<Client> m_clients = new List<Client>();
-    TcpListener m_listener;
+    UdpClient m_robots;
     Timer m_timer;
 
     /// <summary>
@@ -50,7 +47,13 @@ public class RefereeServer
             {
                 throw new InvalidDataException(messageFile + ": no message type for id " + id);
             }
-            byte[] frame = Frame(id, (entry["fields"] ?? new JObject()).ToObject(type));
+            object proto = (entry["fields"] ?? new JObject()).ToObject(type);
+            if (id < 100)
+            {
+                m_robotMessages.Add(new KeyValuePair<int, object>(id, proto));
+                continue;
+            }
+            byte[] frame = Frame(id, proto);
             m_messages.Add(frame);
             if (id == ProtoDef.ServerSyncAck)
             {
@@ -61,73 +64,30 @@ public class RefereeServer
 
     public void Start()
     {
-        m_listener = new TcpListener(IPAddress.Any, Port);
-        m_listener.Start();
-        Thread accept = new Thread(Accept);
-        accept.IsBackground = true;
-        accept.Start();
+        Listen(Port);
         m_timer = new Timer(SendSync, null, 1000, 1000);
+        m_robots = new UdpClient(new IPEndPoint(IPAddress.Any, RobotPort));
+        Thread robots = new Thread(ServeRobots);
+        robots.IsBackground = true;
+        robots.Start();
     }
 
-    public void Stop()
+    public override void Stop()
     {
         m_timer.Dispose();
-        m_listener.Stop();
-        lock (m_clients)
-        {
-            foreach (Client c in m_clients)
-            {
-                c.tcp.Close();
-            }
-            m_clients.Clear();
-        }
+        m_robots.Close();
+        base.Stop();
     }
 
-    void Accept()
-    {
-        try
-        {
-            while (true)
-            {
-                Client c = new Client();
-                c.tcp = m_listener.AcceptTcpClient();
-                lock (m_clients)
-                {
-                    m_clients.Add(c);
-                }
-                Thread serve = new Thread(() => Serve(c));
-                serve.IsBackground = true;
-                serve.Start();
-            }
-        }
-        catch (SocketException)
-        {
-            // The listener was stopped.
-        }
-    }
-
-    void Serve(Client c)
+    protected override void Read(Client c, NetworkStream stream)
     {
         byte[] cache = new byte[ProtoManager.GetV3HeaderLen() + ushort.MaxValue + 2];
         int len = 0;
-        try
+        int n;
+        while ((n = stream.Read(cache, len, cache.Length - len)) > 0)
         {
-            NetworkStream stream = c.tcp.GetStream();
-            int n;
-            while ((n = stream.Read(cache, len, cache.Length - len)) > 0)
-            {
-                len = UINetThread.Decode(cache, len + n, (header, payload) => OnFrame(c, header, payload));
-            }
+            len = UINetThread.Decode(cache, len + n, (header, payload) => OnFrame(c, header, payload));
         }
-        catch (Exception)
-        {
-            // Dropped, or the server was stopped.
-        }
-        lock (m_clients)
-        {
-            m_clients.Remove(c);
-        }
-        c.tcp.Close();
     }
 
     void OnFrame(Client c, ProtoV3Header header, byte[] payload)
@@ -163,6 +123,48 @@ public class RefereeServer
         }
     }
 
+    void ServeRobots()
+    {
+        try
+        {
+            while (true)
+            {
+                IPEndPoint from = null;
+                byte[] datagram = m_robots.Receive(ref from);
+                UINetThread.Decode(datagram, datagram.Length, (header, payload) => OnRobotFrame(from, header, payload));
+            }
+        }
+        catch (Exception)
+        {
+            // The server was stopped.
+        }
+    }
+
+    void OnRobotFrame(IPEndPoint from, ProtoV3Header header, byte[] payload)
+    {
+        if (header.protoid != ProtoDef.RobotLoginReq)
+        {
+            return;
+        }
+        object req = ProtoManager.BytesToStruct(payload, 0, typeof(RobotLoginReq));
+        if (req == null)
+        {
+            return;
+        }
+        // robot_version is 0x31410000 plus the robot's UDP port.
+        IPEndPoint robot = new IPEndPoint(from.Address, (int)(((RobotLoginReq)req).robot_version - 0x31410000u));
+        Console.WriteLine("Login of robot " + header.robot.id + " on port " + robot.Port);
+        List<byte[]> frames = new List<byte[]> { Frame(ProtoDef.RobotLoginAck, new RobotLoginAck(), header.robot.id) };
+        foreach (KeyValuePair<int, object> m in m_robotMessages)
+        {
+            frames.Add(Frame(m.Key, m.Value, header.robot.id));
+        }
+        foreach (byte[] frame in frames)
+        {
+            m_robots.Send(frame, frame.Length, robot);
+        }
+    }
+
     void SendSync(object state)
     {
         List<Client> clients;
@@ -176,25 +178,11 @@ public class RefereeServer
         }
     }
 
-    static byte[] Frame(int id, object proto)
+    static byte[] Frame(int id, object proto, int robotId = 0)
     {
         SendRefereeRobotProtoEvent ev = new SendRefereeRobotProtoEvent(id);
         ev.proto = proto;
+        ev.robot_id = robotId;
         return RMRobotGateThread.Encode(ev);
-    }
-
-    static void Send(Client c, byte[] frame)
-    {
-        try
-        {
-            lock (c)
-            {
-                c.tcp.GetStream().Write(frame, 0, frame.Length);
-            }
-        }
-        catch (Exception)
-        {
-            // The reading thread sees the drop.
-        }
     }
 }
