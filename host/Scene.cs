@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -28,19 +27,7 @@ public static partial class Scene
         canvas.AddComponent<UIManager>().mainCanvas = canvas;
         canvas.AddComponent<UILoginManager>();
 
-        LoginWidget login = Child(canvas, "LoginWidget").AddComponent<LoginWidget>();
-        login.btnLogin = Child(login.gameObject, "BtnLogin").AddComponent<UIButton>();
-        login.labelLogin = Child(login.btnLogin.gameObject, "Label").AddComponent<UILabel>();
-        login.labelLogin.text = "Login";
-        login.dropRobotID = Child(login.gameObject, "DropRobotID").AddComponent<UIPopupList>();
-        login.dropRobotID.items = new List<string>
-        {
-            "Red 1", "Red 2", "Red 3", "Red 4", "Red 5", "Red 6",
-            "Blue 1", "Blue 2", "Blue 3", "Blue 4", "Blue 5", "Blue 6",
-        };
-        login.popRobotId = Child(login.dropRobotID.gameObject, "Label").AddComponent<UILabel>();
-        login.imgSig = Child(login.gameObject, "Sig").AddComponent<UISprite>();
-        login.textLoginStatus = Child(login.gameObject, "Status").AddComponent<UILabel>();
+        BuildSceneObjects(canvas);
         return canvas;
     }
 
@@ -61,27 +48,10 @@ public static partial class Scene
         panel.bloodLayer = Child(battle, "BloodLayer").transform;
         panel.heatLayer = Child(battle, "HeatLayer").transform;
         panel.warningLayer = Child(battle, "WarningLayer").transform;
-        panel.prefabWarningLevel1 = Prefab("WarningLevel1");
-        panel.prefabWarningLevel2 = Prefab("WarningLevel2");
-        panel.prefabWarningLevel2_2 = Prefab("WarningLevel2_2");
-        panel.prefabWarningLevel3_5s = Prefab("WarningLevel3_5s");
-        panel.prefabWarningLevel3_10s = Prefab("WarningLevel3_10s");
-        panel.smallRunePrefab = Prefab("SmallRune");
-        panel.bigRunePrefab = Prefab("BigRune");
         panel.CheckMouse = Prefab("CheckMouse");
         panel.textfps = Child(battle, "FPS").AddComponent<UILabel>();
         panel.CustomUISprite = new Sprite();
-        state.prefabReady = Prefab("Ready");
-        state.prefabPreparing = Prefab("Preparing");
-        state.prefabSelfchecking = Prefab("Selfchecking");
-        state.prefabFreeze = Prefab("Freeze");
-        state.prefabFighting = Prefab("Fighting");
-        DeathMaskMgr masks = Child(battle, "MaskLayer").AddComponent<DeathMaskMgr>();
-        masks.parentLayer = masks.transform;
-        masks.prefabFoulOutWidget = Prefab("FoulOut");
-        masks.prefabWaitRescueWidget = Prefab("WaitRescue");
-        masks.prefabRescuingWidget = Prefab("Rescuing");
-        masks.prefabReviveMask = Prefab("Revive");
+        BuildOverlays(panel, state);
 
         const string battlePath = "Prefabs/UI/Battle/";
         for (byte team = 1; team <= 2; team++)
@@ -109,17 +79,6 @@ public static partial class Scene
         validate.prefab_blue = Wired<ValidateRobotInfo>("BlueRow").gameObject;
         Wire(Child(validate.gameObject, "MiddleData").AddComponent<MiddleData>());
         return panel;
-    }
-
-    /// <summary>
-    /// What the operator does in the login widget: picks the seat (1-6 red, 11-16 blue) and presses
-    /// the button.
-    /// </summary>
-    public static void LoginSeat(GameObject canvas, int seat)
-    {
-        LoginWidget login = canvas.GetComponentInChildren<LoginWidget>();
-        login.popRobotId.text = seat > 10 ? "Blue " + (seat - 10) : "Red " + seat;
-        EventDelegate.Execute(login.btnLogin.onClick);
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using UnityEngine;
@@ -27,21 +26,15 @@ public class BattlePanelTests : IDisposable
 
     public BattlePanelTests()
     {
-        Game.Start();
-        EngineLoop.Reset();
-        DropDeadHandlers();
         Directory.SetCurrentDirectory(m_dir);
-        // The widget factory keeps the first scene's objects for good; each test's scene is a new one.
-        typeof(UIWidgetFactory).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         m_data.LoginStatus = 0;
         m_data.ClientTeamID = 1;
         m_data.ClientUserID = 43;
         m_data.rdata = m_data.robotsData[3];
         m_record = ev => m_sent.Enqueue(ev);
         ThreadPool.Instance.GetEventLoop("uiNet").AddEvent(EventDef.SendClientTcpProto, m_record);
-        m_canvas = Scene.Build();
-        m_panel = Scene.BuildBattlePanel(m_canvas);
-        Game.Frame(0.01f);
+        m_panel = Game.BuildScene();
+        m_canvas = m_panel.transform.parent.gameObject;
         Game.Frame(0.01f);
     }
 
@@ -54,24 +47,11 @@ public class BattlePanelTests : IDisposable
             r.ClearData();
         }
         m_data.rdata = m_data.robotsData[0];
+        m_data.attackRuneStatus[0].status = m_data.attackRuneStatus[1].status = 0;
         EngineLoop.Reset();
-        DropDeadHandlers();
+        Game.DropDeadHandlers();
         Directory.SetCurrentDirectory(m_oldDir);
         Directory.Delete(m_dir, true);
-    }
-
-    // Handlers of destroyed components (BattlePanel never removes its own) leave the main loop: one
-    // that throws would stop the live ones after it.
-    static void DropDeadHandlers()
-    {
-        Delegate[] handlers = (Delegate[])typeof(EventLoop).GetField("m_funArr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ThreadPool.MainLoop);
-        foreach (int id in ThreadPool.MainLoop.GetAllEvents())
-        {
-            foreach (Delegate d in handlers[id].GetInvocationList().Where(d => d.Target is UnityEngine.Object o && o == null))
-            {
-                ThreadPool.MainLoop.RemoveEvent(id, d);
-            }
-        }
     }
 
     // A message as the link reads it off the wire (every array allocated), here from zero bytes.
@@ -198,8 +178,8 @@ public class BattlePanelTests : IDisposable
     public void HudIsBuiltAndKeysSwitchPanelsAndMouse()
     {
         Transform battle = m_panel.transform;
-        Assert.Subset(new HashSet<string>(Names(battle.Find("BattlePanelWigets"))), new HashSet<string> { "TopWidget(Clone)", "RedBaseHP(Clone)", "BlueBaseHP(Clone)", "MessageWidget(Clone)", "BuffWidget(Clone)", "OverLimitHint(Clone)", "BottomHPWidget(Clone)", "AirplaneWidget(Clone)", "DeathWidget(Clone)", "ShootWidget(Clone)" });
-        Assert.Equal(new[] { "RobotIdentifierWidget(Clone)", "ConnectStatusWidget(Clone)", "SupplyBulletsShow(Clone)" }, Names(battle.Find("LeftSlice")));
+        Assert.Subset(new HashSet<string>(Names(battle.Find("BattlePanelWigets"))), new HashSet<string> { "MiddlePopupWidget", "TopWidget(Clone)", "RedBaseHP(Clone)", "BlueBaseHP(Clone)", "MessageWidget(Clone)", "BuffWidget(Clone)", "OverLimitHint(Clone)", "BottomHPWidget(Clone)", "AirplaneWidget(Clone)", "DeathWidget(Clone)", "ShootWidget(Clone)" });
+        Assert.Equal(new[] { "RobotLevelWidget", "RobotIdentifierWidget(Clone)", "ConnectStatusWidget(Clone)", "SupplyBulletsShow(Clone)" }, Names(battle.Find("LeftSlice")));
         Assert.Equal(new[] { "Mapp(Clone)" }, Names(battle.Find("RightSlice")));
         Assert.Same(battle.Find("BloodLayer/HitHintWidget(Clone)").GetComponent<HitHintWidget>(), m_panel.hitHintWidget);
         Assert.Same(battle.Find("BattlePanelWigets/MessageWidget(Clone)").GetComponent<MessageWidget>(), m_panel.msgWidget);
@@ -292,12 +272,21 @@ public class BattlePanelTests : IDisposable
                 string[] names = Names(m_panel.transform);
                 Assert.Equal(overlays.Select((o, i) => i == p - 1), overlays.Select(o => names.Contains(o)));
                 Assert.Equal(p == 2 || p == 3, names.Contains("CheckMouse(Clone)"));
-                if (p == 5)
+                ServerSync left = New<ServerSync>();
+                left.leftTime = 3.2f;
+                Post(ProtoDef.ServerSyncAck, left);
+                Game.Frame(0.1f);
+                if (p == 2)
                 {
-                    ServerSync sync = New<ServerSync>();
-                    sync.leftTime = 12.3f;
-                    Post(ProtoDef.ServerSyncAck, sync);
-                    Assert.Equal(13, m_data.GameCountDownTime);
+                    Assert.Equal("0:04", m_panel.GetComponentInChildren<PreparingWidget>().textTime.text);
+                }
+                else if (p == 4)
+                {
+                    Assert.Equal("Time_Freeze4", m_panel.GetComponentInChildren<FreezeWidget>().imgCountDown.spriteName);
+                }
+                else if (p == 5)
+                {
+                    Assert.Equal(4, m_data.GameCountDownTime);
                 }
             }
             Assert.Equal(0, m_data.GameCountDownTime);
@@ -340,6 +329,18 @@ public class BattlePanelTests : IDisposable
         Assert.Equal(Color.red, m_panel.msgWidget.GetComponentsInChildren<UILabel>().Last().color);
         Post(ProtoDef.WarningAck, new WarningNotify { type = 3, team = 1, robotID = 4, leftcredit = 1 });
         Assert.Equal(new[] { "WarningLevel1(Clone)", "WarningLevel2(Clone)", "WarningLevel3_10s(Clone)", "WarningLevel3_5s(Clone)" }, Names(warnings));
+        // Warnings count their seconds down and go; so do the own rune's banner and popup.
+        Post(ProtoDef.RuneNotify, new RuneNotify { runeId = 22, state = 3 });
+        Assert.Contains("BigRune(Clone)", Names(m_panel.transform));
+        m_data.attackRuneStatus[0].status = 3;
+        Game.Frame(0.01f);
+        Assert.NotNull(m_panel.middlePopupWidget.GetComponentInChildren<MiddlePopupItem>());
+        Run(5.1f);
+        WarningMask left = warnings.GetComponentInChildren<WarningMask>();
+        Assert.Equal(new[] { "WarningLevel3_10s(Clone)" }, Names(warnings));
+        Assert.Equal(("三级警告", "5"), (left.txt_title.text, left.time.text));
+        Assert.DoesNotContain("BigRune(Clone)", Names(m_panel.transform));
+        Assert.Null(m_panel.middlePopupWidget.GetComponentInChildren<MiddlePopupItem>());
 
         JudgeMessage judge = New<JudgeMessage>();
         Encoding.UTF8.GetBytes("判罚").CopyTo(judge.message, 0);
@@ -378,9 +379,10 @@ public class BattlePanelTests : IDisposable
         Post(ProtoDef.ResultDataAck, result);
         Assert.Same(result, m_data.ResultInfo);
         Assert.Equal(new long[] { 2, 1, 3, 77, 1 }, new long[] { m_data.GameOverReason, m_data.WinTeamID, m_data.result_total_round, m_data.result_game_id, m_data.result_records[0] });
-        Assert.Contains("VictoryEffect(Clone)", Names(m_canvas.transform));
-
-        Run(3.5f);
+        Image fade = m_canvas.transform.Find("VictoryEffect(Clone)").GetComponent<Image>();
+        Run(1.5f);
+        Assert.InRange(fade.color.a, 0.9f, 1f);
+        Run(2f);
         Game.Frame(0.01f);
         Game.Frame(0.01f);
         Assert.DoesNotContain("VictoryEffect(Clone)", Names(m_canvas.transform));
@@ -482,10 +484,8 @@ public class BattlePanelTests : IDisposable
         // To this client: text into the feed, custom data into the data, shown by the custom widget.
         Post(ProtoDef.ServerToClient, Comm(0x0201, 259, Encoding.UTF8.GetBytes("hi")));
         Assert.Equal("hi", LastMessage());
-        CustomWidget prefab = Scene.Wired<CustomWidget>("CustomWidget");
-        prefab.greenPre.AddComponent<UISprite>().spriteName = "green";
-        prefab.redPre.AddComponent<UISprite>().spriteName = "red";
-        CustomWidget widget = UnityEngine.Object.Instantiate(prefab.gameObject, m_panel.transform).GetComponent<CustomWidget>();
+        EventDelegate.Execute(Scene.OpenSettingsPage(m_canvas, Scene.CustomPage).GetComponentInChildren<CustomSettingWidget>().btnOpen.onClick);
+        CustomWidget widget = m_panel.transform.Find("RightSlice").GetComponentInChildren<CustomWidget>();
         Post(ProtoDef.StudentPCToClient, Comm(0xD180, 259, new ClientCustomData { data1 = 1.5f, data2 = 2, data3 = -3, mask = 5 }));
         Assert.Equal(new[] { 1.5f, 2, -3 }, new[] { m_data.data1, m_data.data2, m_data.data3 });
         Game.Frame(0.01f);
@@ -543,8 +543,7 @@ public class BattlePanelTests : IDisposable
         Assert.Equal(200, m_panel.ui_num);
 
         // The settings widget's clear and hide buttons.
-        CustomSettingWidget settings = UnityEngine.Object.Instantiate(Scene.Wired<CustomSettingWidget>("CustomSetting").gameObject, m_panel.transform).GetComponent<CustomSettingWidget>();
-        Game.Frame(0.01f);
+        CustomSettingWidget settings = Scene.OpenSettingsPage(m_canvas, Scene.CustomPage).GetComponentInChildren<CustomSettingWidget>();
         EventDelegate.Execute(settings.btnUIDestroy.onClick);
         Game.Frame(0.31f);
         Assert.Equal(0, lines.childCount);
@@ -573,10 +572,7 @@ public class BattlePanelTests : IDisposable
     [Fact]
     public void OwnDeathMasksFollowTheSubState()
     {
-        DeathMaskMgr masks = m_panel.GetComponentInChildren<DeathMaskMgr>();
-        masks.prefabRescuingWidget = Scene.Wired<RescueMask>("Rescuing").gameObject;
-        masks.prefabReviveMask = Scene.Wired<RebirthMask>("Revive").gameObject;
-        Transform layer = masks.parentLayer;
+        Transform layer = m_panel.GetComponentInChildren<DeathMaskMgr>().parentLayer;
         RobotStatus status = m_data.rdata.robotStatus;
         status.connState = true;
         status.deathSubState = 6;
@@ -591,7 +587,8 @@ public class BattlePanelTests : IDisposable
         Game.Frame(0.1f);
         Game.Frame(0.1f);
         Assert.Equal(new[] { "Rescuing(Clone)" }, Names(layer));
-        Assert.Equal("3", layer.GetComponentInChildren<RescueMask>().time.text);
+        RescueMask rescue = layer.GetComponentInChildren<RescueMask>();
+        Assert.Equal(("3", "正在复活"), (rescue.time.text, rescue.textRescue.text));
         status.survivalState = true;
         Game.Frame(0.1f);
         Assert.Equal(new[] { "Revive(Clone)" }, Names(layer));
@@ -608,6 +605,7 @@ public class BattlePanelTests : IDisposable
         Game.Frame(0.1f);
         Assert.Equal(new[] { "FoulOut(Clone)" }, Names(layer));
         Assert.Same(shown, layer.GetChild(0).gameObject);
+        Assert.Equal("罚下", layer.GetComponentInChildren<FoulOutMask>().title_txt.text);
         six.survivalState = true;
         Game.Frame(0.1f);
         Assert.Empty(Names(layer));

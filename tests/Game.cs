@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
@@ -86,5 +88,35 @@ static class Game
             ThreadPool.MainLoop.RemoveEvent(id, handler);
         }
         return got;
+    }
+
+    /// <summary>
+    /// Builds the start's scene afresh (the canvas and its battle panel) and runs its first frame.
+    /// </summary>
+    public static BattlePanel BuildScene()
+    {
+        EngineLoop.Reset();
+        DropDeadHandlers();
+        // The widget factory keeps the first scene's objects for good; each test's scene is a new one.
+        typeof(UIWidgetFactory).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        BattlePanel panel = Scene.BuildBattlePanel(Scene.Build());
+        Frame(0.01f);
+        return panel;
+    }
+
+    /// <summary>
+    /// Handlers of destroyed components (BattlePanel never removes its own) leave the main loop: one
+    /// that throws would stop the live ones after it.
+    /// </summary>
+    public static void DropDeadHandlers()
+    {
+        Delegate[] handlers = (Delegate[])typeof(EventLoop).GetField("m_funArr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ThreadPool.MainLoop);
+        foreach (int id in ThreadPool.MainLoop.GetAllEvents())
+        {
+            foreach (Delegate d in handlers[id].GetInvocationList().Where(d => d.Target is UnityEngine.Object o && o == null))
+            {
+                ThreadPool.MainLoop.RemoveEvent(id, d);
+            }
+        }
     }
 }

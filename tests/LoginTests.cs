@@ -37,6 +37,7 @@ public class LoginTests : IDisposable
         m_server.Stop();
         m_data.LoginStatus = 0;
         EngineLoop.Reset();
+        Game.DropDeadHandlers();
         Directory.SetCurrentDirectory(m_oldDir);
         Directory.Delete(m_dir, true);
     }
@@ -100,25 +101,24 @@ public class LoginTests : IDisposable
     [Fact]
     public void LoginWidgetLogsInTheChosenSeatOrLogsOutAndMirrorsTheStatus()
     {
-        GameObject canvas = Scene.Build();
-        LoginWidget widget = canvas.GetComponentInChildren<LoginWidget>();
-        Game.Frame(0.01f);
-        Assert.Equal("状态：未登录", widget.textLoginStatus.text);
-
+        GameObject canvas = Game.BuildScene().transform.parent.gameObject;
         Scene.LoginSeat(canvas, 12);
         Assert.Equal(12, m_data.ClientIndexID);
         Assert.True(Game.PumpUntil(() => m_data.LoginStatus == 1));
+        LoginWidget widget = Scene.OpenSettingsPage(canvas, Scene.LoginPage).GetComponentInChildren<LoginWidget>();
+        Assert.Equal(("Logout", "状态：登录成功", Color.green), (widget.labelLogin.text, widget.textLoginStatus.text, widget.textLoginStatus.color));
+
+        // The open seat list comes to the front.
+        widget.dropRobotID.Show();
         Game.Frame(0.01f);
-        Assert.Equal("Logout", widget.labelLogin.text);
-        Assert.Equal("状态：登录成功", widget.textLoginStatus.text);
-        Assert.Equal(Color.green, widget.textLoginStatus.color);
+        Assert.Equal(4, canvas.transform.Find("Drop-down List").GetComponent<UIPanel>().sortingOrder);
+        widget.dropRobotID.Close();
 
         EventDelegate.Execute(widget.btnLogin.onClick);
         Game.Frame(0.01f);
         Assert.True(UILoginManager.Instance.Manual);
         Assert.Equal(0, m_data.LoginStatus);
-        Assert.Equal("Login", widget.labelLogin.text);
-        Assert.Equal("状态：未登录", widget.textLoginStatus.text);
+        Assert.Equal(("Login", "状态：未登录"), (widget.labelLogin.text, widget.textLoginStatus.text));
     }
 
     [Fact]

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.InteropServices;
 using System.Threading;
 using Google.Protobuf;
 using SimulatorClientProto;
@@ -14,9 +13,6 @@ using Xunit;
 /// </summary>
 public class NetworkTests
 {
-    [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
-    [DllImport("libc")] static extern int unsetenv(string name);
-
     public NetworkTests()
     {
         Game.Start();
@@ -236,33 +232,6 @@ public class NetworkTests
             });
         }
         return ack.result;
-    }
-
-    [Fact]
-    public void RemoteControlSerial()
-    {
-        using Pty pty = new Pty("COM71");
-        // The device reports the port while it is plugged in.
-        setenv("DEVICEINFO_SERIAL_PORT", "71", 1);
-        try
-        {
-            SerialPortManager.Instance.OpenPort("COM71");
-            Assert.True(Game.PumpUntil(() => SerialPortManager.Instance.IsConnected && SerialPortManager.Instance.CurPortName == "COM71"));
-
-            Input_Device_Status input = new Input_Device_Status { mouse_x = -3, left_button_down = 1, keyboard_value = 0x41 };
-            ThreadPool.PortLoop.PostEvent(new SendRCInputStatusEvent(input));
-            byte[] frame = pty.Read(22);
-            Assert.Equal(22, frame.Length);
-            Assert.Equal(new byte[] { 0x5A, 0x10, 0x01, CRCCheck.GetCRC8(frame, 0, 3), 0x00, 0x00, 0x00, 0x20 }, frame.Take(8));
-            Assert.Equal(ProtoManager.StructToBytes(input), frame.Skip(8).Take(12));
-            Assert.Equal(CRCCheck.GetCRC16(frame, 0, 20), BitConverter.ToUInt16(frame, 20));
-        }
-        finally
-        {
-            unsetenv("DEVICEINFO_SERIAL_PORT");
-        }
-        SerialPortManager.Instance.ClosePort();
-        Assert.True(Game.PumpUntil(() => !SerialPortManager.Instance.IsConnected));
     }
 
     [Fact]

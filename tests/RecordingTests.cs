@@ -18,9 +18,7 @@ public class RecordingTests
         Directory.SetCurrentDirectory(dir);
         try
         {
-            GameObject go = new GameObject("Record");
-            go.AddComponent<GameProcComponent>();
-            go.AddComponent<GameResultComponent>();
+            Scene.Build();
             ClientDataManager.Instance.GameLeftTime = 300;
 
             RecordSystem.Instance.IsRecordGameData = false;
@@ -48,6 +46,7 @@ public class RecordingTests
         finally
         {
             RecordSystem.Instance.IsRecordGameData = false;
+            EngineLoop.Reset();
             Directory.SetCurrentDirectory(cwd);
             Directory.Delete(dir, true);
         }

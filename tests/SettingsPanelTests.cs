@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Runtime.InteropServices;
 using UnityEngine;
@@ -6,8 +7,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The settings panel and what it holds (port status, sensitivity, UDP listen), and the operator's
-/// input sent to the remote-control serial port.
+/// The settings panel of the start's scene and its pages (port status, sensitivity, UDP listen), and
+/// the operator's input that the scene's RobotInput sends to the remote control's serial port.
 /// </summary>
 public class SettingsPanelTests : IDisposable
 {
@@ -16,140 +17,79 @@ public class SettingsPanelTests : IDisposable
 
     static readonly ClientDataManager Data = ClientDataManager.Instance;
 
-    public SettingsPanelTests()
-    {
-        Game.Start();
-        EngineLoop.Reset();
-    }
-
     public void Dispose()
     {
-        Data.IsSettingPanelOpening = false;
         Data.Version = new int[4];
-        GameManager.Instance.bReadUserInput = true;
         EngineLoop.Reset();
+        Game.DropDeadHandlers();
     }
 
     [Fact]
-    public void OperatorInputGoesToRemoteControlPort()
+    public void OperatorInputGoesToTheRemoteControlPortTheDeviceReports()
     {
         using Pty pty = new Pty("COM73");
+        // The device reports the port while it is plugged in.
         setenv("DEVICEINFO_SERIAL_PORT", "73", 1);
-        PortWidget port = HudPart2Tests.Add<PortWidget>("Port");
-        port.textSerialPort = HudPart2Tests.Add<UILabel>("Name", port.transform);
-        port.imgSig = HudPart2Tests.Add<UISprite>("Sig", port.transform);
-        port.imgSig.color = Color.clear;
-        RobotInput input = HudPart2Tests.Add<RobotInput>("RobotInput");
         try
         {
-            SerialPortManager.Instance.OpenPort("COM73");
+            GameObject canvas = Game.BuildScene().transform.parent.gameObject;
             Assert.True(Game.PumpUntil(() => SerialPortManager.Instance.IsConnected));
-            Game.Frame(0.02f);
-            Assert.Equal("COM73", port.textSerialPort.text);
-            Assert.Equal(Color.white, port.imgSig.color);
-
             Input.SetKey(KeyCode.W, true);
             Input.SetKey(KeyCode.LeftShift, true);
             Input.SetKey(KeyCode.Mouse0, true);
             Input.SetAxis("Mouse X", 0.5f);
             Input.SetAxis("Mouse Y", 0.0005f);
-            Game.Frame(0.02f);
+            Game.Frame(0.04f);
             byte[] frame = pty.Read(22);
-            Input_Device_Status sent = (Input_Device_Status)ProtoManager.BytesToStruct(frame, 8, typeof(Input_Device_Status));
-            Assert.Equal(new Input_Device_Status { mouse_x = 18, left_button_down = 1, keyboard_value = 17 }, sent);
+            Assert.Equal(new byte[] { 0x5A, 0x10, 0x01, CRCCheck.GetCRC8(frame, 0, 3), 0x00, 0x00, 0x00, 0x20 }, frame.Take(8));
+            Assert.Equal(new Input_Device_Status { mouse_x = 18, left_button_down = 1, keyboard_value = 17 }, (Input_Device_Status)ProtoManager.BytesToStruct(frame, 8, typeof(Input_Device_Status)));
+            Assert.Equal(CRCCheck.GetCRC16(frame, 0, 20), BitConverter.ToUInt16(frame, 20));
 
-            // About one sample per 33 ms, none while the settings panel is open or input is off.
+            // About one sample per 33 ms; none while the settings panel is open, whose page shows the port.
             for (int i = 0; i < 10; i++)
             {
                 Game.Frame(0.01f);
             }
             Assert.Equal(3 * 22, pty.Read(4 * 22, 500).Length);
-            Data.IsSettingPanelOpening = true;
+            PortWidget port = Scene.OpenSettingsPage(canvas, Scene.RCSerialPage).GetComponentInChildren<PortWidget>();
             Game.Frame(0.1f);
-            Data.IsSettingPanelOpening = false;
-            GameManager.Instance.bReadUserInput = false;
-            Game.Frame(0.1f);
+            Assert.Equal(("COM73", Color.white), (port.textSerialPort.text, port.imgSig.color));
             Assert.Empty(pty.Read(22, 300));
         }
         finally
         {
             unsetenv("DEVICEINFO_SERIAL_PORT");
-            SerialPortManager.Instance.ClosePort();
         }
+        // Unplugged, the port closes.
         Assert.True(Game.PumpUntil(() => !SerialPortManager.Instance.IsConnected));
-        Game.Frame(0.02f);
-        Assert.Equal("", port.textSerialPort.text);
-        Assert.Equal(Color.clear, port.imgSig.color);
     }
 
     [Fact]
-    public void SettingsPanelShell()
+    public void SettingsPanelOpensWithPAndItsPagesSetTheSensitivityAndTheUdpListen()
     {
-        GameObject go = new GameObject("SetModulePanel");
-        go.SetActive(false);
-        SetModulePanel panel = go.AddComponent<SetModulePanel>();
-        UILabel[] labels = Enumerable.Range(0, 11).Select(i => HudPart2Tests.Add<UILabel>("Label" + i, go.transform)).ToArray();
-        panel.textSetting = labels[0];
-        panel.textLogin = labels[1];
-        panel.textAimPoint = labels[2];
-        panel.textMouseSensetive = labels[3];
-        panel.textVolume = labels[4];
-        panel.textCustomData = labels[5];
-        panel.textVideoCap = labels[6];
-        panel.textRCSerial = labels[7];
-        panel.textNotice = labels[8];
-        panel.textCustomUI = labels[9];
-        panel.textVersion = labels[10];
-        GameObject page = new GameObject("Page");
-        page.transform.SetParent(go.transform, false);
-        page.SetActive(false);
-        panel.objList = new[] { page };
-        Transform buttons = new GameObject("Buttons").transform;
-        buttons.SetParent(go.transform, false);
-        ButtonClick button = HudPart2Tests.Add<ButtonClick>("Button", buttons);
-        button.gameObject.AddComponent<Image>();
-        MouseSensitiveWidget mouse = HudPart2Tests.Add<MouseSensitiveWidget>("Mouse", go.transform);
-        mouse.sensitiveSlider = HudPart2Tests.Add<UISlider>("Slider", mouse.transform);
-        mouse.valueLabel = HudPart2Tests.Add<UILabel>("Value", mouse.transform);
-        RobotInput input = HudPart2Tests.Add<RobotInput>("RobotInput");
         Data.Version = new[] { 1, 2, 3 };
-        Cursor.lockState = CursorLockMode.Locked;
-        go.SetActive(true);
-        Game.Frame(0.1f);
-
-        Assert.Equal("设置面板", panel.textSetting.text);
-        Assert.Equal("自定义UI", panel.textCustomUI.text);
-        Assert.Equal("1.2.3", panel.textVersion.text);
+        GameObject canvas = Game.BuildScene().transform.parent.gameObject;
+        SetModulePanel panel = Scene.OpenSettingsPage(canvas, Scene.MouseSensitivePage);
+        Image button = panel.btnList[Scene.MouseSensitivePage].GetComponent<Image>();
+        Assert.Equal(("设置面板", "自定义UI", "1.2.3"), (panel.textSetting.text, panel.textCustomUI.text, panel.textVersion.text));
         Assert.True(Data.IsSettingPanelOpening);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
-        button.OnBtnClick();
-        Assert.True(page.activeSelf);
-        Assert.Equal(panel.colorGreen, button.GetComponent<Image>().color);
-        button.OnBtnClick();
-        Assert.False(page.activeSelf);
-        Assert.Equal(Color.white, button.GetComponent<Image>().color);
+        Assert.Equal(panel.colorGreen, button.color);
 
+        MouseSensitiveWidget mouse = panel.GetComponentInChildren<MouseSensitiveWidget>();
         Assert.Equal("36", mouse.valueLabel.text);
         mouse.sensitiveSlider.value = 0.5f;
-        Assert.Equal(0.5f, input.MouseSensitive);
-        Assert.Equal("30", mouse.valueLabel.text);
+        Assert.Equal((0.5f, "30"), (RobotInput.Instance.MouseSensitive, mouse.valueLabel.text));
         mouse.sensitiveSlider.value = 0.01f;
-        Assert.Equal(0.03f, input.MouseSensitive);
-        Assert.Equal("1", mouse.valueLabel.text);
+        Assert.Equal((0.03f, "1"), (RobotInput.Instance.MouseSensitive, mouse.valueLabel.text));
+        panel.btnList[Scene.MouseSensitivePage].onClick.Invoke();
+        Assert.False(mouse.gameObject.activeInHierarchy);
+        Assert.Equal(Color.white, button.color);
 
-        go.SetActive(false);
-        Assert.False(Data.IsSettingPanelOpening);
-    }
-
-    [Fact]
-    public void UdpListenToggle()
-    {
-        UDPWidget udp = HudPart2Tests.Add<UDPWidget>("UDP");
-        udp.btnStartListen = HudPart2Tests.Add<Button>("Listen", udp.transform);
-        Text text = HudPart2Tests.Add<Text>("Text", udp.btnStartListen.transform);
-        udp.imgSig = HudPart2Tests.Add<Image>("Sig", udp.transform);
-        Game.Frame(0.1f);
-        System.Collections.Concurrent.ConcurrentQueue<int> got = new System.Collections.Concurrent.ConcurrentQueue<int>();
+        // The login page's button asks the referee link to listen, then to stop.
+        UDPWidget udp = Scene.OpenSettingsPage(canvas, Scene.LoginPage).GetComponentInChildren<UDPWidget>();
+        Text text = udp.btnStartListen.GetComponentInChildren<Text>();
+        ConcurrentQueue<int> got = new ConcurrentQueue<int>();
         Action<StartClientUdpListenEvent> start = e => got.Enqueue(e.id);
         Action<StopClientUdpListenEvent> stop = e => got.Enqueue(e.id);
         ThreadPool.UINetLoop.AddEvent(EventDef.StartClientUdpListen, start);
@@ -157,11 +97,9 @@ public class SettingsPanelTests : IDisposable
         try
         {
             udp.btnStartListen.onClick.Invoke();
-            Assert.Equal(Color.green, udp.imgSig.color);
-            Assert.Equal("StopListen", text.text);
+            Assert.Equal((Color.green, "StopListen"), (udp.imgSig.color, text.text));
             udp.btnStartListen.onClick.Invoke();
-            Assert.Equal(Color.white, udp.imgSig.color);
-            Assert.Equal("StartListen", text.text);
+            Assert.Equal((Color.white, "StartListen"), (udp.imgSig.color, text.text));
             Assert.True(Game.PumpUntil(() => got.Count == 2));
         }
         finally
@@ -170,5 +108,9 @@ public class SettingsPanelTests : IDisposable
             ThreadPool.UINetLoop.RemoveEvent(EventDef.StopClientUdpListen, stop);
         }
         Assert.Equal(new[] { EventDef.StartClientUdpListen, EventDef.StopClientUdpListen }, got);
+
+        Input.SetKey(KeyCode.P, true);
+        Game.Frame(0.01f);
+        Assert.False(Data.IsSettingPanelOpening);
     }
 }

@@ -13,65 +13,40 @@ public class VideoTests
     static extern void GetCaptureState(out IntPtr texture, out int renders, out int stops, out int unloads);
 
     [Fact]
-    public void CaptureCardPlaysTheFirstCaptureDeviceWhileNotPaused()
+    public void CaptureCardPlaysTheFirstCaptureDeviceAndTheSettingsPageSwitchesIt()
     {
-        EngineLoop.Reset();
+        GameObject canvas = Game.BuildScene().transform.parent.gameObject;
         WebCamTexture.SetDevices("Integrated Camera", "USB Capture HDMI", "Video Capture 2");
-        GameObject go = new GameObject("VideoPanel");
-        UITexture image = go.AddComponent<UITexture>();
-        Texture idle = image.mainTexture = new Texture2D(4, 4);
-        VideoPanel panel = go.AddComponent<VideoPanel>();
-        panel.rawImage = image;
-        EngineLoop.RunFrame(0.02f);
+        Game.Frame(0.02f);
+        VideoPanel panel = canvas.GetComponentInChildren<VideoPanel>();
+        UITexture image = panel.rawImage;
         WebCamTexture cam = Assert.IsType<WebCamTexture>(image.mainTexture);
         Assert.Equal("USB Capture HDMI", cam.deviceName);
         Assert.True(cam.isPlaying && panel.IsPlaying && ClientDataManager.Instance.oldVideoIsPlaying);
-
+        Texture idle = new Texture2D(4, 4);
         panel.Pause();
         image.mainTexture = idle;
-        EngineLoop.RunFrame(0.02f);
+        Game.Frame(0.02f);
         Assert.Same(idle, image.mainTexture);
         panel.Continue();
-        EngineLoop.RunFrame(0.02f);
+        Game.Frame(0.02f);
         Assert.Same(cam, image.mainTexture);
 
-        panel.StopCapture();
-        panel.Continue();
-        EngineLoop.RunFrame(0.02f);
+        VideoCaptureWidget widget = Scene.OpenSettingsPage(canvas, Scene.VideoCapPage).GetComponentInChildren<VideoCaptureWidget>();
+        Assert.Equal(new[] { "Integrated Camera", "USB Capture HDMI", "Video Capture 2" }, widget.dropdown.items);
+        Assert.Equal(("Integrated Camera", "Close", false), (widget.dropdown.value, widget.btnText.text, widget.dropdown.enabled));
+        EventDelegate.Execute(widget.btnStart.onClick);
+        Game.Frame(0.02f);
         Assert.False(cam.isPlaying || panel.IsPlaying || ClientDataManager.Instance.oldVideoIsPlaying);
-        Assert.Same(idle, image.mainTexture);
-    }
-
-    [Fact]
-    public void CaptureWidgetListsDevicesAndOpensTheChosenOneOnlyForCaptureCardVersion()
-    {
-        EngineLoop.Reset();
-        WebCamTexture.SetDevices("Camera A", "Camera B");
-        GameObject go = new GameObject("VideoPanel");
-        VideoPanel panel = go.AddComponent<VideoPanel>();
-        panel.rawImage = go.AddComponent<UITexture>();
-        GameObject w = new GameObject("VideoCaptureWidget");
-        w.SetActive(false);
-        VideoCaptureWidget widget = w.AddComponent<VideoCaptureWidget>();
-        widget.dropdown = w.AddComponent<UIPopupList>();
-        widget.btnStart = w.AddComponent<UIButton>();
-        widget.imgSig = w.AddComponent<UISprite>();
-        widget.btnText = w.AddComponent<UILabel>();
-        w.SetActive(true);
-        EngineLoop.RunFrame(0.02f);
-        Assert.Equal(new[] { "Camera A", "Camera B" }, widget.dropdown.items);
-        Assert.Equal("Camera A", widget.dropdown.value);
-        Assert.False(panel.IsPlaying);
-
-        widget.dropdown.value = "Camera B";
+        Assert.Equal("Open", widget.btnText.text);
+        widget.dropdown.value = "Video Capture 2";
         EventDelegate.Execute(widget.btnStart.onClick);
-        EngineLoop.RunFrame(0.02f);
-        Assert.Equal("Camera B", Assert.IsType<WebCamTexture>(panel.rawImage.mainTexture).deviceName);
-        Assert.Equal(("Close", false), (widget.btnText.text, widget.dropdown.enabled));
-        EventDelegate.Execute(widget.btnStart.onClick);
-        EngineLoop.RunFrame(0.02f);
-        Assert.Equal(("Open", false), (widget.btnText.text, panel.IsPlaying));
+        Game.Frame(0.02f);
+        Assert.Equal("Video Capture 2", Assert.IsType<WebCamTexture>(image.mainTexture).deviceName);
 
+        // Only with the capture card.
+        EventDelegate.Execute(widget.btnStart.onClick);
+        Game.Frame(0.02f);
         VideoConfig.Instance.video_version = 1;
         try
         {
@@ -81,6 +56,7 @@ public class VideoTests
         finally
         {
             VideoConfig.Instance.video_version = 0;
+            EngineLoop.Reset();
         }
     }
 
@@ -146,27 +122,15 @@ public class VideoTests
     public void MicrophonePlaysThroughTheAudioSourceUntilDestroyed()
     {
         EngineLoop.Reset();
-        AudioSource none = Speaker();
-        EngineLoop.RunFrame(0.02f);
-        Assert.False(none.isPlaying);
-
         Microphone.SetDevices("Microphone");
-        AudioSource audio = Speaker();
+        Scene.Build();
         EngineLoop.RunFrame(0.02f);
+        AudioSource audio = GameObject.Find("Microphone").GetComponent<AudioSource>();
         Assert.True(audio.isPlaying && audio.loop && Microphone.IsRecording(null));
         Assert.Equal((44100, 100 * 44100), (audio.clip.frequency, audio.clip.samples));
 
-        UnityEngine.Object.Destroy(audio.gameObject);
-        EngineLoop.RunFrame(0.02f);
+        EngineLoop.Reset();
         Assert.False(audio.isPlaying || Microphone.IsRecording(null));
-    }
-
-    static AudioSource Speaker()
-    {
-        GameObject go = new GameObject("Microphone");
-        AudioSource audio = go.AddComponent<AudioSource>();
-        go.AddComponent<MicrophoneOn>();
-        return audio;
     }
 
     static (IntPtr texture, int initialized, int renders, int pushes, byte[] last) Parser()

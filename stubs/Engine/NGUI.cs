@@ -274,6 +274,23 @@ public class UIPopupList : MonoBehaviour
     {
         items.Clear();
     }
+
+    GameObject m_list;
+
+    /// <summary>Opens the list as a click on it does: its own "Drop-down List" panel under the list's panel.</summary>
+    public void Show()
+    {
+        m_list = new GameObject("Drop-down List");
+        m_list.transform.SetParent(GetComponentInParent<UIPanel>().transform, false);
+        m_list.AddComponent<UIPanel>();
+        isOpen = true;
+    }
+
+    public void Close()
+    {
+        Destroy(m_list);
+        isOpen = false;
+    }
 }
 
 /// <summary>Lays out the active children in rows of maxPerLine (0: one line), cellWidth by cellHeight apart.</summary>
