@@ -19,13 +19,8 @@ public abstract class Hud : IDisposable
     protected Hud()
     {
         Game.Start();
-        EngineLoop.Reset();
-        BattlePanelTests.DropDeadHandlers();
-        // The widget factory keeps the first scene's objects for good; each test's scene is a new one.
-        typeof(UIWidgetFactory).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        canvas = Scene.Build();
-        panel = Scene.BuildBattlePanel(canvas);
-        Game.Frame(0.01f);
+        panel = Game.BuildScene();
+        canvas = panel.transform.parent.gameObject;
         Game.Frame(0.01f);
     }
 

@@ -42,9 +42,7 @@ public class SimulatedRobotTests : IDisposable
         m_data.isRMClient = false;
         // The referee's base data gives seat 3 a standard robot.
         m_data.robotsData[3].robotType = (byte)common.RobotType.STANDARD;
-        GameObject canvas = Scene.Build();
-        Game.Frame(0.01f);
-        Scene.LoginSeat(canvas, 3);
+        Scene.LoginSeat(Game.BuildScene().transform.parent.gameObject, 3);
 
         m_peer = new TcpClient("127.0.0.1", SimulatorServer.Port);
         m_peer.GetStream().ReadTimeout = 5000;
