@@ -45,7 +45,11 @@ public static partial class Scene
 
         MiddlePopupWidget popup = Child(panel.transform.Find("BattlePanelWigets").gameObject, "MiddlePopupWidget").AddComponent<MiddlePopupWidget>();
         popup.prefPopupItem = WithImage<MiddlePopupItem>("MiddlePopupItem");
-        popup.prefPopupFirstBlood = Wired<MiddlePopupFirstBlood>("MiddlePopupFirstBlood").gameObject;
+        MiddlePopupFirstBlood firstBlood = Wired<MiddlePopupFirstBlood>("MiddlePopupFirstBlood");
+        // A first blood of ours in green, of the enemy's in red.
+        firstBlood.colorFriendMainText = firstBlood.colorFriendDetailText = Color.green;
+        firstBlood.colorEnemyMainText = firstBlood.colorEnemyDetailText = Color.red;
+        popup.prefPopupFirstBlood = firstBlood.gameObject;
         popup.prefPopupWarning = Wired<MiddlePopupWarning>("MiddlePopupWarning").gameObject;
         panel.middlePopupWidget = popup;
         // The level badge stands where the factory's left-side RobotLevelWidget would.

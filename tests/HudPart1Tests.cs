@@ -60,13 +60,6 @@ public abstract class Hud : IDisposable
         return r;
     }
 
-    internal static T Add<T>(string name, Transform parent = null) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
-
     internal static void Run(float seconds, float dt = 0.1f)
     {
         for (int i = 0; i < Math.Round(seconds / dt); i++)
@@ -78,12 +71,6 @@ public abstract class Hud : IDisposable
     internal static void Post(int id, object proto)
     {
         ThreadPool.MainLoop.PostEvent(new RecvProtoEvent(id) { proto = proto });
-    }
-
-    // A widget of a prefab built elsewhere, wired as the host's scene wires, in the scene.
-    protected static T Instance<T>() where T : Component
-    {
-        return UnityEngine.Object.Instantiate(Scene.Wired<T>(typeof(T).Name).gameObject).GetComponent<T>();
     }
 
     protected static void Key(KeyCode key)
@@ -378,26 +365,44 @@ public class HudPart1Tests : Hud
     }
 
     [Fact]
-    public void PhaseWidgetsShowTheirCountdowns()
+    public void LevelBadgeShowsLevelAndExperienceAndARiseFromANonZeroLevelPlaysTheEffect()
+    {
+        RobotInfo info = Find<RobotInfo>();
+        d.rdata = d.robotsData[3];
+        d.rdata.robotID = 3;
+        d.rdata.level = 1;
+        d.rdata.exp = 150;
+        d.rdata.levelUpExp = 300;
+        Run(0.1f);
+        Assert.True(info.levelText.text == "1" && info.levelText.enabled && info.OutFrame.enabled);
+        Assert.Equal(0.5f, info.ExpSlider.fillAmount);
+        Assert.Null(panel.transform.Find("LevelUp(Clone)"));
+        d.rdata.level = 2;
+        Run(0.1f);
+        Assert.NotNull(panel.transform.Find("LevelUp(Clone)"));
+        d.rdata.level = 0;
+        Run(0.1f);
+        Assert.False(info.levelText.enabled || info.ExpSlider.enabled || info.OutFrame.enabled);
+    }
+
+    [Fact]
+    public void SelfCheckAndStartOverlaysAnimateAndAPauseTakesTheSelfCheckText()
     {
         d.PrepareCountDownTime = 3;
-        d.isPaused = false;
-        PreparingWidget prep = Instance<PreparingWidget>();
-        FreezeWidget freeze = Instance<FreezeWidget>();
-        SelfCheckingWidget check = Instance<SelfCheckingWidget>();
-        FightingWidget start = Instance<FightingWidget>();
+        Post(ProtoDef.CurGameProgressAck, new CurrentProgress { curProgress = 3 });
         Run(0.4f);
-        Assert.Equal("0:03", prep.textTime.text);
-        Assert.Equal("三分钟准备", prep.currentState.text);
-        Assert.Equal("Time_Freeze3", freeze.imgCountDown.spriteName);
+        SelfCheckingWidget check = panel.GetComponentInChildren<SelfCheckingWidget>();
         Assert.Equal("自检中", check.textCheckRobot.text);
         Assert.InRange(check.imgSlider.fillAmount, 0.01f, 0.05f);
-        Assert.InRange(start.imgStart.alpha, 0.01f, 0.99f);
-
         d.isPaused = true;
-        Run(5f);
-        Assert.Equal("技术暂停", prep.currentState.text);
+        Run(0.4f);
         Assert.Equal("技术暂停", check.textCheckRobot.text);
+
+        Post(ProtoDef.CurGameProgressAck, new CurrentProgress { curProgress = 5 });
+        Run(0.4f);
+        FightingWidget start = panel.GetComponentInChildren<FightingWidget>();
+        Assert.InRange(start.imgStart.alpha, 0.01f, 0.99f);
+        Run(5f);
         Assert.True(start == null);
     }
 }

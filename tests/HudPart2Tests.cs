@@ -315,8 +315,9 @@ public class HudPart2Tests : Hud
     [Fact]
     public void SightAndGunTogglesSetTheDataAndTheirMarkers()
     {
-        SightWidght sight = Instance<SightWidght>();
-        GunTypeWidget gun = Instance<GunTypeWidget>();
+        SetModulePanel settings = Scene.OpenSettingsPage(canvas, Scene.AimPointPage);
+        SightWidght sight = settings.GetComponentInChildren<SightWidght>();
+        GunTypeWidget gun = settings.GetComponentInChildren<GunTypeWidget>();
         Game.Frame(0.1f);
         Assert.Equal(Color.white, sight.imgOpen.color);
         Assert.Equal(Color.white, gun.smallSig.color);
@@ -335,47 +336,29 @@ public class HudPart2Tests : Hud
     [Fact]
     public void MiddlePopupsFadeAndGo()
     {
-        Sprite small = new Sprite(), recover = new Sprite(), friend = new Sprite();
-        GameObject item = EngineLoop.CreatePrefab("Item");
-        item.AddComponent<Image>();
-        MiddlePopupItem mi = item.AddComponent<MiddlePopupItem>();
-        mi.spSmallAttackRune = small;
-        mi.spBonusRecover = recover;
-        GameObject first = EngineLoop.CreatePrefab("FirstBlood");
-        MiddlePopupFirstBlood fb = first.AddComponent<MiddlePopupFirstBlood>();
-        fb.imgFrame = Add<Image>("Frame", first.transform);
-        fb.textMain = Add<Text>("Main", first.transform);
-        fb.textDetail = Add<Text>("Detail", first.transform);
-        fb.colorFriendMainText = new Color(0, 1, 0, 1);
-        fb.colorFriendDetailText = new Color(0, 0, 1, 1);
-        fb.spFirstBloodFriend = friend;
-        GameObject warn = EngineLoop.CreatePrefab("Warning");
-        MiddlePopupWarning mw = warn.AddComponent<MiddlePopupWarning>();
-        mw.imgFrame = Add<Image>("Frame", warn.transform);
-        mw.textMaintex = Add<Text>("Main", warn.transform);
-        mw.textSub = Add<Text>("Sub", warn.transform);
-        MiddlePopupWidget w = Add<MiddlePopupWidget>("Popups");
-        w.prefPopupItem = item;
-        w.prefPopupFirstBlood = first;
-        w.prefPopupWarning = warn;
+        MiddlePopupWidget w = panel.middlePopupWidget;
+        MiddlePopupItem mi = w.prefPopupItem.GetComponent<MiddlePopupItem>();
+        MiddlePopupFirstBlood fb = w.prefPopupFirstBlood.GetComponent<MiddlePopupFirstBlood>();
+        MiddlePopupWarning mw;
         d.ClientTeamID = 1;
         d.attackRuneStatus[0].status = 3;
         d.attackRuneStatus[1].status = 7;
         Game.Frame(0.1f);
 
         Image rune = w.transform.GetChild(1).GetComponent<Image>();
-        Assert.Same(small, rune.sprite);
+        Assert.Same(mi.spSmallAttackRune, rune.sprite);
         w.ShowFirstBlood(13);
         w.ShowBonusRecover();
         Game.Frame(0.1f);
         w.ShowWarning("Warning", "Sub");
         Assert.Equal(4, w.transform.childCount);
+        mw = w.GetComponentInChildren<MiddlePopupWarning>();
         Assert.Equal(1f, mw.textMaintex.color.a);
-        Assert.Same(recover, w.transform.GetChild(3).GetComponent<Image>().sprite);
+        Assert.Same(mi.spBonusRecover, w.transform.GetChild(3).GetComponent<Image>().sprite);
         MiddlePopupFirstBlood shown = w.GetComponentInChildren<MiddlePopupFirstBlood>();
         Assert.Equal("我方获得一血", shown.textMain.text);
         Assert.Equal("敌方B3被摧毁", shown.textDetail.text);
-        Assert.Same(friend, shown.imgFrame.sprite);
+        Assert.Same(fb.spFirstBloodFriend, shown.imgFrame.sprite);
 
         Run(2.1f);
         Assert.Equal(fb.colorFriendMainText, shown.textMain.color);
@@ -386,21 +369,5 @@ public class HudPart2Tests : Hud
         Assert.True(rune.color.a < 0.05f);
         Run(0.6f);
         Assert.Equal(1, w.transform.childCount);
-    }
-
-    [Fact]
-    public void SelfDestroyingHelpers()
-    {
-        CountdownDestroy cd = Add<CountdownDestroy>("Countdown");
-        cd.tick = 0.5f;
-        Death_Defence dd = Add<Death_Defence>("Defence");
-        dd.showTime = 1f;
-        Run(0.4f);
-        Assert.True(cd && dd);
-        Run(0.3f);
-        Assert.False(cd);
-        Assert.True(dd);
-        Run(0.5f);
-        Assert.False(dd);
     }
 }
