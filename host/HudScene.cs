@@ -25,6 +25,7 @@ public static partial class Scene
         // So do the scores and the round markers (the factory's path names them TopWidget/Scores).
         DisplayRound round = (DisplayRound)Wire(Child(top.gameObject, "Scores").AddComponent<DisplayRound>());
         round.prefab_rounditem.AddComponent<UISprite>();
+        round.redScoreText.text = round.blueScoreText.text = "0";
         round.roundArray.gameObject.AddComponent<UIGrid>();
         for (byte team = 1; team <= 2; team++)
         {

@@ -123,6 +123,8 @@ public static partial class Scene
             "Red 1", "Red 2", "Red 3", "Red 4", "Red 5", "Red 6",
             "Blue 1", "Blue 2", "Blue 3", "Blue 4", "Blue 5", "Blue 6",
         };
+        // The list's pick names the seat in the label beside it, which the login reads.
+        login.dropRobotID.onChange.Add(new EventDelegate(login.popRobotId.SetCurrentSelection));
         UDPWidget udp = (UDPWidget)Wire(Child(settings.objList[LoginPage], "UDPWidget").AddComponent<UDPWidget>());
         Child(udp.btnStartListen.gameObject, "Text").AddComponent<Text>().text = "StartListen";
         // The aim point's page: the sight and the gun type it is drawn for.
@@ -170,13 +172,13 @@ public static partial class Scene
     }
 
     /// <summary>
-    /// What the operator does to log in: in the settings panel's login page, picks the seat (1-6
+    /// What the operator does to log in: in the settings panel's login page, picks the seat in the list (1-6
     /// red, 11-16 blue), presses the button, and closes the panel with P.
     /// </summary>
     public static void LoginSeat(GameObject canvas, int seat)
     {
         LoginWidget login = OpenSettingsPage(canvas, LoginPage).GetComponentInChildren<LoginWidget>();
-        login.popRobotId.text = seat > 10 ? "Blue " + (seat - 10) : "Red " + seat;
+        login.dropRobotID.value = seat > 10 ? "Blue " + (seat - 10) : "Red " + seat;
         EventDelegate.Execute(login.btnLogin.onClick);
         PressKey(KeyCode.P);
     }

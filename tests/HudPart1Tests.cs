@@ -188,14 +188,14 @@ public class HudPart1Tests : Hud
         Func<string[]> markers = () => round.roundArray.Cast<Transform>().Select(t => t.GetComponent<UISprite>().spriteName).ToArray();
         Assert.Equal(new[] { "win_empty2", "", "" }, markers());
         d.GameProgressStatus = 5;
-        d.ScoreRed = 2;
-        d.ScoreBlue = 1;
+        d.ScoreRed = 1;
+        d.ScoreBlue = 0;
         d.currentRound = d.totalRound = 3;
         d.records[0] = 1;
         d.records[1] = 2;
         Run(0.1f);
         Assert.Equal(new[] { "win_red", "win_blue", "win_empty" }, markers());
-        Assert.Equal(("3rd", "2", "1"), (round.curRoundText.text, round.redScoreText.text, round.blueScoreText.text));
+        Assert.Equal(("3rd", "1", "0"), (round.curRoundText.text, round.redScoreText.text, round.blueScoreText.text));
 
         Post(ProtoDef.CurGameProgressAck, new CurrentProgress { curProgress = ProtoDef.GameProgress.GAME_READY });
         Run(0.2f);

@@ -129,6 +129,12 @@ public class UILabel : UIWidget
     public string text = "";
     public int fontSize = 16;
     public Color effectColor = Color.black;
+
+    /// <summary>An onChange handler of a popup list: shows the list's new value.</summary>
+    public void SetCurrentSelection()
+    {
+        text = UIPopupList.current.value;
+    }
 }
 
 public class UISpriteData
@@ -256,6 +262,9 @@ public class UIPopupList : MonoBehaviour
     public List<string> items = new List<string>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
+    /// <summary>The list whose onChange handlers run.</summary>
+    public static UIPopupList current;
+
     /// <summary>Whether a popup list is open; the host or a test sets it.</summary>
     public static bool isOpen { get; set; }
 
@@ -274,7 +283,9 @@ public class UIPopupList : MonoBehaviour
         m_value = value;
         if (notify)
         {
+            current = this;
             EventDelegate.Execute(onChange);
+            current = null;
         }
     }
 
