@@ -66,6 +66,15 @@ public class BlueHeadShootInfo : MonoBehaviour
 		UpdateHead();
 		UpdateRobotType();
 	}
+	void OnDestroy()
+	{
+		// The low-HP blink loops for good; it ends with the slot.
+		if (hpTween != null)
+		{
+			hpTween.Kill();
+			hpTween = null;
+		}
+	}
 	private void UpdateRobotType()
 	{
 		// robotType starts at 0, so the label is first written once the data reports a non-zero

@@ -24,6 +24,10 @@ public class BuffWidget : MonoBehaviour {
         ThreadPool.MainLoop.AddEvent(ProtoDef.AddBulletNotify, OnAddBulletNotify);
     }
 
+    void OnDestroy() {
+        ThreadPool.MainLoop.RemoveEvent(ProtoDef.AddBulletNotify, OnAddBulletNotify);
+    }
+
 	void Update () {
         time += Time.deltaTime;
         // Slots are polled every 0.1 s. Subtracting, rather than zeroing, keeps the leftover time.
@@ -149,8 +153,9 @@ public class BuffWidget : MonoBehaviour {
             }
             grid.enabled = true;
         }
-        catch
+        catch (System.Exception e)
         {
+            Debug.LogException(e);
             return;
         }
     }

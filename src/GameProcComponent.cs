@@ -30,8 +30,6 @@ public class GameProcComponent : BaseRecordMono {
         if (!bRecord) {
             return;
         }
-        // base.Update() has already run above, so when recording is on it runs twice per frame.
-        base.Update();
         time += Time.deltaTime;
         if (time >= fixSavTime) {
             // Subtracting the interval rather than resetting to zero keeps the leftover, so a long

@@ -49,10 +49,15 @@ public class HPEnerySlider : MonoBehaviour
 
     private void LowHpBlink()
     {
-        // Zero HP or zero max shows a solid bar, but the blink flag and tween are not cleared
-        // here.
+        // Zero HP or zero max stops the blink and shows a solid bar.
         if (m_data.robotsData[m_data.rdata.robotID].fixHP == 0 || m_data.robotsData[m_data.rdata.robotID].curHP == 0)
         {
+            if (hpTween != null)
+            {
+                hpTween.Kill();
+                hpTween = null;
+            }
+            bBlink = false;
             image_hp.color = new Color(1, 1, 1, 1);
             return;
         }
@@ -106,7 +111,7 @@ public class HPEnerySlider : MonoBehaviour
     // 更新hp条
     void UpdateHPSlider()
     {
-        // For example 250 of 500 fills half the bar.
-        image_hp.fillAmount = (float)m_nowHP / m_maxHP;
+        // For example 250 of 500 fills half the bar; an unknown max (0) leaves it empty.
+        image_hp.fillAmount = m_maxHP == 0 ? 0f : (float)m_nowHP / m_maxHP;
     }
 }

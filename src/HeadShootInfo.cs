@@ -63,6 +63,16 @@ public class HeadShootInfo : MonoBehaviour
 		LowHpBlink();
 	}
 	
+	void OnDestroy()
+	{
+		// The low-HP blink loops for good; it ends with the slot.
+		if (hpTween != null)
+		{
+			hpTween.Kill();
+			hpTween = null;
+		}
+	}
+
 	private void LowHpBlink()
 	{
 		// A zero max HP would make the ratio divide by zero, and a robot at zero HP should not

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -81,9 +82,9 @@ public abstract class ReflectData
             case "boolean":
                 return Convert.ToBoolean(value);
             case "single":
-                return Convert.ToSingle(value);
+                return Convert.ToSingle(value, CultureInfo.InvariantCulture);
             case "double":
-                return Convert.ToDouble(value);
+                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
             default:
                 return value;
         }
@@ -120,7 +121,7 @@ public abstract class ReflectData
                 if (!object.Equals(t.obj, value))
                 {
                     t.obj = value;
-                    m_sdic.Add(clientList[i].field.Name, Convert.ToString(value));
+                    m_sdic.Add(clientList[i].field.Name, Convert.ToString(value, CultureInfo.InvariantCulture));
                 }
             }
             //每帧发送的
@@ -136,7 +137,7 @@ public abstract class ReflectData
                     // 33 ms interval and 50 ms frames, a field is sent on most frames and the
                     // surplus carries over.
                     t.time -= t.interval;
-                    m_sdic.Add(clientList[i].field.Name, Convert.ToString(clientList[i].field.GetValue(this)));
+                    m_sdic.Add(clientList[i].field.Name, Convert.ToString(clientList[i].field.GetValue(this), CultureInfo.InvariantCulture));
                 }
             }
         }
@@ -177,11 +178,11 @@ public abstract class ReflectData
         Dictionary<string, string> dic = new Dictionary<string, string>();
         for (int i = 0; i < synclist.Count; i++)
         {
-            dic.Add(synclist[i].field.Name, Convert.ToString(synclist[i].field.GetValue(this)));
+            dic.Add(synclist[i].field.Name, Convert.ToString(synclist[i].field.GetValue(this), CultureInfo.InvariantCulture));
         }
         for (int i = 0; i < clientList.Count; i++)
         {
-            dic.Add(clientList[i].field.Name, Convert.ToString(clientList[i].field.GetValue(this)));
+            dic.Add(clientList[i].field.Name, Convert.ToString(clientList[i].field.GetValue(this), CultureInfo.InvariantCulture));
         }
         // A class with no tagged fields, such as BulletNetData, yields null instead of an empty
         // JSON object.

@@ -89,10 +89,10 @@ public class MainCanvas : MonoBehaviour
         var str = m_field.value;
         m_field.value = string.Empty;
         gm.cmd = new byte[128];
-        System.Text.Encoding.UTF8.GetBytes(str).CopyTo(gm.cmd, 0);
-        // len counts UTF-16 chars, not encoded bytes, and is truncated to a byte; it differs from
-        // cmd.Length for non-ASCII input or long text.
-        gm.len = (byte)(str.Length);
+        byte[] text = System.Text.Encoding.UTF8.GetBytes(str);
+        // len counts the encoded bytes that fit in cmd; longer text is cut there.
+        gm.len = (byte)Math.Min(text.Length, gm.cmd.Length);
+        Array.Copy(text, gm.cmd, gm.len);
         byte[] bytes = ProtoManager.StructToBytes(gm);
         UINetManager.Instance.SendProto(ProtoDef.GMCommand, bytes);
         OnCloseGMGround();

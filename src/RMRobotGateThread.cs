@@ -162,6 +162,15 @@ public class RMRobotGateThread : WorkerThread
                 continue;
             }
 
+            //校验头
+            if (CRCCheck.GetCRC8(m_udpcache, 0, v3HeaderLen - 1) != header.crc8)
+            {
+                Debug.LogError("Robot Udp crc8 error");
+                Array.Copy(m_udpcache, 1, m_udpcache, 0, m_udpcacheLen - 1);
+                m_udpcacheLen = m_udpcacheLen - 1;
+                continue;
+            }
+
             //长度超出缓存，不可能是有效包，跳过该头部
             if (v3HeaderLen + header.datalen + 2 > m_udpcache.Length)
             {
@@ -178,12 +187,12 @@ public class RMRobotGateThread : WorkerThread
                 return;
             }
 
-            //校验头
-            if (CRCCheck.GetCRC8(m_udpcache, 0, v3HeaderLen - 1) != header.crc8)
+            //校验整包
+            if (CRCCheck.GetCRC16(m_udpcache, 0, v3HeaderLen + header.datalen) != BitConverter.ToUInt16(m_udpcache, v3HeaderLen + header.datalen))
             {
-                Debug.LogError("Robot Udp crc8 error");
-                Array.Copy(m_udpcache, 1, m_udpcache, 0, m_udpcacheLen - 1);
-                m_udpcacheLen = m_udpcacheLen - 1;
+                Debug.LogError("Robot Udp crc16 error");
+                m_udpcacheLen = m_udpcacheLen - (v3HeaderLen + header.datalen + 2);
+                Array.Copy(m_udpcache, v3HeaderLen + header.datalen + 2, m_udpcache, 0, m_udpcacheLen);
                 continue;
             }
 

@@ -98,7 +98,7 @@ public class ResultPanel : MonoBehaviour
 
         string result = Encoding.UTF8.GetString(resultData.gameOverReason);
         int pos = result.IndexOf('\0');
-        if (pos > 0)
+        if (pos >= 0)
         {
             result = result.Substring(0, pos);
         }

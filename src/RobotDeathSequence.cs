@@ -18,6 +18,7 @@ public class RobotDeathSequence
 
     private GameObject warningLevel3;
     private GameObject destroyPanel;
+    private Sequence seq;
 
     public RobotDeathSequence(Transform parent)
     {
@@ -27,7 +28,7 @@ public class RobotDeathSequence
         prefabWarningLevel3 = Resources.Load(prefabWarningPath) as GameObject;
         prefabDestroyPanel = Resources.Load(prefabDeathPath) as GameObject;
 
-        Sequence seq = DOTween.Sequence();
+        seq = DOTween.Sequence();
 
         if (m_data.rdata.sigWarningLevel3)
         {
@@ -41,11 +42,11 @@ public class RobotDeathSequence
     }
 
     /// <summary>
-    /// The tween itself is not killed, so the death panel can still appear after Release if the
-    /// callback is pending.
+    /// The sequence is killed too, so a pending death panel no longer appears.
     /// </summary>
     public void Release()
     {
+        seq.Kill();
         if (warningLevel3 != null)
         {
             GameObject.Destroy(warningLevel3);

@@ -156,10 +156,13 @@ public class RobotInput : MonoBehaviour
             return;
         }
 
-        // Time accumulates only past the early returns, but it also accumulates while the settings
-        // panel is open. Subtracting 0.033 instead of resetting keeps the average rate near 30 per
-        // second. At most one send happens per frame.
-        sendMoveTime += Time.deltaTime;
+        // Time accumulates only past the early returns and while the settings panel is closed.
+        // Subtracting 0.033 instead of resetting keeps the average rate near 30 per second. At most
+        // one send happens per frame.
+        if (ClientDataManager.Instance.IsSettingPanelOpening == false)
+        {
+            sendMoveTime += Time.deltaTime;
+        }
 
         if (ClientDataManager.Instance.IsSettingPanelOpening == false && sendMoveTime > 0.033f)
         {

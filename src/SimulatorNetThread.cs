@@ -183,6 +183,9 @@ public class SimulatorNetThread : WorkerThread
     TcpClient tcpClient = null;
     NetworkStream tcpStream = null;
     bool bConnecting = false;
+    // Held by the connect callback, CloseTcp and OnDestroy, which change the client from different
+    // threads.
+    object tcpLock = new object();
     byte[] tcpCache = new byte[2048];
     int tcpCacheLen = 0;
     public bool bLoginCompleted = false;
@@ -210,8 +213,8 @@ public class SimulatorNetThread : WorkerThread
             if (ev == null)
             {
                 bool ret = false;
-                // There is no try around the loop, so an exception from a read or a handler ends
-                // the thread.
+                // There is no try around the loop, so an exception in decoding a message ends the
+                // thread; a read that fails closes the connection.
                 ret = OnReceiveTCPData();
                 if (!ret)
                 {
@@ -235,13 +238,16 @@ public class SimulatorNetThread : WorkerThread
     void OnDestroy()
     {
         //close socket
-        if (tcpClient != null)
+        lock (tcpLock)
         {
-            if (tcpClient.Connected) tcpClient.Client.Disconnect(false);
-            tcpClient.Close();
-            tcpStream?.Close();
-            tcpStream = null;
-            tcpClient = null;
+            if (tcpClient != null)
+            {
+                if (tcpClient.Connected) tcpClient.Client.Disconnect(false);
+                tcpClient.Close();
+                tcpStream?.Close();
+                tcpStream = null;
+                tcpClient = null;
+            }
         }
 
         if (udpClient != null)
@@ -253,18 +259,21 @@ public class SimulatorNetThread : WorkerThread
 
     void CloseTcp()
     {
-        bConnecting = false;
-        Debug.Log("Close Tcp");
-        if (tcpClient != null)
+        lock (tcpLock)
         {
-            tcpClient.Close();
-            tcpClient = null;
-        }
+            bConnecting = false;
+            Debug.Log("Close Tcp");
+            if (tcpClient != null)
+            {
+                tcpClient.Close();
+                tcpClient = null;
+            }
 
-        if(tcpStream != null)
-        {
-            tcpStream.Close();
-            tcpStream = null;
+            if(tcpStream != null)
+            {
+                tcpStream.Close();
+                tcpStream = null;
+            }
         }
     }
 
@@ -280,33 +289,40 @@ public class SimulatorNetThread : WorkerThread
         bConnecting = true;
         tcpClient = new TcpClient();
         Debug.Log(string.Format("Start Connect Simulator Tcp ip: {0}, port : {1}", ipAddr, port));
-        tcpClient.BeginConnect(ipAddr, port, OnTcpConnectCallback, null);
+        tcpClient.BeginConnect(ipAddr, port, OnTcpConnectCallback, tcpClient);
     }
 
     /// <summary>
-    /// Runs on a thread-pool thread, not this worker, so it can race with CloseTcp and
-    /// OnReceiveTCPData over tcpClient and tcpStream.
+    /// Runs on a thread-pool thread, not this worker, so it holds tcpLock against CloseTcp, and a
+    /// connect whose client has been closed or replaced since is ignored.
     /// </summary>
     void OnTcpConnectCallback(IAsyncResult ar)
     {
-        SimulatorServerConnectionResult ev = new SimulatorServerConnectionResult();
-        if (ar.IsCompleted && tcpClient != null && tcpClient.Connected)
+        lock (tcpLock)
         {
-            // A 50 ms send timeout keeps a stalled server from blocking the worker on Write for
-            // long.
-            tcpClient.SendTimeout = 50;
-            tcpStream = tcpClient.GetStream();
-            ev.result = 1;
-            Debug.Log("Simulator Tcp Connected");
+            if (ar.AsyncState != tcpClient)
+            {
+                return;
+            }
+            SimulatorServerConnectionResult ev = new SimulatorServerConnectionResult();
+            if (ar.IsCompleted && tcpClient != null && tcpClient.Connected)
+            {
+                // A 50 ms send timeout keeps a stalled server from blocking the worker on Write for
+                // long.
+                tcpClient.SendTimeout = 50;
+                tcpStream = tcpClient.GetStream();
+                ev.result = 1;
+                Debug.Log("Simulator Tcp Connected");
+            }
+            else
+            {
+                ev.result = -1;
+                Debug.Log("Simulator Tcp Failed");
+                CloseTcp();
+            }
+            notifier.PostEvent(ThreadPool.MainLoop, ev);
+            bConnecting = false;
         }
-        else
-        {
-            ev.result = -1;
-            Debug.Log("Simulator Tcp Failed");
-            CloseTcp();
-        }
-        notifier.PostEvent(ThreadPool.MainLoop, ev);
-        bConnecting = false;
     }
 
     void SendSimulatorTcp(byte[] data)
@@ -330,17 +346,26 @@ public class SimulatorNetThread : WorkerThread
             return false;
         }
 
-        if (!tcpStream.DataAvailable)
+        if (!tcpClient.Client.Poll(0, SelectMode.SelectRead))
         {
             return false;
         }
 
-        int cnt = tcpStream.Read(tcpCache, 0, tcpCache.Length);
+        int cnt = 0;
+        try
+        {
+            cnt = tcpStream.Read(tcpCache, 0, tcpCache.Length);
+        }
+        catch (System.IO.IOException)
+        {
+        }
 
-        // DataAvailable was true, so a read of 0 bytes means the peer closed the connection.
+        // The socket was readable, so a read of 0 bytes means the peer closed the connection; that
+        // or a failed read closes it here too.
         if (cnt == 0)
         {
-            throw new Exception("OnReceiveProto No Data\n");
+            CloseTcp();
+            return false;
         }
 
         simulatorNetBuffer.EnqueuePack(tcpCache, cnt);

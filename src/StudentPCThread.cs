@@ -186,9 +186,11 @@ public class StudentPCThread : WorkerThread
         if (m_tcp != null && m_tcp.Connected)
         {
             Debug.LogWarning("已存在一个学生PC TCP实例");
+            tcp.Close();
             return;
         }
 
+        m_tcp?.Close();
         m_tcp = tcp;
         m_cacheLen = 0;
         m_cache = new byte[10240];

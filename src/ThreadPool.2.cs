@@ -246,8 +246,11 @@ public class ThreadPool
 
     public EventLoop GetEventLoop(string _name)
     {
-        // There is no lock or existence check; an unknown name throws.
-        return m_dic[_name];
+        // There is no existence check; an unknown name throws.
+        lock (m_lockDic)
+        {
+            return m_dic[_name];
+        }
     }
 
     public void ExitAllSubThread()

@@ -124,6 +124,16 @@ public class RedHeadShootInfo : MonoBehaviour
         UpdateRobotType();
     }
 
+    void OnDestroy()
+    {
+        // The low-HP blink loops for good; it ends with the slot.
+        if (hpTween != null)
+        {
+            hpTween.Kill();
+            hpTween = null;
+        }
+    }
+
     private void UpdateRobotType()
     {
         // robotType starts at 0, so the label is first written as soon as the data holds a type 1,

@@ -67,8 +67,9 @@ public class UINetThread : WorkerThread
 
     /// <summary>
     /// Takes the whole frames off the front of cache's first len bytes and passes each header and
-    /// payload to onFrame; bytes that do not begin a frame with a good CRC8 are skipped. The bytes
-    /// left, the start of a frame still coming, are moved to the front; returns their count.
+    /// payload to onFrame; bytes that do not begin a frame with a good CRC8 are skipped, frames with
+    /// a bad CRC16 dropped. The bytes left, the start of a frame still coming, are moved to the
+    /// front; returns their count.
     /// </summary>
     public static int Decode(byte[] cache, int len, Action<ProtoV3Header, byte[]> onFrame)
     {
@@ -86,6 +87,12 @@ public class UINetThread : WorkerThread
             if (len - start < frameLen)
             {
                 break;
+            }
+            // A frame whose CRC16 does not match its header and payload is dropped whole.
+            if (CRCCheck.GetCRC16(cache, start, frameLen - 2) != BitConverter.ToUInt16(cache, start + frameLen - 2))
+            {
+                start += frameLen;
+                continue;
             }
             byte[] payload = new byte[header.datalen];
             Array.Copy(cache, start + headLen, payload, 0, header.datalen);

@@ -83,7 +83,7 @@ public class UIWidgetFactory
     }
 
     /// <summary>
-    /// Created lazily and never reset, so the cached transforms go stale if the scene reloads.
+    /// Created lazily, and again once the scene that held the cached transforms is gone.
     /// </summary>
     private static UIWidgetFactory m_instance;
 
@@ -95,7 +95,7 @@ public class UIWidgetFactory
     {
         get
         {
-            if (m_instance == null)
+            if (m_instance == null || m_instance.m_canvas == null)
             {
                 m_instance = new UIWidgetFactory();
             }

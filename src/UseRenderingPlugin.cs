@@ -135,10 +135,14 @@ public class UseRenderingPlugin : MonoBehaviour
         if (m_udpClient != null)  
         {  
             // Closing the socket makes a pending Receive throw; the receive thread then sees null
-            // and exits.
+            // and exits, and is waited for so that no push is in the decoder when it is
+            // uninitialized below.
             m_udpClient.Close();  
             m_udpClient = null;  
+            udpThread?.Join();
         }  
+        Destroy(tex);
+        Destroy(blackTex);
         tex = null;
         UnInitializeVideoModule();
     }

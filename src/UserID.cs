@@ -328,8 +328,10 @@ public static class UserIDConvertor{
 			return UserID.ENV_MAGZINE1 + _id -1;
 		}else if(_type==RoleDef.Env_TIM){
 			return UserID.ENV_TIMECOUNT1 + _id -1;
+		}else if(_type==RoleDef.Env_FIREPOINT){
+			return UserID.ENV_FIREPOINT1 + _id -1;
 		}
-		// Fire points, ground lights and unknown types map to 0.
+		// Ground lights and unknown types map to 0.
 		return 0;
 	}
 

@@ -93,7 +93,8 @@ public class Utility
 
     public static byte[] SimulatorProtoPack(byte[] data, ushort protoid)
     {
-        if (data.Length > 65535)
+        // The length counts the 2-byte protoid too, so data and protoid together must fit in 16 bits.
+        if (data.Length > 65533)
         {
             throw new Exception("包长度过长");
         }

@@ -95,9 +95,10 @@ public class VehicleController : MonoBehaviour{
 				m_WheelColliders[3].brakeTorque = hbTorque;
 			}
 		}
-		// Speed is read after the wheels are driven and excludes the sideways strafe velocity from
-		// Steer, scaled by 2.23693629 (m/s to mph); 10 m/s reads as about 22.4.
-		CurrentSpeed = (m_Rigidbody.velocity-Vector3.left*m_SteerSpeed).magnitude * 2.23693629f;
+		// Speed is read after the wheels are driven and excludes the sideways strafe from Steer,
+		// which moves the transform and not the body, scaled by 2.23693629 (m/s to mph); 10 m/s
+		// reads as about 22.4.
+		CurrentSpeed = m_Rigidbody.velocity.magnitude * 2.23693629f;
 	}
 
 

@@ -60,6 +60,12 @@ public class VideoPanel : MonoBehaviour
 
     private void OnDestroy()
     {        
+        // The camera is let go with the panel.
+        if (webTexture != null)
+        {
+            webTexture.Stop();
+            Destroy(webTexture);
+        }
     }
 
     public void Pause()
@@ -90,6 +96,12 @@ public class VideoPanel : MonoBehaviour
             第二个和第三个参数的含义很容易理解，指定的是想要获取到的影像的高度和宽度。这里要重点解释的就是第四个参数：requestFPS
             是与Unity引擎的运行的帧数没有关系的，requestedFPS是用来设置WebCamTexture的影像读取速度的。
          */
+        // The texture of an earlier start is released first.
+        if (webTexture != null)
+        {
+            webTexture.Stop();
+            Destroy(webTexture);
+        }
         webTexture = new WebCamTexture(deviceName, 1920, 1080, 60);
         webTexture.Play();
         bPlaying = true;

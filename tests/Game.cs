@@ -97,8 +97,6 @@ static class Game
     {
         EngineLoop.Reset();
         DropDeadHandlers();
-        // The widget factory keeps the first scene's objects for good; each test's scene is a new one.
-        typeof(UIWidgetFactory).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         BattlePanel panel = Scene.BuildBattlePanel(Scene.Build());
         Frame(0.01f);
         return panel;

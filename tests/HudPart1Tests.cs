@@ -250,6 +250,10 @@ public class HudPart1Tests : Hud
         Assert.InRange(hp.image_hp.alpha, 0.3f, 0.99f);
         Assert.Equal(50f / 60f, energy.imgSlider.fillAmount, 3);
         Assert.Equal(energy.green, energy.txt_cache.color);
+        // Before the max HP is known the bar is empty.
+        r.fixHP = 0;
+        Game.Frame(0.1f);
+        Assert.Equal(0f, hp.image_hp.fillAmount);
         r.robotType = 5;
         Game.Frame(0.1f);
         Assert.False(w.hpWidght.activeSelf);

@@ -56,12 +56,17 @@ public class NetworkTests
         };
         Assert.Equal(60000, sendOne());
 
-        // A frame with a bad CRC8 and one of an id without a type do not hold up the next one.
+        // Frames with a bad CRC8, a bad length or a bad payload and one of an id without a type do
+        // not hold up the next one, and the bad payload is not posted.
         QueryRobotInfoResult info = new QueryRobotInfoResult { app_version = 7, deviceId = new byte[12] };
         byte[] good = Frame(ProtoDef.QueryInfoResult, info);
         byte[] badCrc = (byte[])good.Clone();
         badCrc[ProtoManager.GetV3HeaderLen() - 1] ^= 0xFF;
-        foreach (byte[] data in new[] { badCrc, Frame(ProtoDef.QueryInfo, null), good })
+        byte[] badLen = (byte[])good.Clone();
+        badLen[2] = 0x20;
+        byte[] badPayload = (byte[])good.Clone();
+        badPayload[ProtoManager.GetV3HeaderLen() + 4] = 6;
+        foreach (byte[] data in new[] { badCrc, badLen, Frame(ProtoDef.QueryInfo, null), badPayload, good })
         {
             referee.Send(data, data.Length, "127.0.0.1", 60000);
         }
@@ -133,8 +138,17 @@ public class NetworkTests
         TcpListener server = new TcpListener(IPAddress.Loopback, 0);
         server.Start();
         int port = ((IPEndPoint)server.LocalEndpoint).Port;
+        // A connect left pending (the server's queue is full) and given up neither reports nor
+        // closes the next one.
+        TcpListener full = new TcpListener(IPAddress.Loopback, 0);
+        full.Start(0);
+        int fullPort = ((IPEndPoint)full.LocalEndpoint).Port;
+        using TcpClient filler = new TcpClient("127.0.0.1", fullPort);
+        ThreadPool.SimulatorLoop.PostEvent(new StartConnectSimulatorServerEvent { ipAddress = "127.0.0.1", port = fullPort });
+        ThreadPool.SimulatorLoop.PostEvent(new DisconnectSimulatorServer());
         ThreadPool.SimulatorLoop.PostEvent(new StartConnectSimulatorServerEvent { ipAddress = "127.0.0.1", port = port });
         Assert.Equal(1, Game.Next<SimulatorServerConnectionResult>(CommandID.SimulatorServerConnectionResult).result);
+        full.Stop();
         using (TcpClient peer = server.AcceptTcpClient())
         {
             NetworkStream stream = peer.GetStream();
@@ -150,7 +164,10 @@ public class NetworkTests
             stream.ReadTimeout = 5000;
             stream.ReadExactly(sent);
             Assert.Equal(pack, sent);
-            ThreadPool.SimulatorLoop.PostEvent(new DisconnectSimulatorServer());
+
+            // The server closing the link closes the client's end too.
+            peer.Client.Shutdown(SocketShutdown.Send);
+            Assert.Equal(0, stream.Read(sent, 0, sent.Length));
         }
         server.Stop();
 

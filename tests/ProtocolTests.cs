@@ -90,6 +90,6 @@ public class ProtocolTests
         Assert.Equal(RoleDef.Robot_RED5, type);
         Assert.Equal(UserID.ROBOT_BLUE6, UserIDConvertor.GetRobotUserID(type, id));
         Assert.Equal(UserID.ENV_MAINBUFF2, UserIDConvertor.GetRobotUserID(RoleDef.Env_MAINBUFF, 2));
-        Assert.Equal(0, UserIDConvertor.GetRobotUserID(RoleDef.Env_FIREPOINT, 1));
+        Assert.Equal(UserID.ENV_FIREPOINT1, UserIDConvertor.GetRobotUserID(RoleDef.Env_FIREPOINT, 1));
     }
 }

@@ -327,6 +327,7 @@ public class SimulatedRobotTests : IDisposable
         vehicle.Move(1, 0, 0, 0);
         Assert.Equal(-0.5f, m_remote.transform.position.z, 4);
         Assert.Equal(0f, m_remote.transform.position.x, 4);
+        Assert.Equal(0f, vehicle.CurrentSpeed);
         vehicle.ChassisFollow(30);
         Assert.Equal(30f, m_remote.transform.eulerAngles.y, 3);
     }

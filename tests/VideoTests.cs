@@ -58,6 +58,14 @@ public class VideoTests
             VideoConfig.Instance.video_version = 0;
             EngineLoop.Reset();
         }
+
+        // A scene left while capturing lets the camera go.
+        canvas = Game.BuildScene().transform.parent.gameObject;
+        WebCamTexture.SetDevices("USB Capture HDMI");
+        Game.Frame(0.02f);
+        cam = (WebCamTexture)canvas.GetComponentInChildren<VideoPanel>().rawImage.mainTexture;
+        EngineLoop.Reset();
+        Assert.False(cam.isPlaying);
     }
 
     [Fact]
