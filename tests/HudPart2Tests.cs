@@ -215,6 +215,12 @@ public class HudPart2Tests : Hud
         Assert.Equal("supply_robot_light", left.sp_robot.spriteName);
         Assert.Equal(new[] { UIButtonColor.State.Normal, UIButtonColor.State.Normal, UIButtonColor.State.Disabled },
             new[] { left.btn_add50.state, left.btn_add100.state, left.btn_add200.state });
+        // A reserve below 50 leaves no amount to pick.
+        d.supplyStatus[1].usableBullets = 30;
+        Game.Frame(0.1f);
+        Assert.Equal(UIButtonColor.State.Disabled, left.btn_add50.state);
+        d.supplyStatus[1].usableBullets = 120;
+        Game.Frame(0.1f);
         Assert.Equal("120", mid.middle_leftBulletsLabel.text);
         Assert.Equal("准备就绪，选择加弹数", mid.middle_supplyStateLabel.text);
         Assert.Equal(Color.green, mid.middle_supplyStateLabel.color);
