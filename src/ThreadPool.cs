@@ -1,241 +1,278 @@
-using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using UnityEngine;
-
-/*
- * 我们的游戏有很多不同的模块(战斗，网络，流媒体，串口),每个模块必须有一个线程
- */
-public abstract class BaseEvent
-{
-    //事件ID
-    public readonly int id;
-    public BaseEvent(int _id)
-    {
-        id = _id;
-    }
-}
-
-public class QuitAllThreadEvent : BaseEvent
-{
-    public readonly int protoid = EventDef.QuitAllThread;
-    public QuitAllThreadEvent() : base(EventDef.QuitAllThread) { }
-}
-
-public class RecvProtoEvent : BaseEvent
-{
-    public object header;
-    public object proto;
-
-    public RecvProtoEvent(int _protoid) : base(_protoid) { }
-}
-
-// 事件和循环
-
-// 每一个线程有一个消息队列和处理函数
-
-public class EventLoop
-{
-    public string name;
-    
-    /// <summary>
-    /// The limit is advisory: a full queue logs an error but the event is still enqueued.
-    /// </summary>
-    public const int MAX_QUE_EVENT_NUM = 5000;
-    object m_lock = new object();
-    public Queue<BaseEvent> queEvent = new Queue<BaseEvent>(MAX_QUE_EVENT_NUM);//消息队列
-    
-    //根据ID找事件
-    protected Delegate[] m_funArr = new Delegate[EventDef.MaxEventID];
-
-    public EventLoop()
-    {
-    }
-    
-    //增加指定事件处理函数。
-    //数组中每个指针就是一个处理函数地址，事件来了的时候就往这个处理函数传入事件结构。
-    public void AddEvent(int id, Delegate del)
-    {
-        if (m_funArr[id] == null)
-        {
-            m_funArr[id] = del;
-        }
-        else
-        {
-            // Several handlers per ID are chained into one multicast delegate and run in the order
-            // they were added.
-            m_funArr[id] = Delegate.Combine(m_funArr[id], del);
-        }
-    }
-
-    public void RemoveEvent(int id, Delegate del)
-    {
-        if (m_funArr[id] != null)
-        {
-            m_funArr[id] = Delegate.Remove(m_funArr[id], del);
-        }
-    }
-
-    public void RemoveAllEvent(int id)
-    {
-        if (m_funArr[id] != null)
-        {
-            m_funArr[id] = null;
-        }
-    }
-
-    //给线程提供的投递函数
-    public void PostEvent(BaseEvent ev)
-    {
-        lock (m_lock)
-        { 
-            if(queEvent.Count >= MAX_QUE_EVENT_NUM)
-            {
-                Debug.LogError("Queue is Full");
-            }
-            queEvent.Enqueue(ev);
-        }
-    }
-    //给线程提供的拿取函数
-    public BaseEvent GetEvent()
-    {
-        lock(m_lock)
-        { 
-        if (queEvent.Count > 0)
-            return queEvent.Dequeue();
-        }
-        return null;
-    }
-
-    // 给其他线程提供的函数
-    public void SendEvent(BaseEvent ev)
-    {
-        try
-        {
-            // DynamicInvoke wraps handler exceptions, so the real cause is in InnerException (or the
-            // exception itself when the event does not fit the handler); one
-            // failing handler stops the remaining handlers in that chain.
-            if (m_funArr[ev.id] != null)
-                m_funArr[ev.id].DynamicInvoke(ev);
-        }
-        catch (Exception ex)
-        {
-            if (ev != null)
-            {
-                Debug.LogError("事件ID : " + ev.id);
-            }
-            Debug.LogError("错误原因 : " + (ex.InnerException ?? ex).Message);
-            Debug.LogError((ex.InnerException ?? ex).StackTrace);
-        }
-    }
-
-    public int[] GetAllEvents()
-    {
-        List<int> ids = new List<int>();
-        for (int i = 0; i < m_funArr.Length; i++)
-        {
-            if (m_funArr[i] != null)
-            {
-                ids.Add(i);
-            }
-        }
-        return ids.ToArray();
-    }
-
-    public void ClearEventQueue()
-    {
-        // Not locked, unlike Post and Get, so it should only be called when no other thread is
-        // posting.
-        queEvent.Clear();
-    }
-
-    public void Run()
-    {
-        BaseEvent ev = null;
-        while (true)
-        {
-            ev = GetEvent();
-            if (ev == null)
-            {
-                System.Threading.Thread.Sleep(10);
-                continue;
-            }
-            // ID 0 is treated as a no-op and dropped.
-            if (ev.id == 0)
-                continue;
-            SendEvent(ev);
-        }
-    }
-}
-
-//委托引用，模仿C++的那样删掉不需要的引用
-public class DelegateRef
-{
-    public int id;
-    public Delegate del;
-    public DelegateRef(int _id, Delegate _del)
-    {
-        id = _id;
-        del = _del;
-    }
-}
+using System.Threading;
+using System.IO.Ports;
 
 /// <summary>
-/// Records every registration so Clear can remove exactly the handlers this owner added and leave
-/// others on the shared loop untouched.
+/// Singleton owning every named event loop and the worker threads that serve them.
 /// </summary>
-public class Notifier : INotifier
+public class ThreadPool
 {
-    EventLoop m_loop;
-    List<DelegateRef> m_delRefs = new List<DelegateRef>();
+    private static object m_lockNew = new object();
+    private static ThreadPool m_ins = null;
 
-    public Notifier(EventLoop _loop)
-    {
-        m_loop = _loop;
-    }
+    private object m_lockDic;
+    private Dictionary<string, EventLoop> m_dic;
 
-    public void AddEvent(int id, Delegate del)
-    {
-        m_loop.AddEvent(id, del);
-        m_delRefs.Add(new DelegateRef(id, del));
-    }
+    //thread
+    private WorkerThread m_portThread;
+    private WorkerThread m_videoPortThread;
+    private WorkerThread m_simulatorThread;
+    private WorkerThread m_rmRobotGateThread;
+    private WorkerThread m_uiNetThread;
+    private WorkerThread m_studentPCThread;
 
-    public void RemoveEvent(int id, Delegate del)
+    static EventLoop m_mainloop = null;
+    static EventLoop m_portLoop = null;
+    static EventLoop m_videoPortLoop = null;
+    static EventLoop m_simulatorLoop = null;
+    static EventLoop m_RMRobotGateLoop = null;
+    static EventLoop m_uiNetLoop = null;
+    static EventLoop m_studentPCLoop = null;
+
+    static object m_lockMainLoop = new object();
+    static object m_lockPortLoop = new object();
+    static object m_lockVideoPortLoop = new object();
+    static object m_lockSimulatorLoop = new object();
+    static object m_lockRMRobotGateLoop = new object();
+    static object m_lockUINetLoop = new object();
+    static object m_lockStudentPCLoop = new object();
+
+    public static ThreadPool Instance
     {
-        m_loop.RemoveEvent(id, del);
-        for (int i = 0; i < m_delRefs.Count; i++)
+        get
         {
-            if (m_delRefs[i].id == id && m_delRefs[i].del == del)
+            // Double-checked lock, so the pool and its threads are created once even if first
+            // accessed from several threads.
+            if (m_ins == null)
             {
-                m_delRefs.RemoveAt(i);
-                break;
+                lock (m_lockNew)
+                {
+                    if (m_ins == null)
+                    {
+                        m_ins = new ThreadPool();
+                    }
+                }
             }
+            return m_ins;
         }
     }
 
-    public void SendEvent(BaseEvent ev)
+    public static EventLoop MainLoop
     {
-        m_loop.SendEvent(ev);
+        get {
+            if (m_mainloop == null)
+            {
+                lock (m_lockMainLoop)
+                {
+                    if(m_mainloop == null)
+                    {
+                        // The loop accessors throw KeyNotFoundException if their loop has not been
+                        // created yet; port and videoPort exist only after their Init methods run.
+                        m_mainloop = Instance.GetEventLoop("main");
+                    }
+                }
+            }
+            return m_mainloop;
+        }
+    }
+    public static EventLoop PortLoop
+    {
+        get {
+            if (m_portLoop == null)
+            {
+                lock (m_lockPortLoop)
+                {
+                    if (m_portLoop == null)
+                    {
+                        m_portLoop = Instance.GetEventLoop("port");
+                    }
+                }
+            }
+            return m_portLoop;
+        }
+    }
+
+    public static EventLoop VideoPortLoop
+    {
+        get {
+            if (m_videoPortLoop == null)
+            {
+                lock (m_lockVideoPortLoop)
+                {
+                    if (m_videoPortLoop == null)
+                    {
+                        m_videoPortLoop = Instance.GetEventLoop("videoPort");
+                    }
+                }
+            }
+            return m_videoPortLoop;
+        }
+    }
+    public static EventLoop SimulatorLoop
+    {
+        get
+        {
+            if (m_simulatorLoop == null)
+            {
+                lock (m_lockSimulatorLoop)
+                {
+                    if (m_simulatorLoop == null)
+                    {
+                        m_simulatorLoop = Instance.GetEventLoop("simulator");
+                    }
+                }
+            }
+            return m_simulatorLoop;
+        }
+    }
+    public static EventLoop RMRobotGateLoop
+    {
+        get
+        {
+            if (m_RMRobotGateLoop == null)
+            {
+                lock (m_lockRMRobotGateLoop)
+                {
+                    if (m_RMRobotGateLoop == null)
+                    {
+                        m_RMRobotGateLoop = Instance.GetEventLoop("rmrobotGate");
+                    }
+                }
+            }
+            return m_RMRobotGateLoop;
+        }
+    }
+    public static EventLoop UINetLoop
+    {
+        get
+        {
+            if (m_uiNetLoop == null)
+            {
+                lock (m_lockUINetLoop)
+                {
+                    if (m_uiNetLoop == null)
+                    {
+                        m_uiNetLoop = Instance.GetEventLoop("uiNet");
+                    }
+                }
+            }
+            return m_uiNetLoop;
+        }
+    }
+    public static EventLoop StudentPCLoop
+    {
+        get
+        {
+            if (m_studentPCLoop == null)
+            {
+                lock (m_lockStudentPCLoop)
+                {
+                    if (m_studentPCLoop == null)
+                    {
+                        m_studentPCLoop = Instance.GetEventLoop("studentPC");
+                    }
+                }
+            }
+            return m_studentPCLoop;
+        }
+    }
+
+    private ThreadPool()
+    {
+        m_lockDic = new object();
+        m_dic = new Dictionary<string, EventLoop>();
+
+        InitThreadPool();
+    }
+
+    private void InitThreadPool()
+    {
+        UnityEngine.Debug.Log("InitThreadPool");
+
+        // The main loop is created first because worker threads post to MainLoop.
+        EventLoop loop1 = CreateEventLoop("main");
+        loop1.name = "main";
+
+        EventLoop loop3 = CreateEventLoop("simulator");
+        loop3.name = "simulator";
+        m_simulatorThread = new SimulatorNetThread(loop3);
+
+        EventLoop loop4 = CreateEventLoop("rmrobotGate");
+        loop4.name = "rmrobotGate";
+        m_rmRobotGateThread = new RMRobotGateThread(loop4);
+
+        EventLoop loop5 = CreateEventLoop("uiNet");
+        loop5.name = "uiNet";
+        m_uiNetThread = new UINetThread(loop5);
+
+        // studentPC gets no name, unlike the other loops.
+        EventLoop loop6 = CreateEventLoop("studentPC");
+        m_studentPCThread = new StudentPCThread(loop6);
     }
 
     /// <summary>
-    /// Posts to any given loop, not only the one this notifier registers on, which is how events
-    /// cross threads.
+    /// The serial threads are started on demand; calling this twice makes CreateEventLoop return
+    /// null for the loop that already exists.
     /// </summary>
-    public void PostEvent(EventLoop loop, BaseEvent ev)
+    public void InitSeriralThread()
     {
-        loop.PostEvent(ev);
+        EventLoop loop2 = CreateEventLoop("port");
+        loop2.name = "port";
+        m_portThread = new SerialPortThread(loop2);
     }
 
-    public void Clear()
+    public void InitVideoSeriralThread()
     {
-        for(int i = 0;i < m_delRefs.Count;i++)
+        EventLoop loop7 = CreateEventLoop("videoPort");
+        loop7.name = "videoPort";
+        m_videoPortThread = new VideoSerialPortThread(loop7);
+    }
+
+    public EventLoop CreateEventLoop(string _name)
+    {
+        lock(m_lockDic)
         {
-            m_loop.RemoveEvent(m_delRefs[i].id, m_delRefs[i].del);
+            if(m_dic.ContainsKey(_name))
+            {
+                // A duplicate name returns null rather than the existing loop.
+                return null;
+            }
+
+            EventLoop newLoop = new EventLoop();
+            m_dic.Add(_name, newLoop);
+            return newLoop;
         }
-        if(m_delRefs.Count > 0)
+    }
+
+    public EventLoop GetEventLoop(string _name)
+    {
+        // There is no existence check; an unknown name throws.
+        lock (m_lockDic)
         {
-            m_delRefs.Clear();
+            return m_dic[_name];
         }
+    }
+
+    public void ExitAllSubThread()
+    {
+        UnityEngine.Debug.Log("Exist All SubThread");
+        m_simulatorThread.ExitThreadAsync();
+        m_rmRobotGateThread.ExitThreadAsync();
+        m_uiNetThread.ExitThreadAsync();
+        m_studentPCThread.ExitThreadAsync();
+
+        if(m_portThread != null)
+        {
+            m_portThread.ExitThreadAsync();
+        }
+
+        if(m_videoPortThread != null)
+        {
+            m_videoPortThread.ExitThreadAsync();
+        }
+
+        // Exit is asynchronous, so this short sleep gives the workers time to close their sockets
+        // before the caller continues.
+        Thread.Sleep(200);
     }
 }
