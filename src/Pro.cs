@@ -81,9 +81,8 @@ public class CommunicationType
 public class StuComUserID
 {
     /// <summary>
-    /// Blue IDs are the red ID plus 10. Client IDs add 256 to the robot ID and StudentPC IDs add
-    /// 512, e.g. ROBOT_BLUE1 11 becomes CLIENT_BLUE1 267 + 6 = 273? No: 256 + 17 does not apply;
-    /// CLIENT_BLUE1 273 = 256 + 17 and STUPC_BLUE1 529 = 512 + 17.
+    /// Robots are red 1-7 and blue 11-17. Clients are 256 and student PCs 512 plus 1-7 for red and
+    /// 17-23 for blue: CLIENT_BLUE1 273 = 256 + 17, STUPC_BLUE1 529 = 512 + 17.
     /// </summary>
     public const int ROBOT_RED1 = 1;
     public const int ROBOT_RED2 = 2;

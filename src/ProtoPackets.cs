@@ -1184,7 +1184,7 @@ public struct RobotBaseDataSyncV13
 	public UInt32 cpuID;//cpu标识，//4
 
 	/// <summary>
-	/// Note that bool-free, all-scalar layout here: 2+1+1+1+4+4 then 17 four-byte fields = 81
+	/// No bool fields, so each field keeps its own size: 2+1+1+1+4+4, then 17 four-byte fields, 81
 	/// bytes.
 	/// </summary>
 	public Int32 fixHp;//机器人初始血量 1王势//4

@@ -323,8 +323,8 @@ public class CommunicationUtility
 
         // 服务器与机器人
         m_dic.Add(257, 41);//机器人状态查询
-        // Keys 257–263 and 273–279 go to 41–47 and 51–57, an offset of -216 (273 - 216 = 57 is
-        // wrong; 273 - 222 = 51). The block 264–272 is not listed and yields -1.
+        // Keys 257–263 go to 41–47 (257 - 216 = 41) and 273–279 to 51–57 (273 - 222 = 51). The
+        // block 264–272 is not listed and yields -1.
         m_dic.Add(258, 42);//设置机器人状态
         m_dic.Add(259, 43);//点射开火
         m_dic.Add(260, 44);//连射开火
