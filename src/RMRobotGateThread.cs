@@ -52,9 +52,7 @@ public class RMRobotGateThread : WorkerThread
                 BaseEvent ev = m_loop.GetEvent();
                 if (ev == null)
                 {
-                    bool ret = false;
-                    ret = OnReceiveUDPProto();
-                    if (!ret)
+                    if (!OnReceiveUDPProto())
                     {
                         System.Threading.Thread.Sleep(1);
                     }
@@ -246,7 +244,7 @@ public class RMRobotGateThread : WorkerThread
     {
         for (int i = 0; i < m_udpcacheLen; ++i)
         {
-            if (m_udpcache[i] == (byte)0x5A)
+            if (m_udpcache[i] == 0x5A)
             {
                 Array.Copy(m_udpcache, i, m_udpcache, 0, m_udpcacheLen - i);
                 m_udpcacheLen = m_udpcacheLen - i;

@@ -199,8 +199,7 @@ public class SerialPortThread : WorkerThread
 
     void OnSendProto(SendSerialProtoEvent ev)
     {
-        byte[] data = ev.data;
-        SendProto(data);
+        SendProto(ev.data);
     }
 
     void SendProto(byte[] package)
@@ -222,8 +221,7 @@ public class SerialPortThread : WorkerThread
 
     void OnOpenPort(OpenSerialPortEvent ev)
     {
-        string port = ev.portname;
-        OpenPort(port);
+        OpenPort(ev.portname);
     }
 
     void OpenPort(string portname)

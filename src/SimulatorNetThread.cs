@@ -212,11 +212,9 @@ public class SimulatorNetThread : WorkerThread
             BaseEvent ev = m_loop.GetEvent();
             if (ev == null)
             {
-                bool ret = false;
                 // There is no try around the loop, so an exception in decoding a message ends the
                 // thread; a read that fails closes the connection.
-                ret = OnReceiveTCPData();
-                if (!ret)
+                if (!OnReceiveTCPData())
                 {
                     System.Threading.Thread.Sleep(1);
                 }
@@ -377,8 +375,7 @@ public class SimulatorNetThread : WorkerThread
 
     void DecodeSimulatorTcpPackage()
     {
-        byte[] pkg = null;
-        pkg = simulatorNetBuffer.DequeuePack();
+        byte[] pkg = simulatorNetBuffer.DequeuePack();
 
         while (pkg != null)
         {

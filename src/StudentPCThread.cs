@@ -108,9 +108,7 @@ public class StudentPCThread : WorkerThread
                         SendHeartBeat();
                         sw.Restart();
                     }
-                    bool ret = false;
-                    ret = OnReceiveStudentPCTCPProto();
-                    if (!ret)
+                    if (!OnReceiveStudentPCTCPProto())
                     {
                         Thread.Sleep(10);
                     }
@@ -173,8 +171,7 @@ public class StudentPCThread : WorkerThread
 
     void OnSendStudentPcProto(SendStudentPcProtoEvent ev)
     {
-        byte[] data = ev.data;
-        SendStudentPcData(data);
+        SendStudentPcData(ev.data);
     }
 
     /////event/////

@@ -189,7 +189,6 @@ public class Utility
     /// <returns></returns>
     public static ushort BitFromUInt16(ushort destInt, int startIndex, int length)
     {
-        ushort destShort = destInt;
         // Fields are indexed from the right, with bit 0 as the least significant bit. A field
         // running past bit 15 yields 0, the same as an all-zero field.
         if(startIndex + length > 16)
@@ -200,7 +199,7 @@ public class Utility
         // to 16 bits. Because + binds tighter than >>, the right shift is by moveBitCount +
         // startIndex. For example, 0xABCD with start 4 and length 8 gives 0xBCD0, then 0xBC.
         ushort moveBitCount = System.Convert.ToUInt16(16 - (startIndex + length));
-        int resultInt = destShort << moveBitCount;
+        int resultInt = destInt << moveBitCount;
         resultInt = resultInt & 65535;
         ushort resultShort = System.Convert.ToUInt16(resultInt >> moveBitCount + startIndex);
         return resultShort;
