@@ -354,7 +354,7 @@ public class SerialPortThread : WorkerThread
         byte[] databodyheaderbyte = ProtoManager.StructToBytes(
             new Data_Body_Prefix()
             {
-                cmd_id = 0x2000,
+                cmd_id = Proto_Prefix.CONTROL_PC_ROBOT,
                 sequence_number = 0,
             });
         Array.Copy(databodyheaderbyte, 0, headbytearr, headerbyte.Length, databodyheaderbyte.Length);
