@@ -9,7 +9,7 @@ public struct RobotRfidData
     public byte effect;
 
     /// <summary>
-    /// The sender fills this with exactly five bytes (src/RefereeSystem.cs), as SizeConst requires.
+    /// The sender fills this with exactly five bytes (RefereeSystem), as SizeConst requires.
     /// </summary>
     [MarshalAs(UnmanagedType.ByValArray, SizeConst = 5)]
     public byte[] data;

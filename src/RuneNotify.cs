@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 
 /// <summary>
-/// A class rather than a struct, because src/DeathWidget.cs reads it with <c>as</c>.
+/// A class rather than a struct, because DeathWidget reads it with <c>as</c>.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Pack = 1)]
 public class RuneNotify

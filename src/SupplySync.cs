@@ -9,7 +9,7 @@ public struct SupplySync
     public int makeBullets;
 
     /// <summary>
-    /// Robot ids on the supply's RFID zone; 0 marks an empty slot (src/Supply.cs).
+    /// Robot ids on the supply's RFID zone; 0 marks an empty slot (SupplyDataItem).
     /// </summary>
     [MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
     public byte[] rfid_robotIdArr;
