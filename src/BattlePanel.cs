@@ -589,7 +589,7 @@ public class BattlePanel : MonoBehaviour {
         var serverSync = (ServerSync)ev.proto;
         m_heartTime = 0;
 
-        if(m_data.GameProgressStatus == 5) {
+        if(m_data.GameProgressStatus == GameStatus.GAME_STATUS_FIGHTING) {
             m_data.GameCountDownTime = (int)Math.Ceiling(serverSync.leftTime);
             m_data.GameLeftTime = serverSync.leftTime;
         } else {
@@ -746,7 +746,7 @@ public class BattlePanel : MonoBehaviour {
 
     void OnCurGameProgress(RecvProtoEvent ev) {
         var progress = (CurrentProgress)ev.proto;
-        if(progress.curProgress == 6) {
+        if(progress.curProgress == GameStatus.GAME_STATUS_VALIDATING) {
             tabPanel.SetActive(false);
             helpPanel.SetActive(false);
             supplyPanel.SetActive(false);

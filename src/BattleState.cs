@@ -39,12 +39,12 @@ public class BattleState : MonoBehaviour
     // 初始化稍息类型
     void InitTypes()
     {
-        m_dic.Add(1, typeof(FreeState));
-        m_dic.Add(2, typeof(PrepareState));
-        m_dic.Add(3, typeof(SelfcheckState));
-        m_dic.Add(4, typeof(FreezeState));
-        m_dic.Add(5, typeof(BattleFightingState));
-        m_dic.Add(6, typeof(BattleValidateState));
+        m_dic.Add(GameStatus.GAME_STATUS_FREE, typeof(FreeState));
+        m_dic.Add(GameStatus.GAME_STATUS_PREPARING, typeof(PrepareState));
+        m_dic.Add(GameStatus.GAME_STATUS_CHECK, typeof(SelfcheckState));
+        m_dic.Add(GameStatus.GAME_STATUS_FROZEN, typeof(FreezeState));
+        m_dic.Add(GameStatus.GAME_STATUS_FIGHTING, typeof(BattleFightingState));
+        m_dic.Add(GameStatus.GAME_STATUS_VALIDATING, typeof(BattleValidateState));
     }
 
     public void SetState(Type _type)

@@ -149,7 +149,7 @@ public class BlueHeadShootInfo : MonoBehaviour
 	
 	private void UpdateShowCountDown()
 	{
-		if(m_data.robotsData[robotid].robotStatus.deathSubState == 5)
+		if(m_data.robotsData[robotid].robotStatus.deathSubState == ProtoDef.RobotDeathSubState.RDS_DEAD)
 		{
 			robotRebornTime.gameObject.SetActive(true);
 			if(remaindReviveTime != m_data.robotsData[robotid].remaindReviveTime)
@@ -270,7 +270,7 @@ public class BlueHeadShootInfo : MonoBehaviour
 		{		
 			// The penalty marker shows only for a joined, connected robot that is not alive and is
 			// in death sub-state 8.
-			if(m_data.robotsData[robotid].robotStatus.deathSubState == 8)
+			if(m_data.robotsData[robotid].robotStatus.deathSubState == ProtoDef.RobotDeathSubState.RDS_FOULING)
 			{
 				if(robotBan != null)
 				{
@@ -327,13 +327,13 @@ public class BlueHeadShootInfo : MonoBehaviour
 			robotBG.atlas = ZJSAtlas;
 			switch(m_data.robotsData[robotid].robotType)
 			{
-			case 2:
+			case ProtoDef.RobotType.ROBOT_HERO:
 				robotBG.spriteName = "robot_head_red_hero";
 				break;
-			case 1:
+			case ProtoDef.RobotType.ROBOT_INFANTRY:
 				robotBG.spriteName = "robot_head_red_infantry";
 				break;		
-			case 3:
+			case ProtoDef.RobotType.ROBOT_ENGINEER:
 				robotBG.spriteName = "robot_head_red_sapper";
 				break;		
 			}
@@ -343,13 +343,13 @@ public class BlueHeadShootInfo : MonoBehaviour
 			robotBG.atlas = ZJSAtlas;
 			switch(m_data.robotsData[robotid].robotType)
 			{
-			case 2:
+			case ProtoDef.RobotType.ROBOT_HERO:
 				robotBG.spriteName = "robot_head_blue_hero";
 				break;
-			case 1:
+			case ProtoDef.RobotType.ROBOT_INFANTRY:
 				robotBG.spriteName = "robot_head_blue_infantry";
 				break;		
-			case 3:
+			case ProtoDef.RobotType.ROBOT_ENGINEER:
 				robotBG.spriteName = "robot_head_blue_sapper";
 				break;		
 			}

@@ -45,7 +45,7 @@ public class DeathMaskMgr : MonoBehaviour
     {
         // Progress 6 removes the overlay but leaves the state, so the same overlay is not rebuilt
         // while the state is unchanged.
-        if (((CurrentProgress)ev.proto).curProgress == 6)
+        if (((CurrentProgress)ev.proto).curProgress == GameStatus.GAME_STATUS_VALIDATING)
         {
             DestroyCurMask();
         }

@@ -208,7 +208,7 @@ public class DeathWidget : MonoBehaviour
     private void OnGameProgress(RecvProtoEvent ev)
     {
         // Clears the judged-death flags when progress reaches 5, so each robot can show one again.
-        if((ev.proto as CurrentProgress).curProgress == 5)
+        if((ev.proto as CurrentProgress).curProgress == GameStatus.GAME_STATUS_FIGHTING)
         {
             ResetServerKill();
         }

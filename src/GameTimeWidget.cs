@@ -20,7 +20,7 @@ public class GameTimeWidget : MonoBehaviour
 	
 	void Update ()
 	{
-		if(m_data.GameProgressStatus == 5)
+		if(m_data.GameProgressStatus == GameStatus.GAME_STATUS_FIGHTING)
 		{
 			if(m_seconds != m_data.GameCountDownTime)
 			{

@@ -122,7 +122,7 @@ public class HeadShootInfo : MonoBehaviour
 	{
 		// The countdown is shown only in death sub-state 5, rounded up and never below zero. For
 		// example, 0.4 seconds left shows "1".
-		if(m_data.robotsData[robotid].robotStatus.deathSubState == 5)
+		if(m_data.robotsData[robotid].robotStatus.deathSubState == ProtoDef.RobotDeathSubState.RDS_DEAD)
 		{
 			robotRebornTime.gameObject.SetActive(true);
 			if(remaindReviveTime != m_data.robotsData[robotid].remaindReviveTime)
@@ -326,7 +326,7 @@ public class HeadShootInfo : MonoBehaviour
 		{		
 			// The penalty marker appears only in death sub-state 8, while the robot is joined,
 			// connected and not alive.
-			if(m_data.robotsData[robotid].robotStatus.deathSubState == 8)
+			if(m_data.robotsData[robotid].robotStatus.deathSubState == ProtoDef.RobotDeathSubState.RDS_FOULING)
 			{
 				if(robotBan != null)
 				{

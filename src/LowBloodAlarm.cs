@@ -29,7 +29,7 @@ public class LowBloodAlarm : MonoBehaviour
     {
         // Zero current or zero max HP stops the alarm, so a dead robot or missing data never
         // pulses.
-        if (m_data.rdata.curHP!=0&& m_data.rdata.fixHP!=0&& m_data.GameProgressStatus == 5)
+        if (m_data.rdata.curHP!=0&& m_data.rdata.fixHP!=0&& m_data.GameProgressStatus == GameStatus.GAME_STATUS_FIGHTING)
         {
             // The threshold is truncated to an int, so max 5000 alarms at 1000 or less and max
             // 1234 at 246 or less.

@@ -9,11 +9,11 @@ using LitJson;
 public class UIShowMessageEvent : BaseEvent
 {
     public string msg;
-    public readonly int protoid = 502;
+    public readonly int protoid = EventDef.UIShowMessage;
 
-    public UIShowMessageEvent() : base(502) { }
+    public UIShowMessageEvent() : base(EventDef.UIShowMessage) { }
 
-    public UIShowMessageEvent(string _msg) : base(502)
+    public UIShowMessageEvent(string _msg) : base(EventDef.UIShowMessage)
     {
         msg = _msg;
     }
@@ -22,11 +22,11 @@ public class UIShowMessageEvent : BaseEvent
 public class UILoginStatusEvent : BaseEvent
 {
     public string msg;
-    public readonly int protoid = 503;
+    public readonly int protoid = EventDef.UILoginStatus;
 
-    public UILoginStatusEvent() : base(503) { }
+    public UILoginStatusEvent() : base(EventDef.UILoginStatus) { }
 
-    public UILoginStatusEvent(string _msg) : base(503)
+    public UILoginStatusEvent(string _msg) : base(EventDef.UILoginStatus)
     {
         msg = _msg;
     }
@@ -36,9 +36,9 @@ public class UIBaseDefenceStatusEvent : BaseEvent
 {
     public int shieldTeamID;
     public int isShield;
-    public readonly int protoid = 504;
+    public readonly int protoid = EventDef.UIBaseDefenceStatus;
 
-    public UIBaseDefenceStatusEvent() : base(504) { }
+    public UIBaseDefenceStatusEvent() : base(EventDef.UIBaseDefenceStatus) { }
 
 }
 
@@ -100,7 +100,7 @@ public class UILoginManager : MonoBehaviour
             m_bManual = true;
         }
         notifier.AddEvent(ProtoDef.LoginClientAck, new Action<RecvProtoEvent>(OnLoginResult));
-        notifier.AddEvent(1504, new Action<ConnectClientTcpSuccssEvent>(OnConnectSuccess));
+        notifier.AddEvent(EventDef.ConnectClientTcpSuccess, new Action<ConnectClientTcpSuccssEvent>(OnConnectSuccess));
     }
 
     void Update()
@@ -159,7 +159,7 @@ public class UILoginManager : MonoBehaviour
     //登录，缓存网络配置，和机器人ID、name
     public void Login(byte robotID, string robotName)
     {
-        m_robotID = (byte)robotID;
+        m_robotID = robotID;
         m_robotName = robotName;
         m_data.ClientIndexID = m_robotID;
 
@@ -172,7 +172,7 @@ public class UILoginManager : MonoBehaviour
             m_data.ClientTeamID = 2;
         }
         //40是基准值
-        m_data.ClientUserID = (byte)(40 + m_robotID);
+        m_data.ClientUserID = (byte)(UserID.CLIENT0 + m_robotID);
         // The robot id indexes robotsData directly, so that collection must cover ids up to 16.
         m_data.rdata = m_data.robotsData[robotID];
         m_data.rdata.robotID = robotID;
@@ -230,7 +230,7 @@ public class UILoginManager : MonoBehaviour
     void OnLoginResult(RecvProtoEvent ev)
     {
         ClientLoginAck login = (ClientLoginAck)ev.proto;
-        if (login.result == 0u)
+        if (login.result == ClientLoginResult.LOGIN_OK)
         {
             //成功
             Debug.Log("Login : Success");
@@ -249,13 +249,13 @@ public class UILoginManager : MonoBehaviour
                 m_data.gunType = 0;
             }
         }
-        else if (login.result == 1u)
+        else if (login.result == ClientLoginResult.LOGIN_ALREADY_EXISTS)
         {
             //错误：登陆角色已存在
             Debug.Log("Login : Failed With Already Exists");
             notifier.SendEvent(new UILoginStatusEvent("登录角色已存在"));
         }
-        else if (login.result == 2u)
+        else if (login.result == ClientLoginResult.LOGIN_PERMISSION_DENIED)
         {
             //服务器拒绝
             Debug.Log("Login : Failed With Server Denied");
