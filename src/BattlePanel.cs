@@ -477,7 +477,7 @@ public class BattlePanel : MonoBehaviour {
         if (pos >= 0) {
             text = text.Substring(0, pos);
         }
-        msgWidget.AddMessage(text, 0);
+        msgWidget.AddMessage(text, MessageWidget.COLOR_YELLOW);
         Debug.Log(text);
     }
 
@@ -560,7 +560,7 @@ public class BattlePanel : MonoBehaviour {
         if (pos >= 0) {
             msg = msg.Substring(0, pos);
         }
-        msgWidget.AddMessage(msg,0);
+        msgWidget.AddMessage(msg,MessageWidget.COLOR_YELLOW);
     }
 
     void OnShowMessage(RecvProtoEvent ev) {
@@ -813,7 +813,7 @@ public class BattlePanel : MonoBehaviour {
             if(warning.team == m_data.ClientTeamID) {
                 Instantiate(prefabWarningLevel1, warningLayer, false);
             } else {
-                msgWidget.AddMessage("敌方一级警告", 2);
+                msgWidget.AddMessage("敌方一级警告", MessageWidget.COLOR_GREEN);
             }
         }
 
@@ -828,7 +828,7 @@ public class BattlePanel : MonoBehaviour {
                     }
                 }
             } else {
-                msgWidget.AddMessage("敌方二级警告", 2);
+                msgWidget.AddMessage("敌方二级警告", MessageWidget.COLOR_GREEN);
             }
         }
         
@@ -845,7 +845,7 @@ public class BattlePanel : MonoBehaviour {
                     Instantiate(prefabWarningLevel3_5s, warningLayer, false);
                 }
             } else {
-                msgWidget.AddMessage("敌方三级警告", 2);
+                msgWidget.AddMessage("敌方三级警告", MessageWidget.COLOR_GREEN);
             }
         }
     }
@@ -865,7 +865,7 @@ public class BattlePanel : MonoBehaviour {
     /// </summary>
     void OnRuneNotify(RecvProtoEvent ev) {
         var rune = (RuneNotify)ev.proto;
-        int msgType = 0;
+        int msgType = MessageWidget.COLOR_YELLOW;
         string text = string.Empty;
         string who = string.Empty;
 
@@ -882,7 +882,7 @@ public class BattlePanel : MonoBehaviour {
             if(who == "敌方") {
                 return;
             }
-            msgType = 2;
+            msgType = MessageWidget.COLOR_GREEN;
         } 
         // 正在激活
         else if (rune.state == 5) {
@@ -890,15 +890,15 @@ public class BattlePanel : MonoBehaviour {
             if (who == "敌方") {
                 return;
             }
-            msgType = 2;
+            msgType = MessageWidget.COLOR_GREEN;
         } 
         // 激活成功
         else if (rune.state == 6) {
             if (who == "敌方") {
-                msgType = 0;
+                msgType = MessageWidget.COLOR_YELLOW;
                 text = LanguageManager.GetString(who + "激活小能量机关");
             } else {
-                msgType = 2;
+                msgType = MessageWidget.COLOR_GREEN;
                 text = LanguageManager.GetString(who + "激活小能量机关");
             }
         } 
@@ -908,7 +908,7 @@ public class BattlePanel : MonoBehaviour {
             if(who == "敌方") {
                 return;
             }
-            msgType = 2;
+            msgType = MessageWidget.COLOR_GREEN;
         } 
         // 正在激活
         else if (rune.state == 2) {
@@ -916,15 +916,15 @@ public class BattlePanel : MonoBehaviour {
             if (who == "敌方") {
                 return;
             }
-            msgType = 2;
+            msgType = MessageWidget.COLOR_GREEN;
         } 
         // 激活成功
         else if (rune.state == 3) {
             text = LanguageManager.GetString(who + "激活大能量机关");
             if (who == "敌方") {
-                msgType = 0;
+                msgType = MessageWidget.COLOR_YELLOW;
             } else {
-                msgType = 2;
+                msgType = MessageWidget.COLOR_GREEN;
             }
         }
         MessageWidget.Show(text, msgType, true);
@@ -1017,7 +1017,7 @@ public class BattlePanel : MonoBehaviour {
                 text = text.Substring(0, pos);
             }
 
-            MessageWidget.Show(text, 2, true);
+            MessageWidget.Show(text, MessageWidget.COLOR_GREEN, true);
         }
     }
 

@@ -104,7 +104,7 @@ public class DeathMaskMgr : MonoBehaviour
             SetMask(prefabFoulOutWidget);
             m_curMaskObj.transform.SetAsLastSibling();
         }
-        else if (m_data.rdata.robotStatus.deathSubState == 8)
+        else if (m_data.rdata.robotStatus.deathSubState == RobotDeathSubState.ROBOT_SUB_DEATH_NO_REPAIR)
         {
             if (m_data.rdata.curRebornCD > 0)
             {
@@ -128,7 +128,7 @@ public class DeathMaskMgr : MonoBehaviour
         }
         // Any substate 7 or 8 with a negative countdown shows the cannot-revive overlay under the
         // RebirthCooling state.
-        if (m_data.rdata.robotStatus.deathSubState == 7 || m_data.rdata.robotStatus.deathSubState == 8)
+        if (m_data.rdata.robotStatus.deathSubState == RobotDeathSubState.ROBOT_SUB_DEATH_CAN_NOT_RELIVE || m_data.rdata.robotStatus.deathSubState == RobotDeathSubState.ROBOT_SUB_DEATH_NO_REPAIR)
         {
             if (m_data.rdata.curRebornCD < 0)
             {
@@ -163,7 +163,7 @@ public class DeathMaskMgr : MonoBehaviour
             return;
         }
         // Each check skips its own state, so the overlay is made once rather than every frame.
-        if (m_data.rdata.robotStatus.deathSubState == 6)
+        if (m_data.rdata.robotStatus.deathSubState == RobotDeathSubState.ROBOT_SUB_DEATH_WAIT_RELIVE)
         {
             DestroyCurMask();
             m_curMaskState = MaskStatus.WaitRescue;
@@ -182,7 +182,7 @@ public class DeathMaskMgr : MonoBehaviour
         {
             return;
         }
-        if (m_data.rdata.robotStatus.deathSubState == 5)
+        if (m_data.rdata.robotStatus.deathSubState == RobotDeathSubState.ROBOT_SUB_DEATH_RELIVING)
         {
             DestroyCurMask();
             m_curMaskState = MaskStatus.Rescuing;

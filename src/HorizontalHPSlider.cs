@@ -125,7 +125,7 @@ public class HorizontalHPSlider : MonoBehaviour
 					tempHp = robot.curHP;
 					time =0 ;
 
-	                MessageWidget.Show(LanguageManager.GetString("我方基地正在被攻击"),1,true);
+	                MessageWidget.Show(LanguageManager.GetString("我方基地正在被攻击"),MessageWidget.COLOR_RED,true);
 				}
 				tempHp = robot.curHP;
 			}

@@ -43,19 +43,19 @@ public class MiddleData : MonoBehaviour {
 
         // Winner 1 shows red and 2 shows blue whichever team this client is on; any other value
         // shows a draw.
-        if (winner == 1 && m_data.ClientTeamID == 1)
+        if (winner == (byte)GameWinner.GAME_WINNER_RED && m_data.ClientTeamID == 1)
         {
             txt_winnerLabel.text = LanguageManager.GetString("红方胜利");
         }
-        else if (winner == 2 && m_data.ClientTeamID == 2)
+        else if (winner == (byte)GameWinner.GAME_WINNER_BLUE && m_data.ClientTeamID == 2)
         {
             txt_winnerLabel.text = LanguageManager.GetString("蓝方胜利");
         }
-        else if (winner == 1 && m_data.ClientTeamID == 2)
+        else if (winner == (byte)GameWinner.GAME_WINNER_RED && m_data.ClientTeamID == 2)
         {
             txt_winnerLabel.text = LanguageManager.GetString("红方胜利");
         }
-        else if (winner == 2 && m_data.ClientTeamID == 1)
+        else if (winner == (byte)GameWinner.GAME_WINNER_BLUE && m_data.ClientTeamID == 1)
         {
             txt_winnerLabel.text = LanguageManager.GetString("蓝方胜利");
         }

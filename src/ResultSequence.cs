@@ -72,7 +72,7 @@ public class ResultSequence
     {
         // WinTeamID 3 takes the tie branch. Otherwise the client's own team winning shows victory,
         // and any other winner shows defeat.
-        if (m_data.WinTeamID == 3)
+        if (m_data.WinTeamID == (byte)GameWinner.GAME_WINNER_DRAW)
         {
             if (m_data.GameOverReason == 8)
             {
