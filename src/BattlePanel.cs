@@ -756,7 +756,7 @@ public class BattlePanel : MonoBehaviour {
         
         // 状态更新
         if (m_data.GameProgressStatus != progress.curProgress) {
-            battleState.SetState((int)progress.curProgress);
+            battleState.SetState(progress.curProgress);
         }
 
         m_data.isPaused = progress.isPaused;
@@ -1169,11 +1169,10 @@ public class BattlePanel : MonoBehaviour {
                                 break;
                             case 1:
                                 {
-                                    string newLineName = key;
                                     List<Vector2> lineVector2List = new List<Vector2>();
                                     lineVector2List.Add(new Vector2(Curdata.start_x, Curdata.start_y));
                                     lineVector2List.Add(new Vector2(Curdata.end_x,Curdata.end_y));
-                                    VectorLine v1 = new VectorLine(newLineName, lineVector2List, Line_width,LineType.Discrete, Joins.Weld);
+                                    VectorLine v1 = new VectorLine(key, lineVector2List, Line_width,LineType.Discrete, Joins.Weld);
                                     v1.SetColor(UI_Color[Color_id]);
                                     v1.Draw();
                                 }

@@ -244,13 +244,13 @@ public class BlueHeadShootInfo : MonoBehaviour
 		switch(m_level)
 		{
 		case 1:
-			level = (GameObject)Instantiate(prefab_level1,transform_level,false);
+			level = Instantiate(prefab_level1,transform_level,false);
 			break;
 		case 2:
-			level = (GameObject)Instantiate(prefab_level2,transform_level,false);
+			level = Instantiate(prefab_level2,transform_level,false);
 			break;
 		case 3:
-			level = (GameObject)Instantiate(prefab_level3,transform_level,false);
+			level = Instantiate(prefab_level3,transform_level,false);
 			break;
 		}	
 	}

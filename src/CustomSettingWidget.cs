@@ -47,7 +47,7 @@ public class CustomSettingWidget : MonoBehaviour
         if(m_customWidget == null)
         {
 
-            m_customWidget = GameObject.Instantiate(prefabCustomWidget, transParent, false) as GameObject;
+            m_customWidget = GameObject.Instantiate(prefabCustomWidget, transParent, false);
             m_btnOpenText.text = "Close";
         }
         else

@@ -38,8 +38,7 @@ public class CustomWidget : MonoBehaviour
         {
             // Every light starts from the red prefab, so all bits read as off until the mask first
             // differs from zero.
-            GameObject tem = Object.Instantiate(redPre, customDataGrid) as GameObject;
-            customData4ImageArr[i] = tem;
+            customData4ImageArr[i] = Object.Instantiate(redPre, customDataGrid);
         }
         m_data = ClientDataManager.Instance;
     }

@@ -78,14 +78,14 @@ public class DeathWidget : MonoBehaviour
 
     private void CreateWithNormal(MidMessageInfo info)
     {
-        curShowing = Instantiate(death_normal, transform, false) as GameObject;
+        curShowing = Instantiate(death_normal, transform, false);
         Death_Robots death = curShowing.GetComponent<Death_Robots>();
         death.Play(info);
     }
 
     private void CreateWithFirstBoold(MidMessageInfo info)
     {
-        curShowing = Instantiate(death_first, transform, false) as GameObject;
+        curShowing = Instantiate(death_first, transform, false);
         Death_Robots death = curShowing.GetComponent<Death_Robots>();
         // A dead blue robot (id 11 or more) counts as our first blood for team 1 and the enemy's
         // for team 2; other team ids play nothing, so the banner keeps its prefab text.
@@ -127,14 +127,14 @@ public class DeathWidget : MonoBehaviour
             else
             {
                 serverKill[info.robotid_death] = true;
-                curShowing = Instantiate(death_robot, transform, false) as GameObject;
+                curShowing = Instantiate(death_robot, transform, false);
                 Death_Robot death = curShowing.GetComponent<Death_Robot>();
                 death.Play(info);
             }
         }
         else
         {
-            curShowing = Instantiate(death_robot, transform, false) as GameObject;
+            curShowing = Instantiate(death_robot, transform, false);
             Death_Robot death = curShowing.GetComponent<Death_Robot>();
             death.Play(info);
         }
@@ -142,7 +142,7 @@ public class DeathWidget : MonoBehaviour
 
     private void CreateMessageTip(MidMessageInfo info)
     {
-        curShowing = Instantiate(message_tip, transform, false) as GameObject;
+        curShowing = Instantiate(message_tip, transform, false);
         MessageTipInfo tipInfo = curShowing.GetComponent<MessageTipInfo>();
         tipInfo.SetMessage(info.message);
     }

@@ -137,7 +137,7 @@ public class DisplayRound : MonoBehaviour {
         for (int i = 0; i < totalRound; i++)
         {
             GameObject temp_off;
-            temp_off = (GameObject)Instantiate(prefab_rounditem, roundArray, false);
+            temp_off = Instantiate(prefab_rounditem, roundArray, false);
             if (i == 0)
             {
                 temp_off.GetComponent<UISprite>().spriteName = "win_empty2";
@@ -165,7 +165,7 @@ public class DisplayRound : MonoBehaviour {
                 return;
             }
             GameObject temp_off;
-            temp_off = (GameObject)Instantiate(prefab_rounditem, roundArray, false);
+            temp_off = Instantiate(prefab_rounditem, roundArray, false);
             if (i < 7)
             {
                 if (record_data[i] == 1)//红胜利

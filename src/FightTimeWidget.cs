@@ -25,7 +25,7 @@ public class FightTimeWidget : MonoBehaviour {
         if (m_gameTime != m_data.GameCountDownTime)
         {
             m_gameTime = m_data.GameCountDownTime;
-            textTime.text = string.Format("{0}:{1:D2}", (int)(m_gameTime/60), (int)(m_gameTime % 60));
+            textTime.text = string.Format("{0}:{1:D2}", m_gameTime/60, m_gameTime % 60);
         }
     }
 }

@@ -20,11 +20,11 @@ public class HitHintWidget : MonoBehaviour
     void Start()
     {
         m_data = ClientDataManager.Instance;
-        HitEffectBloodMask = (Instantiate(RedBloodLayer, transform, false) as GameObject).GetComponent<HitHintEffect>();
-        HitEffectUp = (Instantiate(HitUp, transform, false) as GameObject).GetComponent<HitHintEffect>();
-        HitEffectLeft = (Instantiate(HitLeft, transform, false) as GameObject).GetComponent<HitHintEffect>();
-        HitEffectDown = (Instantiate(HitDown, transform, false) as GameObject).GetComponent<HitHintEffect>();
-        HitEffectRight = (Instantiate(HitRight, transform, false) as GameObject).GetComponent<HitHintEffect>();
+        HitEffectBloodMask = Instantiate(RedBloodLayer, transform, false).GetComponent<HitHintEffect>();
+        HitEffectUp = Instantiate(HitUp, transform, false).GetComponent<HitHintEffect>();
+        HitEffectLeft = Instantiate(HitLeft, transform, false).GetComponent<HitHintEffect>();
+        HitEffectDown = Instantiate(HitDown, transform, false).GetComponent<HitHintEffect>();
+        HitEffectRight = Instantiate(HitRight, transform, false).GetComponent<HitHintEffect>();
     }
 
     // Update is called once per frame

@@ -91,8 +91,7 @@ public class HorizontalHPSlider : MonoBehaviour
 		else
 		{						
 			baseValue.text = string.Empty + m_curHP;			
-			float _fillAmount = (float)robot.curHP/robot.fixHP;
-			baseSlider.fillAmount = _fillAmount;
+			baseSlider.fillAmount = (float)robot.curHP/robot.fixHP;
 		}
 		
 		// The breath effect is checked only when HP changes, because it reads the fill amount that
@@ -229,7 +228,7 @@ public class HorizontalHPSlider : MonoBehaviour
 					airplaneBulletsBG.spriteName = str;
 					// Shoot time is shown as a share of the fixed value; it divides by zero if
 					// that fixed value is zero.
-					airplaneEnergy.fillAmount = (float)shoottime /(float)m_data.sundryInfo.fixAirplaneShootime;
+					airplaneEnergy.fillAmount = shoottime /m_data.sundryInfo.fixAirplaneShootime;
 					
 				}
 				else

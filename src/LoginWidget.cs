@@ -63,8 +63,7 @@ public class LoginWidget : MonoBehaviour
 
     private void OnLoginStatus(UILoginStatusEvent ev)
     {
-        string str = ev.msg;
-        UpdateLoginStatus(str);
+        UpdateLoginStatus(ev.msg);
     }
 
     void UpdateLoginStatus(string str)

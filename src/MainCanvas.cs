@@ -100,8 +100,7 @@ public class MainCanvas : MonoBehaviour
 
     private void OnVideoRecord(VideoCaptureEvent ev)
     {
-        int ret = ev.status;
-        if (ret > 0)
+        if (ev.status > 0)
         {
             StartRecord();
         }

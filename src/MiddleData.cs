@@ -80,7 +80,7 @@ public class MiddleData : MonoBehaviour {
                 return;
             }
             GameObject temp_off;
-            temp_off = (GameObject)Instantiate(prefab_rounditem, roundArray, false);
+            temp_off = Instantiate(prefab_rounditem, roundArray, false);
             temp_off.GetComponent<UISprite>().spriteName = roundImgArr[i].name;
             if (i < 7)
             {

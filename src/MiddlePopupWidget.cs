@@ -16,7 +16,7 @@ public class MiddlePopupWidget : MonoBehaviour
 
 		// The warning exists only after Start, so ShowWarning must not be called before this
 		// component has started.
-		this.middleWarning = Instantiate(prefPopupWarning, transform, false).GetComponent<MiddlePopupWarning> () as MiddlePopupWarning;
+		this.middleWarning = Instantiate(prefPopupWarning, transform, false).GetComponent<MiddlePopupWarning> ();
 	}
 
 	// Update is called once per frame
@@ -32,35 +32,35 @@ public class MiddlePopupWidget : MonoBehaviour
 
 	public void ShowFirstBlood(int deathRobotID)
 	{
-		MiddlePopupFirstBlood middleFirstBlood = Instantiate(prefPopupFirstBlood, transform, false).GetComponent<MiddlePopupFirstBlood> () as MiddlePopupFirstBlood;
+		MiddlePopupFirstBlood middleFirstBlood = Instantiate(prefPopupFirstBlood, transform, false).GetComponent<MiddlePopupFirstBlood> ();
 		middleFirstBlood.PreSetFirstBlood (deathRobotID);
 	}
 
 	//-- 显示小能量机关
 	public void ShowSmallAttackRune() 
 	{
-        MiddlePopupItem middleItem = Instantiate(prefPopupItem, transform, false).GetComponent<MiddlePopupItem>() as MiddlePopupItem;
+        MiddlePopupItem middleItem = Instantiate(prefPopupItem, transform, false).GetComponent<MiddlePopupItem>();
         middleItem.PreSetSprite("SmallAttackRune");
 	}
 
 	//-- 显示大能量机关
 	public void ShowBigAttackRune()
     {
-        MiddlePopupItem middleItem = Instantiate(prefPopupItem, transform, false).GetComponent<MiddlePopupItem>() as MiddlePopupItem;
+        MiddlePopupItem middleItem = Instantiate(prefPopupItem, transform, false).GetComponent<MiddlePopupItem>();
         middleItem.PreSetSprite("BigAttackRune");
     }
 
     //--comment: 显示回血
 	public void ShowBonusRecover()
 	{
-        MiddlePopupItem middleItem = Instantiate(prefPopupItem, transform, false).GetComponent<MiddlePopupItem>() as MiddlePopupItem;
+        MiddlePopupItem middleItem = Instantiate(prefPopupItem, transform, false).GetComponent<MiddlePopupItem>();
         middleItem.PreSetSprite("BonusRecover");
     }
 
     //--comment: 显示防御加成
     public void ShowBonusDefense()
     {
-        MiddlePopupItem middleItem = Instantiate(prefPopupItem, transform, false).GetComponent<MiddlePopupItem>() as MiddlePopupItem;
+        MiddlePopupItem middleItem = Instantiate(prefPopupItem, transform, false).GetComponent<MiddlePopupItem>();
         middleItem.PreSetSprite("BonusDefense");
     }
 

@@ -91,7 +91,7 @@ public class ProgressWidget : MonoBehaviour
             m_value = m_data.rdata.smallSpeed;
             // The bar's full scale is 1.25 times the fixed limit, so reaching the limit shows 0.8
             // and turns the text red; a limit of 30 makes the scale 37.5.
-            m_maxSpeed = (float)m_data.rdata.smallFixSpeed * 1.25f;
+            m_maxSpeed = m_data.rdata.smallFixSpeed * 1.25f;
         }
         else
         {
@@ -100,7 +100,7 @@ public class ProgressWidget : MonoBehaviour
                 return;
             }
             m_value = m_data.rdata.bigSpeed;
-            m_maxSpeed = (float)m_data.rdata.bigFixSpeed * 1.25f;
+            m_maxSpeed = m_data.rdata.bigFixSpeed * 1.25f;
         }
         textValue.text = m_value.ToString("F1");
         // A zero limit would divide by zero, so the bar shows empty instead.
@@ -125,7 +125,7 @@ public class ProgressWidget : MonoBehaviour
                 return;
             }
             m_value = m_data.rdata.smallCurHeat;
-            m_maxHeat = (float)m_data.rdata.smallFixHeat * 1.25f;
+            m_maxHeat = m_data.rdata.smallFixHeat * 1.25f;
         }
         else
         {
@@ -134,7 +134,7 @@ public class ProgressWidget : MonoBehaviour
                 return;
             }
             m_value = m_data.rdata.bigCurHeat;
-            m_maxHeat = (float)m_data.rdata.bigFixHeat * 1.25f;
+            m_maxHeat = m_data.rdata.bigFixHeat * 1.25f;
         }
         textValue.text = m_value.ToString("F1");
         if (m_maxHeat != 0)
@@ -157,7 +157,7 @@ public class ProgressWidget : MonoBehaviour
             return;
         }
         m_value = m_data.rdata.curPower;
-        m_maxPower = (float)m_data.rdata.fixPower * 1.25f;
+        m_maxPower = m_data.rdata.fixPower * 1.25f;
         textValue.text = m_value.ToString("F1");
         if (m_maxPower != 0)
         {

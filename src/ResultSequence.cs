@@ -76,20 +76,20 @@ public class ResultSequence
         {
             if (m_data.GameOverReason == 8)
             {
-                m_curObj = GameObject.Instantiate(prefabShutdown, m_parent, false) as GameObject;
+                m_curObj = GameObject.Instantiate(prefabShutdown, m_parent, false);
             }
             else
             {
-                m_curObj = GameObject.Instantiate(prefabTie, m_parent, false) as GameObject;
+                m_curObj = GameObject.Instantiate(prefabTie, m_parent, false);
             }
         }
         else if (m_data.WinTeamID == m_data.ClientTeamID)
         {
-            m_curObj = GameObject.Instantiate(prefabVictory, m_parent, false) as GameObject;
+            m_curObj = GameObject.Instantiate(prefabVictory, m_parent, false);
         }
         else
         {
-            m_curObj = GameObject.Instantiate(prefabFailed, m_parent, false) as GameObject;
+            m_curObj = GameObject.Instantiate(prefabFailed, m_parent, false);
         }
     }
 
@@ -102,6 +102,6 @@ public class ResultSequence
             GameObject.Destroy(m_curObj);
             m_curObj = null;
         }
-        m_curObj = GameObject.Instantiate(prefabResultPanel, m_parent, false) as GameObject;
+        m_curObj = GameObject.Instantiate(prefabResultPanel, m_parent, false);
     }
 }

@@ -39,7 +39,7 @@ public class RobotInfo : MonoBehaviour {
                 if (m_level > level&&level!=0&&!isChangeCurRobotId)
                 {
                     //不在初始化中且不在range_leve为0且正常升级
-                    GameObject clone= Instantiate(LevelUp,transform.parent.parent);
+                    Instantiate(LevelUp,transform.parent.parent);
                 }
             }
             levelText.text = ""+ m_level;

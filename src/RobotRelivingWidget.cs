@@ -27,7 +27,6 @@ public class RobotRelivingWidget : MonoBehaviour {
         {
             ratio = 1.0f;
         }
-        float blood = Mathf.Lerp(0, 1f, ratio);
-        Slider.fillAmount = blood;
+        Slider.fillAmount = Mathf.Lerp(0, 1f, ratio);
 	}
 }

@@ -18,15 +18,11 @@ public class ShowSupplyBullets : MonoBehaviour
             
             // Team 1 reads supply entry 1 and team 2 entry 3. Any other team leaves the label
             // unchanged.
-            int A2 = m_data.supplyStatus[1].usableBullets;
-
-            number.text = A2 + string.Empty;
+            number.text = m_data.supplyStatus[1].usableBullets + string.Empty;
         }
         if(m_data.ClientTeamID ==2)
         {
-            int A2 = m_data.supplyStatus[3].usableBullets;
-
-            number.text = A2 + string.Empty;
+            number.text = m_data.supplyStatus[3].usableBullets + string.Empty;
         }
         
     }

@@ -33,12 +33,10 @@ public class TopWidget : MonoBehaviour {
         // each id indexes robotsData directly.
         for (int i = 0; i < 5; ++i)
         {
-            GameObject red_model = (GameObject)Instantiate(prefab_redInfo, grid_red, false);
-            arr_red[i] = red_model;
+            arr_red[i] = Instantiate(prefab_redInfo, grid_red, false);
             arr_red[i].GetComponent<RedHeadShootInfo>().SetSlotBaseInfo(5 - i);
 
-            GameObject blue_model = (GameObject)Instantiate(prefab_blueInfo, grid_blue, false);
-            arr_blue[i] = blue_model;
+            arr_blue[i] = Instantiate(prefab_blueInfo, grid_blue, false);
             arr_blue[i].GetComponent<BlueHeadShootInfo>().SetSlotBaseInfo(11 + i);
         }
         // The grids are enabled only after all ten children exist, so the layout runs once over
@@ -312,13 +310,13 @@ public class RedHeadShootInfo : MonoBehaviour
         switch (m_level)
         {
             case 1:
-                level = (GameObject)Instantiate(prefab_level1, transform_level, false);
+                level = Instantiate(prefab_level1, transform_level, false);
                 break;
             case 2:
-                level = (GameObject)Instantiate(prefab_level2, transform_level, false);
+                level = Instantiate(prefab_level2, transform_level, false);
                 break;
             case 3:
-                level = (GameObject)Instantiate(prefab_level3, transform_level, false);
+                level = Instantiate(prefab_level3, transform_level, false);
                 break;
         }
     }

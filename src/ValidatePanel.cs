@@ -91,12 +91,10 @@ public class ValidatePanel : MonoBehaviour {
         // Red rows use ids 1 to 6 and blue rows 11 to 16.
         for (int i = 0; i < 6; ++i)
         {
-            GameObject red_model = (GameObject)Instantiate(prefab_red, grid_red, false);
-            arr_red[i] = red_model;
+            arr_red[i] = Instantiate(prefab_red, grid_red, false);
             arr_red[i].GetComponent<ValidateRobotInfo>().SetSlotBaseInfo(i + 1);
 
-            GameObject blue_model = (GameObject)Instantiate(prefab_blue, grid_blue, false);
-            arr_blue[i] = blue_model;
+            arr_blue[i] = Instantiate(prefab_blue, grid_blue, false);
             arr_blue[i].GetComponent<ValidateRobotInfo>().SetSlotBaseInfo(i + 11);
         }
     }
