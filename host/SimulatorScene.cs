@@ -16,8 +16,8 @@ public static partial class Scene
         {
             return;
         }
-        PrefabManager.prefabFSPCamara = Prefab<Camera>("FPSCamera");
-        PrefabManager.prefabTSPCamara = Prefab<Camera>("TPSCamera");
+        PrefabManager.prefabFPSCamera = Prefab<Camera>("FPSCamera");
+        PrefabManager.prefabTPSCamera = Prefab<Camera>("TPSCamera");
         GameObject bullet = Prefab<ProjectilePhysic>("prefabBulletGen1");
         bullet.tag = "Bullet";
         bullet.AddComponent<Rigidbody>();

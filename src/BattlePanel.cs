@@ -129,7 +129,7 @@ public class BattlePanel : MonoBehaviour {
     private int m_customUINum;
 
     private static BattlePanel m_instance;
-    public static BattlePanel Insntance {
+    public static BattlePanel Instance {
         get { return m_instance; }
     }
 

@@ -72,15 +72,15 @@ public class BuffConfig
     /// 解析Buff配置表
     /// </summary>
     /// 
-    /// <param name="obj"></param>
-    static void Parse_Buff(string[] obj)
+    /// <param name="fields"></param>
+    static void Parse_Buff(string[] fields)
     {
         BuffConfigItem item = new BuffConfigItem();
         try {
-            item.buffKey = obj[0];
-            item.buffId = Convert.ToInt32(obj[1]);
-            item.buffType = obj[2];
-            item.imgSource = obj[3];
+            item.buffKey = fields[0];
+            item.buffId = Convert.ToInt32(fields[1]);
+            item.buffType = fields[2];
+            item.imgSource = fields[3];
             // Cuts ".png" and anything after it, so "heal.png" becomes "heal" to match a sprite
             // name.
             int index = item.imgSource.IndexOf(".png");
@@ -91,7 +91,7 @@ public class BuffConfig
             // Colour is written "r;g;b" or "r;g;b;a", with channels from 0 to 255 and alpha from 0
             // to 1. Three parts mean opaque, and fewer than three throws. More than four parts
             // leaves color null.
-            string[] bkcolor = obj[4].Split(';');
+            string[] bkcolor = fields[4].Split(';');
             if (bkcolor.Count() == 4)
             {
                 Vector4_Color temp = new Vector4_Color();
@@ -116,7 +116,7 @@ public class BuffConfig
                 throw (new Exception("Buff BkColor Parse failed"));
             }
             // Only the exact text TRUE marks the buff as shown.
-            if (obj[5] == "TRUE")
+            if (fields[5] == "TRUE")
             {
                 item.bShow = true;
             }
@@ -124,34 +124,34 @@ public class BuffConfig
             {
                 item.bShow = false;
             }
-            item.commonExist = Convert.ToInt32(obj[6]);
-            item.remainTime = Convert.ToInt32(obj[7]);
+            item.commonExist = Convert.ToInt32(fields[6]);
+            item.remainTime = Convert.ToInt32(fields[7]);
             // An empty parameter reads as 0.
-            if (string.IsNullOrEmpty(obj[8]))
+            if (string.IsNullOrEmpty(fields[8]))
             {
                 item.param1 = 0;
             }
             else
             {
-                item.param1 = Convert.ToSingle(obj[8]);
+                item.param1 = Convert.ToSingle(fields[8]);
             }
-            if (string.IsNullOrEmpty(obj[9]))
+            if (string.IsNullOrEmpty(fields[9]))
             {
                 item.param2 = 0;
             }
             else
             {
-                item.param2 = Convert.ToSingle(obj[9]);
+                item.param2 = Convert.ToSingle(fields[9]);
             }
-            if (string.IsNullOrEmpty(obj[10]))
+            if (string.IsNullOrEmpty(fields[10]))
             {
                 item.param3 = 0;
             }
             else
             {
-                item.param3 = Convert.ToSingle(obj[10]);
+                item.param3 = Convert.ToSingle(fields[10]);
             }
-            item.description = obj[11];
+            item.description = fields[11];
 
             // A duplicate id makes Add throw, which aborts the load.
             m_buffDic.Add(item.buffId, item);

@@ -75,17 +75,17 @@ public class BuffWidget : MonoBehaviour {
                 {
                     return;
                 }
-                bool bhastiem = false;
+                bool bhastime = false;
                 // A positive countdown picks the timed icon. Otherwise the spinning icon is used.
                 if (buffitem.cdTime <= 0)
                 {
-                    bhastiem = false;
+                    bhastime = false;
                 }
                 else
                 {
-                    bhastiem = true;
+                    bhastime = true;
                 }
-                GameObject buff = BuffFactory.CreateBuff(configItem.buffId, girdTransform, bhastiem);
+                GameObject buff = BuffFactory.CreateBuff(configItem.buffId, girdTransform, bhastime);
                 slotitem.buffRef = buff;
             }
             // Re-enabling the grid makes it lay out its children again.

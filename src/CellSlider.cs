@@ -102,14 +102,14 @@ public class CellSlider : MonoBehaviour {
     private void ShowSliderProgress()
     {
         //要显示的数量
-        int num = (int)(m_value * imgList.Length);
+        int shownCount = (int)(m_value * imgList.Length);
         //显示
-        for (int i= 0; i < num; i++)
+        for (int i= 0; i < shownCount; i++)
         {
             imgList[i].color = m_colorNormal;
         }
         //关闭
-        for (int i= num; i < imgList.Length; i++)
+        for (int i= shownCount; i < imgList.Length; i++)
         {
             imgList[i].color = m_colorTrans;
         }

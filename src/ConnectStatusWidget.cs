@@ -35,7 +35,7 @@ public class ConnectStatusWidget : MonoBehaviour {
     private bool m_forceModel = true;
     private Tween connectTween = null;
     private bool m_clientOnline;
-    private bool m_robotOnlien;
+    private bool m_robotOnline;
 
     ClientDataManager m_data;
     SerialPortManager m_portMgr;
@@ -167,12 +167,12 @@ public class ConnectStatusWidget : MonoBehaviour {
         } else {
             m_clientOnline = true;
         }
-        if (m_robotOnlien != m_data.rdata.robotStatus.connState) {
-            m_robotOnlien = m_data.rdata.robotStatus.connState;
+        if (m_robotOnline != m_data.rdata.robotStatus.connState) {
+            m_robotOnline = m_data.rdata.robotStatus.connState;
         }
         // While the client or the robot is offline, the module blink is stopped and the light is
         // left unchanged; m_forceModel redraws it once they are back, changed or not.
-        if (! m_clientOnline || ! m_robotOnlien) {
+        if (! m_clientOnline || ! m_robotOnline) {
             if (connectTween != null) { connectTween.Kill(); connectTween = null; }
             m_forceModel = true;
             return;

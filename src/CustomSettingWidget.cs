@@ -60,15 +60,15 @@ public class CustomSettingWidget : MonoBehaviour
 
     void OnBtn_UIDisappear()
     {
-        if (BattlePanel.Insntance.VectorLine_Canvas.activeSelf)
+        if (BattlePanel.Instance.VectorLine_Canvas.activeSelf)
         {
-            BattlePanel.Insntance.VectorLine_Canvas.SetActive(false);
+            BattlePanel.Instance.VectorLine_Canvas.SetActive(false);
             // The label names the action the next click will take.
             m_btnCustomUIText.text = LanguageManager.GetString("显示");
         }
         else
         {
-            BattlePanel.Insntance.VectorLine_Canvas.SetActive(true);
+            BattlePanel.Instance.VectorLine_Canvas.SetActive(true);
             m_btnCustomUIText.text = LanguageManager.GetString("隐藏");
         }
     }
@@ -78,6 +78,6 @@ public class CustomSettingWidget : MonoBehaviour
         // Clearing passes DrawCustomUI a fresh CustomUIData with only operate_type set.
         CustomUIData _data = new CustomUIData();
         _data.operate_type = 5;
-        BattlePanel.Insntance.DrawCustomUI(_data);
+        BattlePanel.Instance.DrawCustomUI(_data);
     }
 }

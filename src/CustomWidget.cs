@@ -11,7 +11,7 @@ public class CustomWidget : MonoBehaviour
     private float m_customData2;
     public UILabel textCustomData3;
     private float m_customData3;
-    private byte m_custonData4;
+    private byte m_customData4;
     public GameObject greenPre;
     public GameObject redPre;
     private UISprite greenSprite;
@@ -29,7 +29,7 @@ public class CustomWidget : MonoBehaviour
         textCustomData2.text = "0";
         m_customData3 = 0;
         textCustomData3.text = "0";
-        m_custonData4 = 0;
+        m_customData4 = 0;
         greenSprite = greenPre.GetComponent<UISprite>();
         redSprite = redPre.GetComponent<UISprite>();
         // Exactly six lights; bits 6 and 7 of the mask are never shown.
@@ -62,9 +62,9 @@ public class CustomWidget : MonoBehaviour
         }
 
         // Lights are repainted only when the mask byte changes, not every frame.
-        if (m_custonData4 != m_data.mask) {
-            m_custonData4 = m_data.mask;
-            byte[] customArr=GetBitValues(m_custonData4);
+        if (m_customData4 != m_data.mask) {
+            m_customData4 = m_data.mask;
+            byte[] customArr=GetBitValues(m_customData4);
             for (int i = 0; i < 6; i++)
             {
                 if (customArr[i] == 1)

@@ -65,9 +65,9 @@ public class DeathWidget : MonoBehaviour
             {
                 CreateWithNoKiller(info);
             }
-            else if (info.isFirstboold)
+            else if (info.isFirstBlood)
             {
-                CreateWithFirstBoold(info);
+                CreateWithFirstBlood(info);
             }
             else
             {
@@ -83,7 +83,7 @@ public class DeathWidget : MonoBehaviour
         death.Play(info);
     }
 
-    private void CreateWithFirstBoold(MidMessageInfo info)
+    private void CreateWithFirstBlood(MidMessageInfo info)
     {
         curShowing = Instantiate(death_first, transform, false);
         Death_Robots death = curShowing.GetComponent<Death_Robots>();
@@ -160,7 +160,7 @@ public class DeathWidget : MonoBehaviour
         MidMessageInfo info = new MidMessageInfo();
         info.robotid_death = nty.robotid_death;
         info.robotid_killer = nty.robotid_killer;
-        info.isFirstboold = nty.bFirstBlood;
+        info.isFirstBlood = nty.bFirstBlood;
         // Death reason 12 marks a judged death.
         if (nty.deathReason == 12)
         {
@@ -201,8 +201,8 @@ public class DeathWidget : MonoBehaviour
                 whos = "敌方";
             }
         }
-        string gg = "虚拟护盾";
-        string broadstr = whos + gg + "解除";
+        string shieldText = "虚拟护盾";
+        string broadstr = whos + shieldText + "解除";
         CreatPureMessage(LanguageManager.GetString(broadstr));
     }
     private void OnGameProgress(RecvProtoEvent ev)
@@ -226,7 +226,7 @@ public class DeathWidget : MonoBehaviour
     {
         RuneNotify nty = ev.proto as RuneNotify;
         string whos = string.Empty;
-        string gg = string.Empty;
+        string message = string.Empty;
         // whos stays empty for our own rune, so the message has no side prefix.
         if (m_dataMgr.ClientTeamID == 1 && nty.runeId == 23)
         {
@@ -241,13 +241,13 @@ public class DeathWidget : MonoBehaviour
         // State 6 announces the small rune and state 3 the large one; other states show nothing.
         if (nty.state == 6)
         {
-            gg = whos + "激活小能量机关";
-            CreatPureMessage(LanguageManager.GetString(gg));
+            message = whos + "激活小能量机关";
+            CreatPureMessage(LanguageManager.GetString(message));
         }
         if (nty.state == 3)
         {
-            gg = whos + "激活大能量机关";
-            CreatPureMessage(LanguageManager.GetString(gg));
+            message = whos + "激活大能量机关";
+            CreatPureMessage(LanguageManager.GetString(message));
         }
     }
 

@@ -67,7 +67,7 @@ public class Death_Robot : MonoBehaviour
 
         // A first-blood text replaces the death text; a dead blue robot (id 11 or more) is our
         // gain for team 1 and the enemy's for team 2.
-        if (info.isFirstboold)
+        if (info.isFirstBlood)
         {
             if (m_data.ClientTeamID == 1)
             {

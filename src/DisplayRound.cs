@@ -53,7 +53,7 @@ public class DisplayRound : MonoBehaviour {
         if (m_data.GameProgressStatus == ProtoDef.GameProgress.GAME_READY)
             return;
 
-        bool flag = false;
+        bool roundsChanged = false;
         if (redScore != m_data.ScoreRed)
         {
             redScore = m_data.ScoreRed;
@@ -66,7 +66,7 @@ public class DisplayRound : MonoBehaviour {
         }
         if (currentRound != m_data.currentRound)
         {
-            flag = true;
+            roundsChanged = true;
             currentRound = m_data.currentRound;
             // Picks the ordinal suffix: 1st, 2nd, 3rd, and "th" for everything else, including 0.
             if (currentRound == 1)
@@ -77,7 +77,7 @@ public class DisplayRound : MonoBehaviour {
                 curRoundText.text = string.Format("{0}rd", currentRound);
             else
                 curRoundText.text = string.Format("{0}th", currentRound);
-            flag = true;
+            roundsChanged = true;
         }
         if (totalRound != m_data.totalRound)
         {
@@ -89,11 +89,11 @@ public class DisplayRound : MonoBehaviour {
         {
             if (record_data[i] != m_data.records[i])
             {
-                flag = true;
+                roundsChanged = true;
                 break;
             }
         }
-        if (flag)
+        if (roundsChanged)
         {
             for (int i = 0; i < 7; i++)
             {
@@ -136,11 +136,11 @@ public class DisplayRound : MonoBehaviour {
         }
         for (int i = 0; i < totalRound; i++)
         {
-            GameObject temp_off;
-            temp_off = Instantiate(prefab_rounditem, roundArray, false);
+            GameObject roundItem;
+            roundItem = Instantiate(prefab_rounditem, roundArray, false);
             if (i == 0)
             {
-                temp_off.GetComponent<UISprite>().spriteName = "win_empty2";
+                roundItem.GetComponent<UISprite>().spriteName = "win_empty2";
             }
 
         }
@@ -164,27 +164,27 @@ public class DisplayRound : MonoBehaviour {
             {
                 return;
             }
-            GameObject temp_off;
-            temp_off = Instantiate(prefab_rounditem, roundArray, false);
+            GameObject roundItem;
+            roundItem = Instantiate(prefab_rounditem, roundArray, false);
             if (i < 7)
             {
                 if (record_data[i] == 1)//红胜利
                 {
-                    temp_off.GetComponent<UISprite>().spriteName = "win_red";
+                    roundItem.GetComponent<UISprite>().spriteName = "win_red";
                 }
                 else if (record_data[i] == 2)//蓝胜利
                 {
-                    temp_off.GetComponent<UISprite>().spriteName = "win_blue";
+                    roundItem.GetComponent<UISprite>().spriteName = "win_blue";
                 }
                 else if (record_data[i] == 3)
                 {
-                    temp_off.GetComponent<UISprite>().spriteName = "win_tie";
+                    roundItem.GetComponent<UISprite>().spriteName = "win_tie";
                 }
             }
 
             // The current round's marker is drawn empty, overwriting any result recorded for it.
             if (i == m_data.currentRound - 1)
-                temp_off.GetComponent<UISprite>().spriteName = "win_empty";
+                roundItem.GetComponent<UISprite>().spriteName = "win_empty";
         }
         roundArray.GetComponent<UIGrid>().repositionNow = true;
         roundArray.GetComponent<UIGrid>().Reposition();

@@ -49,7 +49,7 @@ public class MainCanvas : MonoBehaviour
 
         notifier = new Notifier(ThreadPool.MainLoop);
         // Capture events with status > 0 start recording; everything else stops it.
-        notifier.AddEvent((int)ThreadEventType.THREAD_VIONE_COPTURE, new Action<VideoCaptureEvent>(OnVideoRecord));
+        notifier.AddEvent((int)ThreadEventType.THREAD_VIDEO_CAPTURE, new Action<VideoCaptureEvent>(OnVideoRecord));
         notifier.AddEvent((int)ThreadEventType.THREAD_ConfigChange, new Action<ResetAllModuleEvent>(OnResetAll));
     }
 	

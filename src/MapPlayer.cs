@@ -150,36 +150,36 @@ public class MapPlayer : MonoBehaviour
             mapscale.y = Mathf.Clamp01(mapscale.y);
             // Maps the field onto a 464 by 256 map centred on zero; for example x = 14 of 28 gives
             // 0 and y = 0 of 15 gives -128.
-            Vector2 postion = new Vector2(m_savePos.x/ groundSize.x * mapsize.x - 232, m_savePos.y / groundSize.y * mapsize.y - 128);
+            Vector2 position = new Vector2(m_savePos.x/ groundSize.x * mapsize.x - 232, m_savePos.y / groundSize.y * mapsize.y - 128);
             // Heading is measured against the map yaw and negated for the UI rotation.
             iconTrans.eulerAngles = new Vector3(0, 0, -(m_savePos.w - m_data.MapYawOffset));
-            postion = LimitPos(postion);
-            selfTrans.transform.localPosition = postion;
+            position = LimitPos(position);
+            selfTrans.transform.localPosition = position;
         }
     }
 
     /// <summary>
     /// Keeps icons inside the map frame, for example x -300 becomes -210 and y 120 becomes 110.
     /// </summary>
-    Vector2 LimitPos(Vector2 postion)
+    Vector2 LimitPos(Vector2 position)
     {
-        if (postion.x < -210)
+        if (position.x < -210)
         {
-            postion.x = -210;
+            position.x = -210;
         }
-        if(postion.x > 212)
+        if(position.x > 212)
         {
-            postion.x = 212;
+            position.x = 212;
         }
-        if (postion.y < -106)
+        if (position.y < -106)
         {
-            postion.y = -106;
+            position.y = -106;
         }
-        if (postion.y > 110)
+        if (position.y > 110)
         {
-            postion.y = 110;
+            position.y = 110;
         }
-        return postion;
+        return position;
     }
 
     

@@ -9,5 +9,5 @@ public class MidMessageInfo
     public byte robotid_death;
     public byte robotid_killer;
     public bool isServerKill;
-    public bool isFirstboold;
+    public bool isFirstBlood;
 }

@@ -79,23 +79,23 @@ public class MiddleData : MonoBehaviour {
             {
                 return;
             }
-            GameObject temp_off;
-            temp_off = Instantiate(prefab_rounditem, roundArray, false);
-            temp_off.GetComponent<UISprite>().spriteName = roundImgArr[i].name;
+            GameObject roundItem;
+            roundItem = Instantiate(prefab_rounditem, roundArray, false);
+            roundItem.GetComponent<UISprite>().spriteName = roundImgArr[i].name;
             if (i < 7)
             {
                 Debug.Log(m_data.result_records[i]);
                 if (m_data.result_records[i] == 1)//红胜利
                 {
-                    temp_off.GetComponent<Image>().sprite = SpritesManager.GetSprite_Static("Red_Logo");
+                    roundItem.GetComponent<Image>().sprite = SpritesManager.GetSprite_Static("Red_Logo");
                 }
                 else if (m_data.result_records[i] == 2)//蓝胜利
                 {
-                    temp_off.GetComponent<Image>().sprite = SpritesManager.GetSprite_Static("Blue_Logo");
+                    roundItem.GetComponent<Image>().sprite = SpritesManager.GetSprite_Static("Blue_Logo");
                 }
                 else if (m_data.result_records[i] == 3)//平局
                 {
-                    temp_off.GetComponent<Image>().sprite = SpritesManager.GetSprite_Static("game_validate_tie");
+                    roundItem.GetComponent<Image>().sprite = SpritesManager.GetSprite_Static("game_validate_tie");
                 }
             }
         }

@@ -15,8 +15,8 @@ public class MouseSensitiveWidget : MonoBehaviour
 
         sensitiveSlider.onChange.Add(new EventDelegate(OnSliderValueChange_Sensitive));
 
-        int _aimPointValue = 36;
-        valueLabel.text = _aimPointValue.ToString();
+        int _defaultValue = 36;
+        valueLabel.text = _defaultValue.ToString();
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public static class PrefabManager
 {
-    public static GameObject prefabFSPCamara;
-    public static GameObject prefabTSPCamara;
+    public static GameObject prefabFPSCamera;
+    public static GameObject prefabTPSCamera;
     public static Dictionary<int, GameObject> prefabNetObjects = new Dictionary<int, GameObject>();
 }

@@ -20,8 +20,8 @@ public class RobotCamera : MonoBehaviour {
         {
             // Only the local player gets cameras, parented to the mount points so they follow the
             // robot.
-            FPSCam = GameObject.Instantiate(PrefabManager.prefabFSPCamara, FPSCamPoint).GetComponent<Camera>();
-            TPSCam = GameObject.Instantiate(PrefabManager.prefabTSPCamara, TPSCamPoint).GetComponent<Camera>();
+            FPSCam = GameObject.Instantiate(PrefabManager.prefabFPSCamera, FPSCamPoint).GetComponent<Camera>();
+            TPSCam = GameObject.Instantiate(PrefabManager.prefabTPSCamera, TPSCamPoint).GetComponent<Camera>();
             SetCamera();
         }
     }

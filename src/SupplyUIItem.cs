@@ -60,7 +60,7 @@ public class SupplyUIItem : MonoBehaviour
         label_add200 = btn_add200.GetComponentInChildren<UILabel>();
 
         // Handlers are added in Start, so a second Start-like call would register them twice.
-        btn_compel.onClick.Add(new EventDelegate(OnOmpelAddBullet));
+        btn_compel.onClick.Add(new EventDelegate(OnCompelAddBullet));
         btn_add50.onClick.Add(new EventDelegate(OnAdd50Bullets));
         btn_add100.onClick.Add(new EventDelegate(OnAdd100Bullets));
         btn_add200.onClick.Add(new EventDelegate(OnAdd200Bullets));
@@ -289,7 +289,7 @@ public class SupplyUIItem : MonoBehaviour
     /// <summary>
     /// Only marks the local gate data as forced (6); nothing is sent to the server here.
     /// </summary>
-    private void OnOmpelAddBullet()
+    private void OnCompelAddBullet()
     {
         if (itemstate == ItemState.left)
         {

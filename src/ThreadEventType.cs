@@ -4,5 +4,5 @@
 public enum ThreadEventType
 {
     THREAD_ConfigChange = EventDef.ResetAllModule,
-    THREAD_VIONE_COPTURE = EventDef.VideoCapture,
+    THREAD_VIDEO_CAPTURE = EventDef.VideoCapture,
 }

@@ -153,10 +153,10 @@ public class UIWidgetFactory
     //血量条
     public void CreateBaseHP()
     {
-        GameObject obj = (GameObject)Resources.Load(prefabPath_redBaseHp);
-        GameObject obj2 = (GameObject)Resources.Load(prefabPath_blueBaseHp);//加载预制体
-        GameObject.Instantiate(obj, m_battlePanelWigets, false);
-        GameObject.Instantiate(obj2, m_battlePanelWigets, false);
+        GameObject redPrefab = (GameObject)Resources.Load(prefabPath_redBaseHp);
+        GameObject bluePrefab = (GameObject)Resources.Load(prefabPath_blueBaseHp);//加载预制体
+        GameObject.Instantiate(redPrefab, m_battlePanelWigets, false);
+        GameObject.Instantiate(bluePrefab, m_battlePanelWigets, false);
     }
 
     public void CreatScores()

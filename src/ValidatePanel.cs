@@ -76,11 +76,11 @@ public class ValidatePanel : MonoBehaviour {
 
         // Slots 8 and 18 hold the two bases; a zero MaxHP makes the fill ratio NaN or infinite.
         var _redinfo = m_data.ResultInfo.RobotsInfo[8];
-        var _bluinfo = m_data.ResultInfo.RobotsInfo[18];
+        var _blueinfo = m_data.ResultInfo.RobotsInfo[18];
         txt_redbaseHP.text = _redinfo.CurHP + "/" + _redinfo.MaxHP;
-        txt_bluebaseHP.text = _bluinfo.CurHP + "/" + _bluinfo.MaxHP;
+        txt_bluebaseHP.text = _blueinfo.CurHP + "/" + _blueinfo.MaxHP;
         spr_redbaseHP.fillAmount = (float)_redinfo.CurHP / (float)_redinfo.MaxHP;
-        spr_bluebaseHP.fillAmount = (float)_bluinfo.CurHP / (float)_bluinfo.MaxHP;
+        spr_bluebaseHP.fillAmount = (float)_blueinfo.CurHP / (float)_blueinfo.MaxHP;
     }
 
     void CreateRobotInfo()
