@@ -146,7 +146,7 @@ public class RobotInput : MonoBehaviour
     void Update ()
     {
 
-        if (m_data.GameProgressStatus == 4)
+        if (m_data.GameProgressStatus == GameStatus.GAME_STATUS_FROZEN)
         {
             return;
         }
