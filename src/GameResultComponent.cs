@@ -68,8 +68,8 @@ public class GameResultComponent : BaseRecordMono {
         // The result is committed before the save request is posted, so the saved recording
         // includes it.
         CommitToMemory(jsonData);
-        RecordSaveToLoacalDiskEvent restoreEvent = new RecordSaveToLoacalDiskEvent();
-        notifier.PostEvent(ThreadPool.MainLoop, restoreEvent);
+        RecordSaveToLoacalDiskEvent saveEvent = new RecordSaveToLoacalDiskEvent();
+        notifier.PostEvent(ThreadPool.MainLoop, saveEvent);
     }
 
     public override void OnDestroy() {

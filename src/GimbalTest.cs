@@ -25,13 +25,13 @@ public class GimbalTest : MonoBehaviour
     void FixedUpdate()
     {
         //设置速度，X正方向为逆时针正向，Y正方向为顺时针
-        float x1 = Input.GetAxis("Mouse X");
-        float y1 = Input.GetAxis("Mouse Y");
+        float mouseX = Input.GetAxis("Mouse X");
+        float mouseY = Input.GetAxis("Mouse Y");
         // Mouse axis times 10 gives the target velocity; MAX_FORCE and MAX_VELOCITY are not
         // applied.
-        motorYaw.targetVelocity = x1 
+        motorYaw.targetVelocity = mouseX 
             * 10;
-        motorPitch.targetVelocity = y1
+        motorPitch.targetVelocity = mouseY
             * 10;
 
         // Reassigning the motor is what actually applies the new target velocities.

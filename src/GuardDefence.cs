@@ -62,18 +62,18 @@ public class GuardDefence : MonoBehaviour
         }
 
         //哨兵死亡后有倒计时
-        bool blue = HaveBuff(8, "无哨兵基地减伤符");
+        bool red = HaveBuff(8, "无哨兵基地减伤符");
 
-        bool red = HaveBuff(18, "无哨兵基地减伤符");
+        bool blue = HaveBuff(18, "无哨兵基地减伤符");
 
-        if (bGuardTimeBuff[0] != blue)
+        if (bGuardTimeBuff[0] != red)
         {
-            bGuardTimeBuff[0] = blue;
+            bGuardTimeBuff[0] = red;
         }
 
-        if (bGuardTimeBuff[1] != red)
+        if (bGuardTimeBuff[1] != blue)
         {
-            bGuardTimeBuff[1] = red;
+            bGuardTimeBuff[1] = blue;
         }
 
         // A base counts as defended while its guard is alive or the no-guard buff is still

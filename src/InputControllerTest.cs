@@ -18,36 +18,36 @@ public class InputControllerTest : MonoBehaviour {
     {
         // Each step moves 0.2 of the mouse axis; running in FixedUpdate ties the response to the
         // physics rate rather than frame rate.
-        float speed = Input.GetAxis("Mouse X") * 0.2f;
+        float yawStep = Input.GetAxis("Mouse X") * 0.2f;
         // The Mouse Y axis is negated so moving the mouse up pitches the camera up.
-        float hei = -Input.GetAxis("Mouse Y") * 0.2f;
+        float pitchStep = -Input.GetAxis("Mouse Y") * 0.2f;
 
-        bool bRight = Input.GetMouseButton(0);
-        if (bRight)
+        bool bLeftButton = Input.GetMouseButton(0);
+        if (bLeftButton)
         {
             // Editing Euler angles directly can jump when pitch passes 90 degrees.
             Vector3 rot = CamTrans.localEulerAngles;
-            rot.x += hei;
-            rot.y += speed;
+            rot.x += pitchStep;
+            rot.y += yawStep;
             CamTrans.localEulerAngles = rot;
         }
 
         bool bUp = Input.GetKey(KeyCode.W);
         bool bDown = Input.GetKey(KeyCode.S);
         bool bLeft = Input.GetKey(KeyCode.A);
-        bool bRight2 = Input.GetKey(KeyCode.D);
+        bool bRight = Input.GetKey(KeyCode.D);
 
-        bool bx = Input.GetKey(KeyCode.Space);
-        bool by = Input.GetKey(KeyCode.LeftAlt);
+        bool bForward = Input.GetKey(KeyCode.Space);
+        bool bBack = Input.GetKey(KeyCode.LeftAlt);
 
         // Space and Left Alt move along local z, and W, A, S, D move along local y and x, 0.2
         // units per physics step.
         Vector3 pos = CamTrans.localPosition;
-        if (bx)
+        if (bForward)
         {
             pos.z += 0.2f;
         }
-        if (by)
+        if (bBack)
         {
             pos.z -= 0.2f;
         }
@@ -64,7 +64,7 @@ public class InputControllerTest : MonoBehaviour {
         {
             pos.x -= 0.2f;
         }
-        if (bRight2)
+        if (bRight)
         {
             pos.x += 0.2f;
         }

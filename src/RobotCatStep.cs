@@ -26,7 +26,7 @@ public class RobotCatStep : MonoBehaviour {
 
     private int curStae = 1;
 
-    private float tmp;
+    private float curDeltRotation;
 
     private float preDeltRoation;
 
@@ -96,31 +96,31 @@ public class RobotCatStep : MonoBehaviour {
         switch (curStae)
         {
             case 1:
-                // Per-frame increment is tmp minus preDeltRoation. With T 0.3, Min 0 and Max 45,
-                // tmp at time 0.15 is 22.5.
-                tmp = Mathf.Lerp(MinDeltRotation, MaxDeltRotation, time / T);
+                // Per-frame increment is curDeltRotation minus preDeltRoation. With T 0.3, Min 0 and
+                // Max 45, curDeltRotation at time 0.15 is 22.5.
+                curDeltRotation = Mathf.Lerp(MinDeltRotation, MaxDeltRotation, time / T);
                 // Phases turn -, +, +, -, so each full cycle nets zero and the tank returns to its
                 // start heading.
-                BottomTank.transform.Rotate(new Vector3(0, -(tmp - preDeltRoation), 0), Space.Self);
+                BottomTank.transform.Rotate(new Vector3(0, -(curDeltRotation - preDeltRoation), 0), Space.Self);
                 break;
             case 2:
-                tmp = Mathf.Lerp(MinDeltRotation, MaxDeltRotation, time / T);
-                BottomTank.transform.Rotate(new Vector3(0, (tmp - preDeltRoation), 0), Space.Self);
+                curDeltRotation = Mathf.Lerp(MinDeltRotation, MaxDeltRotation, time / T);
+                BottomTank.transform.Rotate(new Vector3(0, (curDeltRotation - preDeltRoation), 0), Space.Self);
                 break;
             case 3:
-                tmp = Mathf.Lerp(MinDeltRotation, MaxDeltRotation, time / T);
-                BottomTank.transform.Rotate(new Vector3(0, (tmp - preDeltRoation), 0), Space.Self);
+                curDeltRotation = Mathf.Lerp(MinDeltRotation, MaxDeltRotation, time / T);
+                BottomTank.transform.Rotate(new Vector3(0, (curDeltRotation - preDeltRoation), 0), Space.Self);
                 break;
             case 4:
-                tmp = Mathf.Lerp(MinDeltRotation, MaxDeltRotation, time / T);
-                BottomTank.transform.Rotate(new Vector3(0, -(tmp - preDeltRoation), 0), Space.Self);
+                curDeltRotation = Mathf.Lerp(MinDeltRotation, MaxDeltRotation, time / T);
+                BottomTank.transform.Rotate(new Vector3(0, -(curDeltRotation - preDeltRoation), 0), Space.Self);
                 break;
             default:
                 return;
         }
 
-        cacheRotation += tmp - preDeltRoation;
-        preDeltRoation = tmp;
+        cacheRotation += curDeltRotation - preDeltRoation;
+        preDeltRoation = curDeltRotation;
         
 
     }

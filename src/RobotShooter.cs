@@ -110,7 +110,7 @@ public class RobotShooter : MonoBehaviour {
             }
             shootFrequency++;
             // Only the instance owned by this simulator user reports the shot to the referee.
-            this.refereeSystem.SendWeaponFireNotify(_pack.y, (byte)this.shootedId, _pack.speed, (byte)1, shootFrequency); 
+            this.refereeSystem.SendWeaponFireNotify(_pack.y, (byte)this.shootedId, _pack.speed, 1, shootFrequency); 
         }
    
 

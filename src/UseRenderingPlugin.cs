@@ -52,25 +52,25 @@ public class UseRenderingPlugin : MonoBehaviour
         // Created first, because the receive thread started below locks on it and Update locks on
         // it from the first frame.
         m_lockOfflineTime = new object();
-        // Both textures start as the same opaque mid-grey; blackTex is grey despite its name and
-        // stays untouched by the plugin.
+        // Both textures start as the same opaque mid-grey; offlineTex, shown after 3 s without
+        // data, stays untouched by the plugin.
         Color color = new Color32(125, 125, 125, 255);
         tex = new Texture2D(1280, 720, TextureFormat.RGBA32, false);  
-        blackTex = new Texture2D(1280, 720, TextureFormat.RGBA32, false);  
+        offlineTex = new Texture2D(1280, 720, TextureFormat.RGBA32, false);  
         for (int i = 0; i < tex.width; ++i)  
         {  
             for (int j = 0; j < tex.height; ++j)  
             {  
                 tex.SetPixel(i, j, color); 
-                blackTex.SetPixel(i, j, color); 
+                offlineTex.SetPixel(i, j, color); 
             }  
         }  
 
         tex.filterMode = FilterMode.Point;  
         tex.Apply();
 
-        blackTex.filterMode = FilterMode.Point;  
-        blackTex.Apply();
+        offlineTex.filterMode = FilterMode.Point;  
+        offlineTex.Apply();
         CreateTextureAndPassToPlugin();
         // Port 8080 is bound here; a second instance or another process on the port makes this
         // constructor throw and stops Start.
@@ -116,7 +116,7 @@ public class UseRenderingPlugin : MonoBehaviour
                 
                 // Any non-empty datagram resets the offline timer, whatever its content.
                 lock(m_lockOfflineTime) {
-                    offlintTime = 0f;
+                    offlineTime = 0f;
                 }
                 // Each datagram goes to the decoder whole, with product id and index fixed at 0.
                 PushVideoData(0, 0, data, data.Length);
@@ -127,8 +127,8 @@ public class UseRenderingPlugin : MonoBehaviour
         }  
     }
 
-    private float offlintTime;
-    private Texture2D blackTex;
+    private float offlineTime;
+    private Texture2D offlineTex;
 
     void OnDestroy()
     {
@@ -142,7 +142,7 @@ public class UseRenderingPlugin : MonoBehaviour
             udpThread?.Join();
         }  
         Destroy(tex);
-        Destroy(blackTex);
+        Destroy(offlineTex);
         tex = null;
         UnInitializeVideoModule();
     }
@@ -152,12 +152,12 @@ public class UseRenderingPlugin : MonoBehaviour
         // The timer is read after the lock is released, so a reset from the receive thread may
         // only show on the next frame.
         lock(m_lockOfflineTime) {
-            offlintTime += Time.deltaTime;
+            offlineTime += Time.deltaTime;
         }
         // After more than 3 s without a datagram, the grey texture is shown and plugin rendering
         // is skipped.
-        if(offlintTime > 3f) {
-            img.mainTexture = blackTex;
+        if(offlineTime > 3f) {
+            img.mainTexture = offlineTex;
         }
         else {
             img.mainTexture = tex;

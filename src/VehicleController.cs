@@ -49,16 +49,12 @@ public class VehicleController : MonoBehaviour{
 		if(!bPowerOn)
 			return;
 		steering = Mathf.Clamp(steering, -1, 1);
-		float new_accel = Mathf.Clamp(accel, 0, 1);
-		AccelInput = new_accel;
-		accel = new_accel;
+		AccelInput = accel = Mathf.Clamp(accel, 0, 1);
 
 
 		// Reverse comes in as a negative footbrake value; clamping to [-1,0] and negating gives a
 		// brake amount in [0,1], so a positive footbrake is ignored.
-		float new_brake = -1 * Mathf.Clamp(footbrake, -1, 0);
-		BrakeInput = new_brake;
-		footbrake = new_brake;
+		BrakeInput = footbrake = -1 * Mathf.Clamp(footbrake, -1, 0);
 
 		handbrake = Mathf.Clamp(handbrake, 0, 1);
 
@@ -106,11 +102,11 @@ public class VehicleController : MonoBehaviour{
     {
         if (!bPowerOn)
             return;
-        float chassisRotatef = chassisTransform.rotation.eulerAngles.y;
+        float chassisYaw = chassisTransform.rotation.eulerAngles.y;
         Vector3 rotateEuler = Vector3.zero;
         // Rotating by the yaw difference makes the chassis yaw equal the gimbal yaw in a single
         // step.
-        rotateEuler.y = gimbalRotation - chassisRotatef;
+        rotateEuler.y = gimbalRotation - chassisYaw;
         chassisTransform.Rotate(rotateEuler);
     }
 

@@ -32,9 +32,7 @@ public class VideoCaptureWidget : MonoBehaviour
         {
             for (int i = 0; i < devices.Length; i++)
             {
-                List<string> items = new List<string>();
-                items.Add(devices[i].name);
-                dropdown.items.AddRange(items);
+                dropdown.items.Add(devices[i].name);
             }
             dropdown.value = dropdown.items[0];
         }

@@ -268,7 +268,7 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is Transform t && c.m_gameObject != null)
+                if (c is Transform && c.m_gameObject != null)
                 {
                     DestroyNow(c.m_gameObject);
                     return;
